@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Sockets;
+using System.Threading;
+using UnityEngine;
+
+public delegate bool NetworkDelegateRead(byte[] buffer, int offset, ref int size, bool peek, object param);
+public delegate int NetworkDelegateAvailable(object param);
+
+/// <summary>
+/// 序列化协议数据 
+/// </summary>
+public class Argument
+{
+    public byte[] Data;
+    public ArgumentHelper Helper;
+
+    public int SprotoTag;
+    public int SprotoSession;
+    public DateTime SendTimeStamp;
+    public Sproto.SprotoTypeBase SprotoRequest;
+    public Sproto.SprotoRpc.RpcInfo SprotoResponse;
+
+    public Argument()
+    {
+    }
+    public Argument(int tag, int session, Sproto.SprotoTypeBase req)
+    {
+        this.SprotoTag = tag;
+        this.SprotoSession = session;
+        this.SprotoRequest = req;
+    }
+}
+
+/// <summary>
+/// 网络错误码 
+/// </summary>
+public class NetworkException
+{
+    public int ErrorNo;
+
+    public NetworkException(int e)
+    {
+        ErrorNo = e;
+    }
+}
+
+/// <summary>
+/// 网络数据读一体
+/// </summary>
+public class NetworkArgumentHelper : ArgumentHelper
+{
+    public NetworkDelegateRead			Read;
+    public NetworkDelegateAvailable	    Available;
+}
+    
+
+/// <summary>
+/// 网络组件适配器 
+/// </summary>
+public class NetworkAdaptor
+{
+    private int MAX_SOCK_COUNT = 4;
+    private bool WorkThreadRunning = true;
+
+    private class SocketItem
+    {
+        public SocketWrapper            Sock;
+        public List<IPreDelivery>		PreDeliveryProcessors;			// 发送到别人的处理
+        public List<IPostReceive>		PostReceiveProcessors;			// 收到别人的处理
+        public ExceptionHandle			Handle;						    // 异常只处理一次
+
+        public SocketItem()
+        {
+            this.Sock = new SocketWrapper();
+            this.PreDeliveryProcessors = new List<IPreDelivery>();
+            this.PostReceiveProcessors = new List<IPostReceive>();
+        }
+    }
+
+    private Thread			WorkThread;
+    private ArgumentHelper	Helper;
+    private System.Object	mutex;
+    private SocketItem[]    Slots;
+
+    public NetworkAdaptor()
+    {
+        Helper = new NetworkArgumentHelper();
+        Slots = new SocketItem[MAX_SOCK_COUNT];
+        mutex = new System.Object();
+        WorkThread = new Thread(WorkThreadProc);
+        WorkThread.Start();
+    }
+
+    public void Destroy()
+    {
+        WorkThreadRunning = false;
+    }
+
+    private ArgumentHelper GetNetworkHelper(SocketItem si)
+    {
+        NetworkArgumentHelper helper = (NetworkArgumentHelper)this.Helper;
+        if (helper.Read == null)
+        {
+            helper.Read = delegate(byte[] buffer, int offset, ref int size, bool peek, object param)
+            {
+                SocketWrapper sw = (SocketWrapper)param;
+                return (peek ? sw.Peek(buffer, offset, size) : sw.Receive(buffer, offset, ref size)) == SendAndReceiveStates.OK;
+            };
+        }
+        if (helper.Available == null)
+        {
+            helper.Available = delegate(object param)
+            {
+                SocketWrapper sw = (SocketWrapper)param;
+                return sw.Available();
+            };
+        }
+        helper.param = si.Sock;
+        return this.Helper;
+    }
+    
+    private int CreateSocket()
+    {
+        // 找个空位
+        int ret = -1;
+        for (int i = 0; i < MAX_SOCK_COUNT; ++i)
+        {
+            if (Slots[i] == null)
+            {
+                ret = i;
+                break;
+            }
+        }
+
+        // 如果找到空位，则创建一个
+        if (ret >= 0)
+        {
+            Slots.SetValue(new SocketItem(), ret);
+        }
+
+        return ret;
+    }
+
+    public int Start(string host, int port, ExceptionHandle handle)
+    {
+        int ret = this.CreateSocket();
+        if (ret >= 0)
+        {
+            Slots[ret].Handle = handle;
+            Slots[ret].Sock.Connect(host, port);
+        }
+        return ret;
+    }
+
+    public void Stop(int s)
+    {
+        if (s >= 0 && s < MAX_SOCK_COUNT)
+        {
+            if (Slots[s] != null)
+            {
+                Slots[s].Sock.Disconnect();
+            }
+        }
+    }
+
+    private void WorkThreadProc()
+    {
+        bool fHaveMessage = false;
+        int notActiveCount = 0;
+        while (WorkThreadRunning)
+        {
+            notActiveCount = 0;
+            fHaveMessage = false;
+            for (int i = 0; i < MAX_SOCK_COUNT; ++i)
+            {
+                if (Slots[i] != null)
+                {
+                    if (Slots[i].Sock.State == SocketStates.CONNECTED)
+                    {
+                        lock (mutex)
+                        {
+                            try
+                            {
+                                fHaveMessage = (DeliveryMessage(Slots[i]) || fHaveMessage);
+                                fHaveMessage = (ReceiveMessage(Slots[i]) || fHaveMessage);
+                            }
+                            catch (Exception e)
+                            {
+                                Debuger.Log(e.Message);
+                            }
+                        }
+                    }
+                    else if (Slots[i].Sock.State == SocketStates.INVALID)
+                    {
+                        lock (mutex)
+                        {
+                            while (ReceiveMessage(Slots[i]));
+                        }
+                        if (Slots[i].Sock.NetState != NetStates.OK)
+                        {
+                            if (Slots[i].Handle != null)
+                            {
+                                Slots[i].Handle(new NetworkException((int)Slots[i].Sock.NetState));
+                            }
+                        }
+                        Slots[i].Sock.ReleaseResource();
+                        Slots.SetValue(null, i);
+                    }
+                }
+                else
+                {
+                    notActiveCount++;
+                }
+            }
+
+            if (notActiveCount >= MAX_SOCK_COUNT)
+            {
+                Thread.Sleep(50);
+            }
+            else if (!fHaveMessage)
+            {
+                Thread.Sleep(1);
+            }
+        }
+    }
+
+    private bool Check(int sock)
+    {
+        return sock >= 0 && sock < MAX_SOCK_COUNT && Slots[sock] != null;
+    }
+
+    public void RegisterPreDelivery(int sock, IPreDelivery delivery)
+    {
+        if (delivery != null && Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PreDeliveryProcessors.Add(delivery);
+            }
+        }
+    }
+    public void UnregisterPreDelivery(int sock, IPreDelivery delivery)
+    {
+        if (delivery != null && Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PreDeliveryProcessors.Remove(delivery);
+            }
+        }
+    }
+    public void ClearPreDeliveryProcessors(int sock)
+    {
+        if (Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PreDeliveryProcessors.Clear();
+            }
+        }
+    }
+    public void RegisterPostReceive(int sock, IPostReceive processor)
+    {
+        if (processor != null && Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PostReceiveProcessors.Add(processor);
+            }
+        }
+    }
+    public void UnregisterPostReceive(int sock, IPostReceive processor)
+    {
+        if (processor != null && Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PostReceiveProcessors.Remove(processor);
+            }
+        }
+    }
+    public void ClearPostReceiveProcessors(int sock)
+    {
+        if (Check(sock))
+        {
+            lock (mutex)
+            {
+                Slots[sock].PostReceiveProcessors.Clear();
+            }
+        }
+    }
+
+    private bool DeliveryMessage(SocketItem si)
+    {
+        int count = si.PreDeliveryProcessors.Count;
+        Argument arg = null;
+        for (int i = 0; i < count; ++i)
+        {
+            arg = si.PreDeliveryProcessors[i].Process(arg);
+            if (arg == null)
+            {
+                break;
+            }
+        }
+        if (arg != null)
+        {
+            SendAndReceiveStates ret = si.Sock.Send(arg.Data);
+            return true;
+        }
+        return false;
+    }
+    private bool ReceiveMessage(SocketItem si)
+    {
+        int count = 0;
+        bool ret = false;
+        if (si.Sock.Available() > 0)
+        {
+            // 前置处理
+            count = si.PostReceiveProcessors.Count;
+            Argument arg = new Argument();
+            arg.Helper = GetNetworkHelper(si);
+            for (int i = 0; i < count; ++i)
+            {
+                arg = si.PostReceiveProcessors[i].Process(arg);
+                if (arg == null)
+                {
+                    break;
+                }
+            }
+            ret = true;
+        }
+        return ret;
+    }
+
+    public bool IsNetworkConnected(int sock)
+    {
+        return(Check(sock) && Slots[sock].Sock.State == SocketStates.CONNECTED);
+    }
+}

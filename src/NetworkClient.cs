@@ -1,0 +1,96 @@
+using UnityEngine;
+using Crypto.CryptoHelper;
+
+public class NetworkClient : ClientBase
+{
+    private NetworkClient() : base() { }
+    public NetworkClient(
+        NetworkProcessor p1,
+        HashProcessor p2,
+        SprotoProcessor p3,
+        NetworkAdaptor adaptor)
+        : base(p1,p2,p3,adaptor)
+    {
+    }
+
+    public bool Authenticated
+    {
+        get { return _Authenticated;}
+    }
+
+    public override void DisconnectServer()
+    {
+        this._Authenticated = false;
+        base.DisconnectServer();
+    }
+
+    public void Authenticate()
+    {
+        RegisterProcessorsWithoutHash();
+        this.PostMessge(new Argument(Protocol.Challenge.Tag, GetSessionByName("Challenge"), null));
+    }
+    
+    public void AdRequest(int platform, string device, int channel)
+    {
+
+    }
+
+
+    // ============ Message Process ================
+
+    private void ChallengeResponse(Sproto.SprotoRpc.RpcInfo rsp)
+    {
+        SprotoType.Handshake.request req = new SprotoType.Handshake.request();
+        this.ChallengeString = System.Convert.FromBase64String(((SprotoType.Challenge.response)rsp.responseObj).challenge);
+        this.PrivateKey = DH.RandomKey();
+        byte[] clientKey = DH.DHExchange(this.PrivateKey);
+        req.client_pub = System.Convert.ToBase64String(clientKey);
+        this.PostMessge(new Argument(Protocol.Handshake.Tag, GetSessionByName("Handshake"), req));
+    }
+    private void HandshakeResponse(Sproto.SprotoRpc.RpcInfo rsp)
+    {
+        SprotoType.Verify.request req = new SprotoType.Verify.request();
+        byte[] serverKey = System.Convert.FromBase64String(((SprotoType.Handshake.response)rsp.responseObj).server_pub);
+        this.Secret = DH.DHSecret(serverKey, this.PrivateKey);
+        req.challenge = System.Convert.ToBase64String(HMAC.Hmac64(this.ChallengeString, this.Secret));
+        this.PostMessge(new Argument(Protocol.Verify.Tag, GetSessionByName("Verify"), req));
+    }
+    private void VerifyResponse(Sproto.SprotoRpc.RpcInfo rsp)
+    {
+        this.ClientHashProcessor.SetKey(this.Secret);
+        this._Authenticated = true;
+        RegisterProcessorsWithHash();
+    }
+
+    protected override void HandleMessage(Argument arg)
+    {
+        var rsp = arg.SprotoResponse;
+        if (rsp.session != null && rsp.session.Value > 0)
+        {
+            switch (this.GetNameBySession((int)rsp.session.Value))
+            {
+                case "Challenge":
+                    ChallengeResponse(rsp);
+                    break;
+                case "Handshake":
+                    HandshakeResponse(rsp);
+                    break;
+                case "Verify":
+                    VerifyResponse(rsp);
+                    break;
+                default:
+                    base.HandleMessage(arg);
+                    break;
+            }
+            return;
+        }
+
+        base.HandleMessage(arg);
+    }
+
+    private byte[]  ChallengeString;
+    private byte[]	PrivateKey;
+    private byte[]	Secret;
+    private bool _Authenticated;
+
+}

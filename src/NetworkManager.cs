@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class NetworkManager
+{
+    private static NetworkManager _instance;
+
+    private NetworkProcessor ANetworkProcessor;
+    private HashProcessor AHashProcessor;
+    private SprotoProcessor ASprotoProcessor;
+
+    private NetworkAdaptor Adaptor;
+
+    public NetworkManager()
+    {
+        Adaptor = new NetworkAdaptor();
+
+        ANetworkProcessor = new NetworkProcessor();
+        AHashProcessor = new HashProcessor();
+        ASprotoProcessor = new SprotoProcessor();
+
+        _Client = new NetworkClient(
+            ANetworkProcessor, AHashProcessor, ASprotoProcessor, Adaptor);
+    }
+
+    public static NetworkManager Instance
+    {
+        get
+        {
+            if( _instance == null )
+            {
+                _instance = new NetworkManager();
+            }
+            return _instance;
+        }
+    }
+
+    public NetworkClient Client
+    {
+        get { return _Client; }
+    }
+
+    public void DispatchMessage()
+    {
+        _Client.DispatchMessage();
+    }
+
+    public void ResetNetwork()
+    {
+        _Client.DisconnectServer();
+    }
+
+    public void Destroy()
+    {
+        _Client.DisconnectServer();
+        Adaptor.Destroy();
+    }
+
+   
+    private NetworkClient _Client;
+    private string LoginHostName = "192.168.10.233";
+    private int LoginHostPort = 5190;
+
+    public void ConnectServer()
+    {
+        _Client.ConnectServer(LoginHostName , LoginHostPort);
+    }
+}

@@ -1,0 +1,109 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Ralvirex.GoldAward
+{
+    /// <summary>
+    /// Spawns Amount robbers Interval seconds apart and fires CallBack after every spawned robber
+    /// has reported its end.
+    /// </summary>
+    public class GoldAwardWave : MonoBehaviour
+    {
+        public UnityEngine.Events.UnityAction CallBack;
+        private int Amount;
+        private float MoveSpeed;
+        private float Interval;
+        private Dictionary<int, GameObject> Map = new Dictionary<int, GameObject>();
+
+        /// <summary>
+        /// 初始化
+        /// </summary>
+        /// <param name="amount"></param>
+        /// <param name="speed"></param>
+        /// <param name="interval"></param>
+        public void Init(int amount, float speed, float interval)
+        {
+            Amount = amount;
+            MoveSpeed = speed;
+            Interval = interval;
+
+            // Clearing drops references from any earlier run; it does not destroy them.
+            Map.Clear();
+            StartCoroutine("Execute");
+        }
+
+        /// <summary>
+        /// 执行
+        /// </summary>
+        /// <returns></returns>
+        IEnumerator Execute()
+        {
+            for (int i = 0; i < Amount; i++)
+            {
+                // A missing prefab returns null, and the GetComponent on the next line throws.
+                var trans = InstantiateEntity();
+                var goldBlame = trans.GetComponent<GoldBlame>();
+                // Map keys are spawn indexes 0..Amount-1, which robbers hand back through
+                // EntityEndNotification.
+                Map.Add(i, trans.gameObject);
+                goldBlame.Init(i, MoveSpeed, EntityEndNotification);
+
+                // No wait after the last spawn.
+                if (i != Amount - 1)
+                {
+                    yield return new WaitForSeconds(Interval);
+                }
+            }
+            yield return null;
+        }
+
+        /// <summary>
+        /// 产生意件
+        /// </summary>
+        /// <returns></returns>
+        Transform InstantiateEntity()
+        {
+            var id = GoldRobbersIDRange.start;
+            var wallObj = GoldRobbersPool.Instance.GetEntity(id);
+            if (wallObj == null)
+                return null;
+
+            wallObj.SetParent(this.transform);
+            wallObj.name = id.ToString();
+            // Parked far off-screen until the animation moves it.
+            wallObj.position = Vector3.one * 1000;
+
+            return wallObj;
+        }
+
+        /// <summary>
+        /// 动画播放完成通知
+        /// </summary>
+        /// <param name="id"></param>
+        void EntityEndNotification(int id)
+        {
+            if(Map.ContainsKey(id))
+            {
+                Destroy(Map[id]);
+                Map.Remove(id);
+            }
+
+            // If every spawned robber has ended before the next spawn, CallBack can fire early and
+            // then fire again later.
+            if (Map.Count == 0)
+                Notification();
+        }
+
+        /// <summary>
+        /// 通知结束
+        /// </summary>
+        void Notification()
+        {
+            if(CallBack != null)
+            {
+                CallBack();
+            }
+        }
+    }
+}
