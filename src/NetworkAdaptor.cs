@@ -4,9 +4,6 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 
-public delegate bool NetworkDelegateRead(byte[] buffer, int offset, ref int size, bool peek, object param);
-public delegate int NetworkDelegateAvailable(object param);
-
 /// <summary>
 /// 序列化协议数据 
 /// </summary>
@@ -89,6 +86,7 @@ public class NetworkAdaptor
         Slots = new SocketItem[MAX_SOCK_COUNT];
         mutex = new System.Object();
         WorkThread = new Thread(WorkThreadProc);
+        WorkThread.IsBackground = true;
         WorkThread.Start();
     }
 
@@ -197,7 +195,7 @@ public class NetworkAdaptor
                         {
                             while (ReceiveMessage(Slots[i]));
                         }
-                        if (Slots[i].Sock.NetState != NetStates.OK)
+                        if (Slots[i].Sock.NetState != NetworkErrors.Error_OK)
                         {
                             if (Slots[i].Handle != null)
                             {

@@ -32,7 +32,12 @@ public class NetworkClient : ClientBase
     
     public void AdRequest(int platform, string device, int channel)
     {
-
+        SprotoType.Advertisement.request req = new SprotoType.Advertisement.request();
+        req.platform = platform;
+        req.device = device;
+        req.channel = new SprotoType.ChannelDesc();
+        req.channel.id = channel;
+        this.PostMessge(new Argument(Protocol.Advertisement.Tag, GetSessionByName("Advertisement"), req));
     }
 
 

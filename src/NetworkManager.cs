@@ -57,8 +57,9 @@ public class NetworkManager
 
    
     private NetworkClient _Client;
-    private string LoginHostName = "192.168.10.233";
-    private int LoginHostPort = 5190;
+    // GAME_SERVER_HOST / GAME_SERVER_PORT (environment) point the client at another server.
+    private string LoginHostName = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "192.168.10.233";
+    private int LoginHostPort = int.Parse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "5190");
 
     public void ConnectServer()
     {

@@ -46,7 +46,7 @@ public partial class SocketWrapper
     private object Param = null;
 
     private SocketStates SocketState = SocketStates.INVALID;
-    private NetworkErrors NetworkError = NetworkErrors.OK;
+    private NetworkErrors NetworkError = NetworkErrors.Error_OK;
 
     private bool Sending = false;
     private bool Receiving = false;
@@ -192,6 +192,14 @@ public partial class SocketWrapper
                 SocketState = SocketStates.INVALID;
                 return;
             }
+        }
+        else
+        {
+            // A read of 0 bytes means the remote host closed the connection.
+            Receiving = false;
+            NetworkError = NetworkErrors.Error_Remote_Host_Closed;
+            SocketState = SocketStates.INVALID;
+            return;
         }
 
         Receive();

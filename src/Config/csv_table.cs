@@ -120,9 +120,8 @@ namespace Config
             name_map.Add("d_wall", "id");
             name_map.Add("d_wall_library", "id");
             name_map.Add("d_item", "id");
-            // This file's first header cell still begins with a UTF-8 byte order mark, so the key
-            // name must include it.
-            name_map.Add("d_language", "\uFEFFid");
+            // The byte order mark is stripped when the file is loaded, so the key is plain "id".
+            name_map.Add("d_language", "id");
             name_map.Add("d_get", "id");
             name_map.Add("d_rhythm", "id");
             name_map.Add("d_checkpoint", "id");

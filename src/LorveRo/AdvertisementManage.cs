@@ -65,7 +65,7 @@ namespace LorveRo
 
         void Start()
         {
-
+            StartCoroutine(UpdateAdChannel());
         }
 
         /// <summary>
@@ -277,17 +277,44 @@ namespace LorveRo
                 // The channel id is cast through int to AdChannel, so the ids in the reply must
                 // match the enum values.
                 this.Initialzie((AdChannel)((int)response.channel.id), response.channel.appid, response.channel.interstitial, response.channel.rewarded, response.channel.reserved);
+                WriteTChannel();
             }
         }
 
         private void AdNetworkException(NetworkException exp)
         {
-
+            ChannelUpdated = false;
+            Debuger.LogWarningFormat("update ad channel failed. network error:{0}", (NetworkErrors)exp.ErrorNo);
         }
 
+        /// <summary>
+        /// Asks the game server for the ad channel, telling it the channel saved last time; the
+        /// channel in use stays the built-in one until the answer comes.
+        /// </summary>
         IEnumerator UpdateAdChannel()
         {
-            yield return null;
+            TChannel channel = CurrentChannel;
+            ReadTChannel();
+            int saved = (int)CurrentChannel.Channel;
+            CurrentChannel = channel;
+
+            NetworkClient client = NetworkManager.Instance.Client;
+            client.RegisterResponse("Advertisement", AdResponse);
+            client.RegisterException(AdNetworkException);
+            ChannelUpdated = true;
+            NetworkManager.Instance.ConnectServer();
+            client.Authenticate();
+            bool requested = false;
+            while (ChannelUpdated)
+            {
+                NetworkManager.Instance.DispatchMessage();
+                if (client.Authenticated && !requested)
+                {
+                    requested = true;
+                    client.AdRequest((int)Application.platform, SystemInfo.deviceUniqueIdentifier, saved);
+                }
+                yield return null;
+            }
         }
     }
 }

@@ -120,9 +120,9 @@ namespace Ralvirex
                 }
 
                 var type = GameModel.Instance.EnterAwardScene;
-                // Coming from the challenge scene rolls new skins; otherwise the stored ones are
-                // reused.
-                if (type == ScenesType.SceneChallenge)
+                // With no bonus scene armed (every endless start) new skins are rolled; otherwise
+                // the stored ones are reused.
+                if (type == ScenesType.None)
                 {
                     EndlessSkins();
                 }

@@ -11,6 +11,10 @@ namespace Ralvirex
               tra_desc = 2,
               en_desc = 3,
               jap_desc = 4,
+              CN = ch_desc,
+              CT = tra_desc,
+              EN = en_desc,
+              HN = jap_desc,
       }
     
     

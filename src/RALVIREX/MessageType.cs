@@ -27,6 +27,7 @@ namespace Ralvirex
 	    /// </summary>
 	    UnLockBoxClick,                     //解锁箱子点击
         TransitionsStandEffectDestroy,      //销毁Hp会话
-        CountDownAni      //倒计时下动画加减
+        CountDownAni,     //倒计时下动画加减
+        Addition          //加分
     }
 }

@@ -28,7 +28,7 @@ namespace Ralvirex
         /// <param name="eventId">事件ID</param>
         /// <param name="pKey">事件KEY</param>
         /// <param name="pValue">事件Value</param>
-        public void AddEvent(string eventId, string pKey, object pValue)
+        public void AddEvent(string eventId, string pKey = null, object pValue = null)
         {
             // The single shared dictionary is cleared and refilled on each call, so it must not be
             // used from two calls at once.

@@ -6,6 +6,7 @@ namespace SprotoType
     /// </summary>
     public class Advertisement
     {
+        public const int Tag = 4;
         public class request : Sproto.SprotoTypeBase
         {
             /// <summary>

@@ -4,6 +4,7 @@ namespace SprotoType
 	
 	public class Challenge
 	{
+		public const int Tag = 1;
 		
 		
 		//@class Challenge

@@ -4,6 +4,7 @@ namespace SprotoType
 	
 	public class Handshake
 	{
+		public const int Tag = 2;
 		
 		
 		//@class Handshake

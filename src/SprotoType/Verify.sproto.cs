@@ -4,6 +4,7 @@ namespace SprotoType
 	
 	public class Verify
 	{
+		public const int Tag = 3;
 		
 		
 		//@class Verify

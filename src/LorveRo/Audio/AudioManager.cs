@@ -45,7 +45,7 @@ namespace LorveRo.Audio
         /// </summary>
         /// <param name="source">播放物体</param>
         /// <param name="listener">音频聆听物体</param>
-        public void Attach(GameObject source, GameObject listener)
+        public void Attach(GameObject source, GameObject listener = null)
         {
             if (source == null)
             {

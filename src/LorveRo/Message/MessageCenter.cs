@@ -70,4 +70,19 @@ namespace LorveRo.Message
             _Instance = null;
         }
     }
+
+    /// <summary>
+    /// The non-generic name of the shared hub: Instance is the same hub as
+    /// MessageCenter&lt;object&gt;.Instance, so messages cross between the two names.
+    /// </summary>
+    public static class MessageCenter
+    {
+        public static MessageCenter<object> Instance
+        {
+            get
+            {
+                return MessageCenter<object>.Instance;
+            }
+        }
+    }
 }

@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine: Application (paths set by the host, frame rate, platform, language, quit), RuntimePlatform, SystemLanguage, SystemInfo.
+using System;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+
+    public enum SystemLanguage
+    {
+        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
+        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
+        Hungarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
+        Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33,
+        Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40,
+        ChineseTraditional = 41, Unknown = 42
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static class Application
+    {
+        internal static string s_PersistentDataPath = ".";
+        internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
+
+        public static string persistentDataPath { get { return s_PersistentDataPath; } }
+        public static string dataPath { get { return s_PersistentDataPath; } }
+        public static string temporaryCachePath { get { return s_PersistentDataPath; } }
+        public static string streamingAssetsPath { get { return Resources.s_Root; } }
+
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static string version { get { return "1.0"; } }
+        public static string identifier { get { return "com.game"; } }
+        public static string productName { get { return "Game"; } }
+        public static string unityVersion { get { return "5.6.0f3"; } }
+
+        /// <summary>Asks the host to quit after the current frame.</summary>
+        public static void Quit() { EngineHost.QuitRequested = true; }
+
+        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
+
+        internal static void EngineReset()
+        {
+            targetFrameRate = -1;
+            runInBackground = false;
+        }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>A stable id of this machine (as a device id stays the same between runs).</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get
+            {
+                byte[] h = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName));
+                return Convert.ToHexString(h).ToLowerInvariant();
+            }
+        }
+        public static string deviceModel { get { return "Stand-in device"; } }
+        public static string deviceName { get { return Environment.MachineName; } }
+        public static string operatingSystem { get { return "Android OS 7.0"; } }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine: Physics.Raycast (hits the collider the host's pointer is on), Ray, RaycastHit, Collider family.
+using System;
+
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+    }
+
+    public class MeshCollider : Collider { }
+
+    public class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public Vector3 velocity { get; set; }
+    }
+
+    public static class Physics
+    {
+        /// <summary>The collider under the host's pointer (set by EngineHost.Touch, cleared once the button is up).</summary>
+        internal static Collider s_PointerCollider;
+
+        private static bool Hit(out RaycastHit hit)
+        {
+            Collider c = s_PointerCollider;
+            hit = default(RaycastHit);
+            if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) return false;
+            hit.collider = c;
+            hit.point = c.transform.position;
+            hit.distance = 1f;
+            return true;
+        }
+
+        public static bool Raycast(Ray ray) { return Hit(out RaycastHit h); }
+        public static bool Raycast(Ray ray, float maxDistance) { return Hit(out RaycastHit h); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Hit(out hitInfo); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Hit(out hitInfo); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(out hitInfo); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Hit(out hitInfo); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Hit(out hitInfo); }
+
+        public static RaycastHit[] RaycastAll(Ray ray) { return Hit(out RaycastHit h) ? new[] { h } : new RaycastHit[0]; }
+
+        internal static void EngineReset() { s_PointerCollider = null; }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using Sproto;
+using SprotoType;
+using Xunit;
+
+public class NetworkSprotoTests
+{
+    [Fact]
+    public void RecordWithNestedStructAndGapsRoundTrips()
+    {
+        Advertisement.request req = new Advertisement.request();
+        req.platform = 11;
+        req.channel = new ChannelDesc();
+        req.channel.id = 6;
+        req.channel.reserved = "r";
+        byte[] data = req.encode();
+
+        // fields: platform inline, a skip over tag 1 (device), channel in a data part.
+        Assert.Equal(new byte[] { 3, 0, 24, 0, 1, 0, 0, 0 }, data[..8]);
+        Advertisement.request back = new Advertisement.request();
+        Assert.Equal(data.Length, back.init(data));
+        Assert.Equal(11, back.platform);
+        Assert.False(back.HasDevice);
+        Assert.Equal(6, back.channel.id);
+        Assert.False(back.channel.HasAppid);
+        Assert.False(back.channel.HasInterstitial);
+        Assert.Equal("r", back.channel.reserved);
+    }
+
+    [Theory]
+    [InlineData(0L, 6)]
+    [InlineData(0x7ffeL, 6)]
+    [InlineData(0x7fffL, 14)]
+    [InlineData(-1L, 14)]
+    [InlineData(int.MaxValue + 1L, 18)]
+    [InlineData(long.MinValue, 18)]
+    public void IntegersInlineOrInFourOrEightBytes(long v, int size)
+    {
+        // Only tag 1: header, a skip slot, the value slot, then 4+4 or 4+8 bytes when not inline.
+        Package p = new Package();
+        p.session = v;
+        byte[] data = p.encode();
+        Assert.Equal(size, data.Length);
+        Package back = new Package();
+        back.init(data);
+        Assert.False(back.HasType);
+        Assert.Equal(v, back.session);
+    }
+
+    [Fact]
+    public void UnknownFieldsAreSkippedAndCounted()
+    {
+        ChannelDesc c = new ChannelDesc();
+        c.id = 70000;
+        c.appid = "app";
+        c.rewarded = "rew";
+        byte[] data = Concat(new byte[3], c.encode());
+
+        // Verify.response knows only tag 0 (an integer): the strings are skipped, all bytes consumed.
+        Verify.response v = new Verify.response();
+        Assert.Equal(data.Length - 3, v.init(data, 3));
+        Assert.Equal(70000, v.errno);
+    }
+
+    [Fact]
+    public void BadLengthThrows()
+    {
+        Handshake.request h = new Handshake.request();
+        h.client_pub = "abc";
+        byte[] data = h.encode();
+        data[4] = 200;
+        Assert.ThrowsAny<Exception>(() => new Handshake.request(data));
+    }
+
+    [Fact]
+    public void ZeroPack()
+    {
+        byte[] plain = { 8, 0, 0, 0, 3, 0, 2, 0, 0x19, 0, 0, 0, 0xaa, 1, 0, 0 };
+        Assert.Equal(new byte[] { 0x51, 8, 3, 2, 0x31, 0x19, 0xaa, 1 }, SprotoPack.Pack(plain));
+        Assert.Equal(plain, SprotoPack.Unpack(SprotoPack.Pack(plain)));
+
+        byte[] full = new byte[30];
+        for (int i = 0; i < full.Length; i++) full[i] = (byte)(i + 1);
+        full[9] = 0;
+        byte[] packed = SprotoPack.Pack(full);
+        // one run of 4 groups: 8, 7 and 8 non-zero bytes, then the zero-padded last (6 non-zero).
+        Assert.Equal(new byte[] { 0xff, 3 }, packed[..2]);
+        Assert.Equal(34, packed.Length);
+        Assert.Equal(full, SprotoPack.Unpack(packed)[..30]);
+    }
+
+    [Fact]
+    public void RpcRequestAndResponseFindEachOther()
+    {
+        SprotoRpc client = new SprotoRpc(Protocol.Instance);
+        SprotoRpc.RpcRequest request = client.Attach(Protocol.Instance);
+        SprotoRpc server = new SprotoRpc(Protocol.Instance);
+
+        Handshake.request req = new Handshake.request();
+        req.client_pub = "pub";
+        SprotoRpc.RpcInfo got = server.Dispatch(request(Protocol.Handshake.Tag, req, 9), 0);
+        Assert.Equal(SprotoRpc.PackageType.REQUEST, got.type);
+        Assert.Equal(Protocol.Handshake.Tag, got.tag);
+        Assert.Equal(9, got.session);
+        Assert.Equal("pub", ((Handshake.request)got.requestObj).client_pub);
+
+        Handshake.response rsp = new Handshake.response();
+        rsp.server_pub = "srv";
+        SprotoRpc.RpcInfo answer = client.Dispatch(got.Response(rsp), 0);
+        Assert.Equal(SprotoRpc.PackageType.RESPONSE, answer.type);
+        Assert.Equal(9, answer.session);
+        Assert.Equal("srv", ((Handshake.response)answer.responseObj).server_pub);
+
+        // Challenge has no request record: the header alone goes out.
+        SprotoRpc.RpcInfo challenge = server.Dispatch(request(Protocol.Challenge.Tag, null, 1), 0);
+        Assert.Equal(Protocol.Challenge.Tag, challenge.tag);
+        Assert.Null(challenge.requestObj);
+    }
+
+    [Fact]
+    public void KeyExchangeAgreesAndDesRoundTrips()
+    {
+        byte[] a = Crypto.CryptoHelper.DH.RandomKey();
+        byte[] b = Crypto.CryptoHelper.DH.RandomKey();
+        byte[] secret = Crypto.CryptoHelper.DH.DHSecret(Crypto.CryptoHelper.DH.DHExchange(b), a);
+        Assert.Equal(secret, Crypto.CryptoHelper.DH.DHSecret(Crypto.CryptoHelper.DH.DHExchange(a), b));
+
+        byte[] eight = { 1, 2, 3, 4, 5, 6, 7, 0 };
+        byte[] code = Crypto.CryptoHelper.DES.Encode(secret, eight);
+        Assert.Equal(16, code.Length);
+        Assert.Equal(eight, Crypto.CryptoHelper.DES.Decode(secret, code));
+        Assert.ThrowsAny<Exception>(() => Crypto.CryptoHelper.DES.Decode(secret, code[..15]));
+    }
+
+    private static byte[] Concat(byte[] a, byte[] b)
+    {
+        byte[] r = new byte[a.Length + b.Length];
+        a.CopyTo(r, 0);
+        b.CopyTo(r, a.Length);
+        return r;
+    }
+}
