@@ -177,7 +177,7 @@ namespace UnityEngine
 
         private static void CollectInChildren(GameObject go, Type type, bool includeInactive, List<Component> r)
         {
-            if (!includeInactive && !go.activeInHierarchy) return;
+            if (!includeInactive && !(go.isAsset ? go.m_ActiveSelf : go.activeInHierarchy)) return;
             foreach (Component c in go.components)
                 if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
             foreach (Transform child in go.m_Transform.m_Children.ToArray())

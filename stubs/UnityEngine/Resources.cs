@@ -15,6 +15,7 @@ namespace UnityEngine
         /// <summary>The resources folder (set by EngineHost.Boot).</summary>
         internal static string s_Root = "Resources";
         private static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, string> s_Files = new Dictionary<string, string>();
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -24,7 +25,7 @@ namespace UnityEngine
         {
             Type asked = systemTypeInstance ?? typeof(Object);
             if (string.IsNullOrEmpty(path)) return null;
-            string file = FindFile(path);
+            if (!s_Files.TryGetValue(path, out string file)) s_Files[path] = file = FindFile(path);
             if (file == null) return null;
             string key = file.EndsWith(".json", StringComparison.OrdinalIgnoreCase) && asked != typeof(TextAsset) ? file : file + "|" + asked.FullName;
             if (key == file && s_Cache.TryGetValue(key, out Object json) && json != null)
@@ -126,7 +127,7 @@ namespace UnityEngine
             return dir;
         }
 
-        internal static void EngineReset() { s_Cache.Clear(); }
+        internal static void EngineReset() { s_Cache.Clear(); s_Files.Clear(); }
     }
 
     /// <summary>Reads prefab descriptions and ScriptableObject descriptions (JSON, see FORMATS) into assets.</summary>
