@@ -1,0 +1,25 @@
+using LorveRo;
+using LorveRo.UI;
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void BootShowsTheMainMenuAndAlternatesTheLobbyScene()
+    {
+        string save = GameHost.NewSaveDir();
+        GameHost.Boot(saveDir: save);
+        string first = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+        Assert.Contains(first, new[] { "SceneMain", "Scenes_2" });
+        Assert.NotNull(EngineHost.Find("MainInterface"));
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        EngineHost.Quit();
+
+        GameHost.Boot(saveDir: save);
+        string second = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+        Assert.NotEqual(first, second);
+        Assert.NotNull(EngineHost.Find("MainInterface"));
+        EngineHost.Quit();
+    }
+}
