@@ -57,12 +57,14 @@ public class NetworkManager
 
    
     private NetworkClient _Client;
-    // GAME_SERVER_HOST / GAME_SERVER_PORT (environment) point the client at another server.
-    private string LoginHostName = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "192.168.10.233";
-    private int LoginHostPort = int.Parse(System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT") ?? "5190");
+    private string LoginHostName = "192.168.10.233";
+    private int LoginHostPort = 5190;
 
+    // The settings GAME_SERVER_HOST / GAME_SERVER_PORT (environment) replace the login server's address.
     public void ConnectServer()
     {
-        _Client.ConnectServer(LoginHostName , LoginHostPort);
+        string host = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST");
+        string port = System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        _Client.ConnectServer(string.IsNullOrEmpty(host) ? LoginHostName : host, string.IsNullOrEmpty(port) ? LoginHostPort : int.Parse(port));
     }
 }

@@ -3,23 +3,34 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using UnityEngine;
 using Xunit;
 
 public static class NetworkTestSetup
 {
-    // No test may reach the server address the game names: point NetworkManager at this machine.
+    // No test reaches an address the game names: the game server setting points at a closed port of
+    // this machine (a test that wants the server starts it), and InternetTime's request goes through
+    // the stand-in's time answer.
     [ModuleInitializer]
     public static void PointAtLoopback()
     {
-        if (Environment.GetEnvironmentVariable("GAME_SERVER_HOST") == null)
-        {
-            Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
-        }
+        Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1");
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", NetworkLoginTests.ClosedPort().ToString());
+        Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:" + new GameServer().StartHttp(0));
     }
 }
 
 public class NetworkLoginTests
 {
+    public static int ClosedPort()
+    {
+        TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+        closed.Stop();
+        return port;
+    }
+
     private static NetworkClient NewClient(out NetworkAdaptor adaptor)
     {
         adaptor = new NetworkAdaptor();
@@ -81,13 +92,37 @@ public class NetworkLoginTests
     }
 
     [Fact]
+    public void BootTakesTheAdChannelFromTheServerAndSavesIt()
+    {
+        GameServer server = new GameServer { ChannelId = 6, AppId = "app-9", Interstitial = "int-9", Rewarded = "rew-9" };
+        string closed = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start(0).ToString());
+        try
+        {
+            EngineHost.LogOutput = null;
+            Assert.True(EngineHost.Boot(GameHost.ResourcesDir, GameHost.NewSaveDir()));
+            for (int i = 0; i < 2000 && PlayerPrefs.GetInt("ADChannel", 0) == 0; i++)
+            {
+                EngineHost.Frame();
+                Thread.Sleep(2);
+            }
+            Assert.Equal(6, PlayerPrefs.GetInt("ADChannel", 0));
+            Assert.Equal("app-9", PlayerPrefs.GetString("AppID"));
+            Assert.Equal("rew-9", PlayerPrefs.GetString("Reward"));
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            EngineHost.Quit();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER_PORT", closed);
+            server.Stop();
+        }
+    }
+
+    [Fact]
     public void UnreachableServerReportsHostUnreachable()
     {
-        TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
-        closed.Start();
-        int port = ((IPEndPoint)closed.LocalEndpoint).Port;
-        closed.Stop();
-
+        int port = ClosedPort();
         NetworkAdaptor adaptor;
         NetworkClient client = NewClient(out adaptor);
         NetworkException error = null;
