@@ -35,13 +35,15 @@ public class AchieveBoard
 
     public static void AchieveUnLock(string achieveId)
     {
+        RALVIREX.GameCenterManager.Instance.UnLockAchieve(achieveId);
     }
     public static void StepAchieveUnLock(string achieveId,int _value,int ios_value)
     {
+        RALVIREX.GameCenterManager.Instance.UnLockStepAchieve(achieveId, ios_value);
     }
     public static void AchieveShow()
     {
-        
+        RALVIREX.GameCenterManager.Instance.ShowAchieve();
     }
 
     //Google的章节成就id

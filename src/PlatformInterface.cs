@@ -12,5 +12,6 @@ public static class PlatformInterface
     /// <param name="intensity"></param>
     public static void PlayVibrate(float time, float intensity)
     {
+        if (Ralvirex.PlayerInfo.Instance.vibrateSwitch >= 1) Handheld.Vibrate();
     }
 }

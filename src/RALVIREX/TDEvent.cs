@@ -19,6 +19,7 @@ namespace Ralvirex
         /// <param name="parameters">参数</param>
         public void AddEvent(string eventId, Dictionary<string, object> parameters)
         {
+            TalkingDataGA.OnEvent(eventId, parameters);
         }
 
 

@@ -6,7 +6,6 @@ using Ralvirex;
 using UnityEngine;
 using Xunit;
 
-[Collection("Engine")]
 public class ConfigTablesTests
 {
     // The boot scene's Permanent registers the tables; the game's own readers then load the rows

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,10 +19,30 @@ public static class GameHost
         return dir;
     }
 
+    /// <summary>Forgets the game's own single instances (Singleton&lt;T&gt;, the message hub, the pools,
+    /// the tables), as a new start of the program does.</summary>
+    public static void ResetGame()
+    {
+        const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        foreach (Type t in typeof(Ralvirex.Permanent).Assembly.GetTypes())
+        {
+            if (t.IsGenericTypeDefinition) continue;
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+                if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(LorveRo.Singleton<>))
+                    b.GetField("_instance", all).SetValue(null, null);
+            foreach (FieldInfo f in t.GetFields(all))
+                if (f.FieldType == t && f.Name.StartsWith("_")) f.SetValue(null, null);
+        }
+        typeof(LorveRo.Message.MessageCenter<object>).GetField("_Instance", all).SetValue(null, null);
+        ((System.Collections.Hashtable)typeof(Config.csv_tables_parser).GetField("name_map", all).GetValue(null)).Clear();
+    }
+
     /// <summary>Boots the scene (Main by default) and runs the given seconds of frames.</summary>
     public static void Boot(string scene = "Main", float seconds = 8f, string saveDir = null)
     {
         EngineHost.LogOutput = null;
+        EngineHost.Reset();
+        ResetGame();
         Assert.True(EngineHost.Boot(ResourcesDir, saveDir ?? NewSaveDir(), scene));
         EngineHost.RunFor(seconds);
     }

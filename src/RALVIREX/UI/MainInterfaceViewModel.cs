@@ -89,6 +89,7 @@ namespace Ralvirex.UI
         public void Ranking()
         {
             Singleton<TDEvent>.Instance.AddEvent("点击进入排行榜（主界面）");
+            Leaderboards.ShowLeaderBoard();
         }
         /// <summary>
         /// Chapter info must be in GameModel before "ChapterLoad" is published, because

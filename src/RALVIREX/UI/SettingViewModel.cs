@@ -76,6 +76,7 @@ namespace Ralvirex.UI
         public void Restore()
         {
             Singleton<TDEvent>.Instance.AddEvent("点击恢复购买（设置界面）");
+            Payment.ReturnToBy();
         }
 
         /// <summary>

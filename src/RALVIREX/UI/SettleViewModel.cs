@@ -191,6 +191,7 @@ namespace Ralvirex.UI
         public void Ranking()
         {
             Singleton<TDEvent>.Instance.AddEvent("点击排行榜（结算界面）");
+            Leaderboards.ShowLeaderBoard();
         }
 
         public void Praise()
