@@ -93,8 +93,9 @@ namespace LorveRo
         /// <returns>准备完毕？</returns>
         public bool IsReady(string placementID)
         {
-            // Throws KeyNotFoundException for any ID that was not passed to Initialize.
-            return placements[placementID];
+            // An ID not passed to Initialize (yet) is not ready.
+            bool ready;
+            return placements.TryGetValue(placementID, out ready) && ready;
         }
 
         /// <summary>

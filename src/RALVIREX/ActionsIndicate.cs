@@ -61,10 +61,16 @@ namespace Ralvirex
 
         void Awake()
         {
+            MessageCenter<System.Object>.Instance.SubScription("CorrectId", RefreshActions);
+            MessageCenter<System.Object>.Instance.SubScription(MessageType.StartActonsIndicate.ToString(), StartAppearAnimator);
+            MessageCenter<System.Object>.Instance.SubScription(MessageType.UnLockBoxClick.ToString(), UnLcokBoxClickMessageHandel);
         }
 
         void OnDestroy()
         {
+            MessageCenter<System.Object>.Instance.UnSubScription("CorrectId", RefreshActions);
+            MessageCenter<System.Object>.Instance.UnSubScription(MessageType.StartActonsIndicate.ToString(), StartAppearAnimator);
+            MessageCenter<System.Object>.Instance.UnSubScription(MessageType.UnLockBoxClick.ToString(), UnLcokBoxClickMessageHandel);
         }
 
         void Update()

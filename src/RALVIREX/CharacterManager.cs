@@ -82,6 +82,9 @@ namespace Ralvirex
             else if (ActiveScene ==ScenesType.Scenes_2.ToString()) {
                 go.AddComponent<CharacterController>();
             }
+            else if (ActiveScene == nameof(ScenesType.Scene1Gold)) {
+                go.AddComponent<GoldAward.GoldCharacterController>();
+            }
             return go;
         }
 

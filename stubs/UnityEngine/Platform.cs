@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's device services: AndroidJavaClass/AndroidJavaObject (logged, default answers: billing unpaid), Social/Game Center (logged, success), WWW (real HTTP GET).
+// Stand-in for the Unity engine's device services: AndroidJavaClass/AndroidJavaObject (logged, default answers: billing unpaid), Social/Game Center (logged, success), Handheld (vibration, logged), WWW (real HTTP GET).
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -80,6 +80,12 @@ namespace UnityEngine
                 if (callback != null) callback(true);
             }
         }
+    }
+
+    /// <summary>The device's vibrator: each call is logged.</summary>
+    public static class Handheld
+    {
+        public static void Vibrate() { Debug.Log("[Handheld] Vibrate()"); }
     }
 
     /// <summary>An HTTP GET started at construction (through the standard HTTP proxy setting, HTTP_PROXY);

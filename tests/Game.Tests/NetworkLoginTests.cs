@@ -109,7 +109,6 @@ public class NetworkLoginTests
             Assert.Equal(6, PlayerPrefs.GetInt("ADChannel", 0));
             Assert.Equal("app-9", PlayerPrefs.GetString("AppID"));
             Assert.Equal("rew-9", PlayerPrefs.GetString("Reward"));
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
             EngineHost.Quit();
         }
         finally

@@ -21,7 +21,7 @@ namespace Ralvirex.GoldAward
             base.Awake();
             WaveAmount = 0;
             CsvChekPoint = csv_table.instance().get_info<d_checkpoint>(0);
-            GameModel.Instance.PauseTime = Time.deltaTime;
+            GameModel.Instance.PauseTime = Time.time;
         }
 
         protected override void Start()
@@ -40,7 +40,7 @@ namespace Ralvirex.GoldAward
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            GameModel.Instance.ResuseTime = Time.deltaTime;
+            GameModel.Instance.ResuseTime = Time.time;
         }
 
         protected override void StartGame(object sender, object args)

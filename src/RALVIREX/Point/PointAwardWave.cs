@@ -89,6 +89,9 @@ namespace Ralvirex.Point
                     }
                 }
                 Notification(false);
+                // The round ends on a miss: no more walls, and no second report from the missed wall's End.
+                StopCoroutine("Execute");
+                CallBack = null;
                 return;
             }
         }

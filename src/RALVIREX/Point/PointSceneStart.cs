@@ -19,7 +19,7 @@ namespace Ralvirex.Point
             WaveAmount = 0;
             // Only checkpoint row 1001 is read, so every score round uses the same settings.
             CsvCheckPoint = csv_table.instance().get_info<d_checkpoint>(1001);
-            GameModel.Instance.PauseTime = Time.deltaTime;
+            GameModel.Instance.PauseTime = Time.time;
         }
 
         protected override void Start()
@@ -39,7 +39,7 @@ namespace Ralvirex.Point
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            GameModel.Instance.ResuseTime = Time.deltaTime;
+            GameModel.Instance.ResuseTime = Time.time;
         }
 
         protected override void StartGame(object sender, object args)

@@ -114,15 +114,15 @@ namespace Ralvirex.UI
         }
 
         /// <summary>
-        /// A count of 1 means the ad was rewarded. The item id comes from the parent
-        /// ShopViewModel's row, so this view model must have a ShopViewModel parent.
+        /// A count of 1 means the ad was rewarded. The item id comes from the parent's item row:
+        /// the ShopViewModel's heart panel or the GetViewModel's dialog.
         /// </summary>
         private void RewardCallBack(int count)
         {
             if (count == 1)
             {          
-                ShopViewModel shopVM = (ShopViewModel)ParentViewModel;
-                Singleton<ItemHandel>.Instance.Add(shopVM.csv.id, csv.txt_num);
+                d_item item = ParentViewModel is GetViewModel getVM ? getVM.csv : ((ShopViewModel)ParentViewModel).csv;
+                Singleton<ItemHandel>.Instance.Add(item.id, csv.txt_num);
             }
         }
 

@@ -19,6 +19,7 @@ namespace Ralvirex.UI
         public override void Awake()
         {
             MessageCenter<UIText>.Instance.SubScription("Language", MessageHandle);
+            MessageCenter<object>.Instance.SubScription("GetInit", Init);
         }
         public override void OnEnable()
         {
@@ -27,6 +28,7 @@ namespace Ralvirex.UI
         public override void OnDestroy()
         {
             MessageCenter<UIText>.Instance.UnSubScription("Language", MessageHandle);
+            MessageCenter<object>.Instance.UnSubScription("GetInit", Init);
         }
 
         private void Init(object sender, object args)
