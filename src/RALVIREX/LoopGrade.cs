@@ -188,10 +188,10 @@ namespace Ralvirex{
 
         private void Receive(System.Object sender,System.Object args) {
             if ((bool)args) {
-                // Undoes the increment of a wave that is being replayed, so a revive does not
-                // count against loop.time.
-                GameModel.Instance.CurrentWaveAmount--;
                 if (GameModel.Instance.GameType == 2) {
+                    // Undoes the increment of a wave that is being replayed, so a revive does not
+                    // count against loop.time.
+                    GameModel.Instance.CurrentWaveAmount--;
                     Singleton<LorveRo.Audio.AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2002,true);
                 }
                 StartWave(true);

@@ -19,37 +19,120 @@ public class BonusTests
         return done();
     }
 
-    [Fact]
-    public void EndlessScoreCrossingTheIntervalPlaysTheScoreRoundAndResumesTheRun()
+    /// <summary>Starts an endless run and arms the score round as a wall passed at the interval does.</summary>
+    static void EndlessAtTheInterval()
     {
-        GameHost.Boot();
-        string lobby = Scene;
         GameHost.Click("Endless", 1f);
         GameModel.Instance.Score = GameModel.Instance.AwardPointScore - 10;
         GameModel.Instance.Score += 10;
-        Assert.Equal(ScenesType.Scene1Point, GameModel.Instance.EnterAwardScene);
+        Assert.True(RunUntil(() => Scene == "Scene1Point", 20f), "no score round, scene " + Scene);
+    }
 
-        // Hold the pose each wave asks for (the stick showing it: 2, 4, 6, 8 in endless mode).
-        int walls = 0;
-        MessageHandle pose = (s, a) =>
+    /// <summary>Runs the score round to its end; with a pose the player holds each wave's asked pose.
+    /// Returns how many times the round ended.</summary>
+    static int PlayScoreRound(bool pose)
+    {
+        int ends = 0;
+        MessageHandle ask = (s, a) =>
         {
             int i = GameModel.Instance.EndlessSkins.IndexOf(((ActionsData)a).id);
-            EngineHost.Touch("Stick" + (i * 2 + 2));
-            if (Scene == "Scene1Point") walls++;
-            Console.WriteLine("CorrectId " + Scene + " " + ((ActionsData)a).id + " t=" + Time.time + " score=" + GameModel.Instance.Score);
+            if (pose) EngineHost.Touch("Stick" + (i * 2 + 2));   // endless poses sit on sticks 2, 4, 6, 8
         };
-        MessageCenter<object>.Instance.SubScription("CorrectId", pose);
-        Assert.True(RunUntil(() => Scene == "Scene1Point", 20f), "no bonus round, scene " + Scene);
-        int before = GameModel.Instance.Score;
-        Assert.True(RunUntil(() => Scene == lobby, 60f), "no way back, scene " + Scene);
-        MessageCenter<object>.Instance.UnSubScription("CorrectId", pose);
+        MessageHandle end = (s, a) => ends++;
+        MessageCenter<object>.Instance.SubScription("CorrectId", ask);
+        MessageCenter<object>.Instance.SubScription(MessageType.TransitionsStandEffectDestroy.ToString(), end);
+        string lobby = GameModel.Instance.MainScene.ToString();
+        Assert.True(RunUntil(() => Scene == lobby, 60f), "no way back to " + lobby + ", scene " + Scene);
         EngineHost.Release();
-        Console.WriteLine(EngineHost.Screen().Substring(0, 300) + " score " + GameModel.Instance.Score + " before " + before);
-        Assert.Equal(3, walls);
-        Assert.True(GameModel.Instance.Score > before, GameModel.Instance.Score + " <= " + before);
-        EngineHost.RunFor(3f);
+        MessageCenter<object>.Instance.UnSubScription("CorrectId", ask);
+        MessageCenter<object>.Instance.UnSubScription(MessageType.TransitionsStandEffectDestroy.ToString(), end);
+        return ends;
+    }
+
+    [Fact]
+    public void ScoreRoundFromAnEndlessRunOnScene2MapAddsItsTotalAndTheRunGoesOn()
+    {
+        UnityEngine.Random.InitState(6);
+        GameHost.Boot();
+        EngineHost.Drag(-400);                        // to the other map: the run returns to its lobby scene
+        Assert.Equal(ScenesType.Scenes_2, GameModel.Instance.MainScene);
+        EndlessAtTheInterval();
+        float entered = Time.time;
+        int before = GameModel.Instance.Score;
+
+        Assert.Equal(1, PlayScoreRound(true));
+        Assert.Equal("Scenes_2", Scene);
+        int gained = GameModel.Instance.Score - before;
+        Assert.True(gained > 0 && gained % 10 == 0, "gained " + gained);
+        // The time spent in the round is taken out of the endless game time.
+        Assert.InRange(GameModel.Instance.ResuseTime - GameModel.Instance.PauseTime, Time.time - entered - 0.5f, Time.time - entered + 0.1f);
+
+        EngineHost.RunFor(3f);                         // the run goes on from the kept score
         Assert.NotNull(EngineHost.Find("LoopGrade"));
         Assert.Null(EngineHost.Find("MainInterface"));
+        Assert.True(GameModel.Instance.Score >= before + gained);
         NoErrors();
+    }
+
+    [Fact]
+    public void AMissEndsTheScoreRoundOnceWithNoScore()
+    {
+        for (int seed = 1; seed <= 3; seed++)
+        {
+            UnityEngine.Random.InitState(seed);
+            GameHost.Boot();
+            EndlessAtTheInterval();
+            int before = GameModel.Instance.Score;
+            Assert.Equal(1, PlayScoreRound(false));
+            Assert.Equal(before, GameModel.Instance.Score);
+            NoErrors();
+        }
+    }
+
+    [Fact]
+    public void GoldRoundStartedByNameAddsItsGoldAndGoesToTheLobby()
+    {
+        GameHost.Boot("Scene1Gold", 1f);
+        Assert.NotNull(EngineHost.Find("Hero").GetComponentInChildren<Ralvirex.GoldAward.GoldCharacterController>());
+        int gold = PlayerInfo.Instance.gold;
+        Assert.True(RunUntil(() => Scene != "Scene1Gold", 60f), "the gold round did not end");
+        Assert.Equal("SceneMain", Scene);
+        Assert.True(PlayerInfo.Instance.gold > gold, PlayerInfo.Instance.gold + " <= " + gold);
+        // The round ran from the boot (time 0) to the load of the lobby.
+        Assert.InRange(GameModel.Instance.ResuseTime - GameModel.Instance.PauseTime, Time.time - 0.5f, Time.time);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ASwipeInEitherLobbySwapsTheMapAndTheLight()
+    {
+        Color main = new Color(255 / 255f, 155 / 255f, 150 / 255f), second = new Color(172 / 255f, 178 / 255f, 244 / 255f);
+        string save = GameHost.NewSaveDir();
+        foreach (string lobby in new[] { "SceneMain", "Scenes_2" })
+        {
+            GameHost.Boot(saveDir: save);              // the boot alternates the two lobby scenes
+            Assert.Equal(lobby, Scene);
+            bool onMain = lobby == "SceneMain";
+            Assert.NotNull(EngineHost.Find(onMain ? "Map(Clone)" : "Scene2Map(Clone)"));
+
+            EngineHost.Drag(200);                      // shorter than a quarter of the screen: nothing
+            EngineHost.RunFor(1f);
+            Assert.Equal(lobby, GameModel.Instance.MainScene.ToString());
+
+            EngineHost.Drag(-400);
+            EngineHost.RunFor(1f);
+            Assert.Equal(onMain ? ScenesType.Scenes_2 : ScenesType.SceneMain, GameModel.Instance.MainScene);
+            Assert.NotNull(EngineHost.Find(onMain ? "Scene2Map(Clone)" : "Map(Clone)"));
+            Assert.Null(EngineHost.Find(onMain ? "Map(Clone)" : "Scene2Map(Clone)"));
+            Assert.Equal(onMain ? second : main, EngineHost.Find("Light1").GetComponent<Light>().color);
+            Assert.Equal(onMain, EngineHost.Find("Light2") != null);
+
+            EngineHost.Drag(400);                      // and back
+            EngineHost.RunFor(1f);
+            Assert.Equal(lobby, GameModel.Instance.MainScene.ToString());
+            Assert.NotNull(EngineHost.Find(onMain ? "Map(Clone)" : "Scene2Map(Clone)"));
+            NoErrors();
+            EngineHost.Quit();
+        }
     }
 }

@@ -99,8 +99,7 @@ public class NetworkLoginTests
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start(0).ToString());
         try
         {
-            EngineHost.LogOutput = null;
-            Assert.True(EngineHost.Boot(GameHost.ResourcesDir, GameHost.NewSaveDir()));
+            GameHost.Boot(seconds: 0);
             for (int i = 0; i < 2000 && PlayerPrefs.GetInt("ADChannel", 0) == 0; i++)
             {
                 EngineHost.Frame();

@@ -62,6 +62,8 @@ namespace Ralvirex.UI
             PlayerInfo.Instance.power += num;
             // The leftover seconds carry into the current period, so partial progress is not lost.
             durcation = durSeconds % FixedValue.PowerRecoverTime;
+            // The credited periods are used up: the next Init (focus and pause both call it) counts from here.
+            PlayerInfo.Instance.powerTime = times - (int)durcation * 1000;
             power = PlayerInfo.Instance.power;
         }
 

@@ -65,7 +65,7 @@ namespace Ralvirex.UI
             switch (msg)
             {
                 case "StartGame":
-                    Model.StartGame();
+                    Model.Endless();
                     break;
                 case "Setting":
                     Model.Setting();
