@@ -65,7 +65,7 @@ namespace Ralvirex.UI
             switch (msg)
             {
                 case "StartGame":
-                    Model.Endless();
+                    Model.StartGame();
                     break;
                 case "Setting":
                     Model.Setting();
