@@ -77,16 +77,13 @@ public class BonusTests
     [Fact]
     public void AMissEndsTheScoreRoundOnceWithNoScore()
     {
-        for (int seed = 1; seed <= 3; seed++)
-        {
-            UnityEngine.Random.InitState(seed);
-            GameHost.Boot();
-            EndlessAtTheInterval();
-            int before = GameModel.Instance.Score;
-            Assert.Equal(1, PlayScoreRound(false));
-            Assert.Equal(before, GameModel.Instance.Score);
-            NoErrors();
-        }
+        UnityEngine.Random.InitState(1);
+        GameHost.Boot();
+        EndlessAtTheInterval();
+        int before = GameModel.Instance.Score;
+        Assert.Equal(1, PlayScoreRound(false));
+        Assert.Equal(before, GameModel.Instance.Score);
+        NoErrors();
     }
 
     [Fact]

@@ -17,8 +17,7 @@ public class ConfigTablesTests
         EngineHost.SystemLanguage = SystemLanguage.ChineseTraditional;
         try
         {
-            string save = Path.Combine(Path.GetTempPath(), "config-tables-" + Guid.NewGuid().ToString("N"));
-            Assert.True(EngineHost.Boot(Path.Combine(AppContext.BaseDirectory, "Resources"), save, "Main"));
+            GameHost.Boot(seconds: 0);
 
             Assert.Equal("開", Util.GetTextById(1052));
             PlayerInfo.Instance.CurLanguage = (int)LanguageType.en_desc;

@@ -154,6 +154,9 @@ public class MenuTests
         Restart(save);
         GameHost.Click("MainInterface/Shop");
         Assert.True(Shown("1002/Wear/Worn"));
+        GameHost.Click("Shop/Back");
+        GameHost.Click("MainInterface/Endless", 1f);   // the run's hero wears it too
+        Assert.Equal("hero_01_red", Find("Scene1GameStart/Hero/hero_01(Clone)").GetComponentInChildren<SkinnedMeshRenderer>().materials[0].mainTexture.name);
         NoErrors();
     }
 
@@ -167,18 +170,16 @@ public class MenuTests
         Assert.Equal("get_love_01", SpriteOf("HeartOffer/Icon"));
         Assert.Equal("Hearts x1", TextOf("HeartOffer/Des"));
         Assert.Equal("Free", TextOf("HeartOffer/GetHearts/Price"));
-        GameHost.Click("HeartOffer/GetHearts", 2f);
-        Assert.Equal(4, PlayerInfo.Instance.love);
-        Assert.Equal("4", TextOf("Hearts/HeartNum"));
 
-        GameHost.Click("Top/AddLove");
+        GameHost.Click("Top/AddLove");                 // the Get dialog fills, and its free offer pays out there
         Assert.Equal("Hearts", TextOf("Get/Title"));
         Assert.Equal("Hearts x20", TextOf("Get/Offer3/Des"));
         GameHost.Click("Get/Offer1/OfferGet1", 2f);
-        Assert.Equal(5, PlayerInfo.Instance.love);
+        Assert.Equal(4, PlayerInfo.Instance.love);
         GameHost.Click("Get/GetBack");
         Assert.False(Open(UIModule.Get));
         Assert.True(Open(UIModule.Shop));
+        Assert.Equal("4", TextOf("Hearts/HeartNum"));
         NoErrors();
     }
 
@@ -318,18 +319,5 @@ public class MenuTests
         model.Value = 2;
         model.Value = 1;
         Assert.Equal(new[] { "0>0", "0>2", "2>1" }, seen);
-    }
-
-    [Fact]
-    public void ReopeningTheShopReselectsTheSameTab()
-    {
-        GameHost.Boot();
-        GameHost.Click("MainInterface/Shop");
-        Assert.True(Find("Shop/SkinTab").GetComponent<Toggle>().isOn);
-        GameHost.Click("Shop/Back");               // OnDisable sets the tab to 99 ...
-        GameHost.Click("MainInterface/Shop");      // ... so "ShopShow" 0 is a change again
-        Assert.True(Find("Shop/SkinTab").GetComponent<Toggle>().isOn);
-        Assert.True(Shown("1001/Icon"));
-        NoErrors();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
@@ -37,77 +38,51 @@ public class NetworkLoginTests
         return new NetworkClient(new NetworkProcessor(), new HashProcessor(), new SprotoProcessor(), adaptor);
     }
 
-    private static void Pump(NetworkClient client, Func<bool> done, Action each = null)
+    private static void Pump(NetworkClient client, Func<bool> done)
     {
         DateTime end = DateTime.Now.AddSeconds(10);
         while (!done() && DateTime.Now < end)
         {
             client.DispatchMessage();
-            if (each != null) each();
             Thread.Sleep(2);
         }
     }
 
-    [Fact]
-    public void LoginThenAdChannelFromTheServer()
+    /// <summary>Boots the game and runs frames (letting real time pass) until done() holds; returns the log.</summary>
+    private static string BootUntil(Func<string, bool> done)
     {
-        GameServer server = new GameServer { ChannelId = 6, AppId = "app-7", Interstitial = "int-7", Rewarded = "rew-7", Reserved = "res-7" };
-        int port = server.Start(0);
-        NetworkAdaptor adaptor;
-        NetworkClient client = NewClient(out adaptor);
-        try
+        GameHost.Boot(seconds: 0);
+        StringWriter log = new StringWriter();
+        EngineHost.LogOutput = log;
+        for (int i = 0; i < 2000 && !done(log.ToString()); i++)
         {
-            SprotoType.Advertisement.response answer = null;
-            NetworkException error = null;
-            client.RegisterResponse("Advertisement", rpc => answer = (SprotoType.Advertisement.response)rpc.responseObj);
-            client.RegisterException(e => error = e);
-            client.ConnectServer("127.0.0.1", port);
-            client.Authenticate();
-            bool sent = false;
-            Pump(client, () => answer != null || error != null, () =>
-            {
-                if (client.Authenticated && !sent)
-                {
-                    sent = true;
-                    client.AdRequest(11, "device-1", 0);
-                }
-            });
-
-            Assert.Null(error);
-            Assert.True(client.Authenticated);
-            Assert.NotNull(answer);
-            Assert.Equal(1, answer.error);
-            Assert.Equal(6, answer.channel.id);
-            Assert.Equal("app-7", answer.channel.appid);
-            Assert.Equal("int-7", answer.channel.interstitial);
-            Assert.Equal("rew-7", answer.channel.rewarded);
-            Assert.Equal("res-7", answer.channel.reserved);
+            EngineHost.Frame();
+            Thread.Sleep(2);
         }
-        finally
-        {
-            client.DisconnectServer();
-            adaptor.Destroy();
-            server.Stop();
-        }
+        return log.ToString();
     }
 
+    // The boot's AdvertisementManage logs in to the stand-in server on loopback (challenge, DH handshake,
+    // HMAC verify, then DES frames), asks for the ad channel, applies and saves it; InternetTime's request
+    // reaches the stand-in's time answer through the HTTP proxy setting.
     [Fact]
-    public void BootTakesTheAdChannelFromTheServerAndSavesIt()
+    public void BootLogsInTakesTheAdChannelFromTheServerAndSavesIt()
     {
-        GameServer server = new GameServer { ChannelId = 6, AppId = "app-9", Interstitial = "int-9", Rewarded = "rew-9" };
+        GameServer server = new GameServer { ChannelId = 6, AppId = "app-9", Interstitial = "int-9", Rewarded = "rew-9", Reserved = "res-9" };
         string closed = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", server.Start(0).ToString());
         try
         {
-            GameHost.Boot(seconds: 0);
-            for (int i = 0; i < 2000 && PlayerPrefs.GetInt("ADChannel", 0) == 0; i++)
-            {
-                EngineHost.Frame();
-                Thread.Sleep(2);
-            }
+            string log = BootUntil(l => PlayerPrefs.GetInt("ADChannel", 0) != 0 && l.Contains("year = "));
+            Assert.True(NetworkManager.Instance.Client.Authenticated);
             Assert.Equal(6, PlayerPrefs.GetInt("ADChannel", 0));
             Assert.Equal("app-9", PlayerPrefs.GetString("AppID"));
+            Assert.Equal("int-9", PlayerPrefs.GetString("Interstitial"));
             Assert.Equal("rew-9", PlayerPrefs.GetString("Reward"));
+            Assert.Equal("res-9", PlayerPrefs.GetString("Reserved"));
+            Assert.Contains("Vungle.init app-9", log);
+            Assert.Contains("year = " + DateTime.Now.Year + ", month = " + DateTime.Now.Month + ",", log);
+            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
             EngineHost.Quit();
         }
         finally
@@ -117,22 +92,18 @@ public class NetworkLoginTests
         }
     }
 
+    // Without the server the boot gets the network error and goes on with the built-in channel.
     [Fact]
-    public void UnreachableServerReportsHostUnreachable()
+    public void BootWithoutTheServerKeepsTheBuiltInChannel()
     {
-        int port = ClosedPort();
-        NetworkAdaptor adaptor;
-        NetworkClient client = NewClient(out adaptor);
-        NetworkException error = null;
-        client.RegisterException(e => error = e);
-        client.ConnectServer("127.0.0.1", port);
-        client.Authenticate();
-        Pump(client, () => error != null);
-        adaptor.Destroy();
-
-        Assert.NotNull(error);
-        Assert.Equal((int)NetworkErrors.Error_Host_Unreachable, error.ErrorNo);
-        Assert.False(client.Authenticated);
+        string log = BootUntil(l => l.Contains("update ad channel failed"));
+        Assert.Contains("update ad channel failed. network error:Error_Host_Unreachable", log);
+        Assert.False(NetworkManager.Instance.Client.Authenticated);
+        Assert.Equal(0, PlayerPrefs.GetInt("ADChannel", 0));
+        EngineHost.RunFor(1f);
+        Assert.True(LorveRo.Singleton<LorveRo.AdShow>.Instance.RewardIsReady());
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        EngineHost.Quit();
     }
 
     [Fact]

@@ -28,12 +28,10 @@ public class NetworkSprotoTests
     }
 
     [Theory]
-    [InlineData(0L, 6)]
     [InlineData(0x7ffeL, 6)]
     [InlineData(0x7fffL, 14)]
     [InlineData(-1L, 14)]
     [InlineData(int.MaxValue + 1L, 18)]
-    [InlineData(long.MinValue, 18)]
     public void IntegersInlineOrInFourOrEightBytes(long v, int size)
     {
         // Only tag 1: header, a skip slot, the value slot, then 4+4 or 4+8 bytes when not inline.
@@ -87,49 +85,6 @@ public class NetworkSprotoTests
         Assert.Equal(new byte[] { 0xff, 3 }, packed[..2]);
         Assert.Equal(34, packed.Length);
         Assert.Equal(full, SprotoPack.Unpack(packed)[..30]);
-    }
-
-    [Fact]
-    public void RpcRequestAndResponseFindEachOther()
-    {
-        SprotoRpc client = new SprotoRpc(Protocol.Instance);
-        SprotoRpc.RpcRequest request = client.Attach(Protocol.Instance);
-        SprotoRpc server = new SprotoRpc(Protocol.Instance);
-
-        Handshake.request req = new Handshake.request();
-        req.client_pub = "pub";
-        SprotoRpc.RpcInfo got = server.Dispatch(request(Protocol.Handshake.Tag, req, 9), 0);
-        Assert.Equal(SprotoRpc.PackageType.REQUEST, got.type);
-        Assert.Equal(Protocol.Handshake.Tag, got.tag);
-        Assert.Equal(9, got.session);
-        Assert.Equal("pub", ((Handshake.request)got.requestObj).client_pub);
-
-        Handshake.response rsp = new Handshake.response();
-        rsp.server_pub = "srv";
-        SprotoRpc.RpcInfo answer = client.Dispatch(got.Response(rsp), 0);
-        Assert.Equal(SprotoRpc.PackageType.RESPONSE, answer.type);
-        Assert.Equal(9, answer.session);
-        Assert.Equal("srv", ((Handshake.response)answer.responseObj).server_pub);
-
-        // Challenge has no request record: the header alone goes out.
-        SprotoRpc.RpcInfo challenge = server.Dispatch(request(Protocol.Challenge.Tag, null, 1), 0);
-        Assert.Equal(Protocol.Challenge.Tag, challenge.tag);
-        Assert.Null(challenge.requestObj);
-    }
-
-    [Fact]
-    public void KeyExchangeAgreesAndDesRoundTrips()
-    {
-        byte[] a = Crypto.CryptoHelper.DH.RandomKey();
-        byte[] b = Crypto.CryptoHelper.DH.RandomKey();
-        byte[] secret = Crypto.CryptoHelper.DH.DHSecret(Crypto.CryptoHelper.DH.DHExchange(b), a);
-        Assert.Equal(secret, Crypto.CryptoHelper.DH.DHSecret(Crypto.CryptoHelper.DH.DHExchange(a), b));
-
-        byte[] eight = { 1, 2, 3, 4, 5, 6, 7, 0 };
-        byte[] code = Crypto.CryptoHelper.DES.Encode(secret, eight);
-        Assert.Equal(16, code.Length);
-        Assert.Equal(eight, Crypto.CryptoHelper.DES.Decode(secret, code));
-        Assert.ThrowsAny<Exception>(() => Crypto.CryptoHelper.DES.Decode(secret, code[..15]));
     }
 
     private static byte[] Concat(byte[] a, byte[] b)

@@ -27,6 +27,13 @@ public class PlatformTests
         return log.ToString().Split('\n').Count(l => l.Contains(text));
     }
 
+    /// <summary>A purchase asked for, then the store's answer by method name on the Payment object.</summary>
+    private static void Buy(string product)
+    {
+        Payment.Pay(product, 6);
+        Object.FindObjectOfType<Payment>().gameObject.SendMessage("PayResult", product);
+    }
+
     private static void NoErrors()
     {
         Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
@@ -49,13 +56,6 @@ public class PlatformTests
         Assert.False(Singleton<AdShow>.Instance.RewardIsReady());
         EngineHost.RunFor(0.6f);
         Assert.True(Singleton<AdShow>.Instance.RewardIsReady());
-
-        // Revive without hearts: the ad button plays a rewarded ad for two hearts.
-        PlayerInfo.Instance.love = 0;
-        Singleton<LorveRo.UI.UIManager>.Instance.ShowUI(LorveRo.UI.UIModule.Revive);
-        EngineHost.RunFor(0.2f);
-        GameHost.Click("Revive/AdAdd", 0.1f);
-        Assert.Equal(2, PlayerInfo.Instance.love);
         NoErrors();
     }
 
@@ -80,7 +80,7 @@ public class PlatformTests
         Assert.NotNull(EngineHost.Find("Revive"));
 
         // The "RemoveAd" product: saved, the remove-ad entries hidden, no more interstitials.
-        Payment.Execute("ralvirex_400001");
+        Buy("ralvirex_400001");
         Assert.Equal(1, PlayerInfo.Instance.RemoveAdFlag);
         for (int i = 0; i < 30; i++)
         {
@@ -120,33 +120,24 @@ public class PlatformTests
         NoErrors();
     }
 
-    [Theory]
-    [InlineData("ralvirex_200002", 1550, 0, 0)]
-    [InlineData("ralvirex_200003", 3150, 0, 0)]
-    [InlineData("ralvirex_300003", 0, 35, 0)]
-    [InlineData("ralvirex_100002", 0, 0, 50)]
-    [InlineData("ralvirex_100003", 0, 0, 250)]
-    [InlineData("ralvirex_200001", 0, 0, 0)]
-    public void ExecuteGrantsEachProduct(string product, int gold, int love, int power)
-    {
-        GameHost.Boot(seconds: 1f);
-        PlayerInfo p = PlayerInfo.Instance;
-        int[] before = { p.gold, p.love, p.power };
-        Payment.Execute(product);
-        Assert.Equal(new[] { before[0] + gold, before[1] + love, before[2] + power }, new[] { p.gold, p.love, p.power });
-    }
-
+    // Payment.Execute's kinds of product, each sent as the store does: gold, power, a product that grants
+    // nothing, and a skin that is granted once with one more power limit (hearts: the billing test).
     [Fact]
-    public void ASkinProductIsGrantedOnceWithOnePowerLimit()
+    public void PayResultGrantsEachKindOfProduct()
     {
         GameHost.Boot(seconds: 1f);
         PlayerInfo p = PlayerInfo.Instance;
-        int limit = p.powerLimit;
+        int gold = p.gold, love = p.love, power = p.power, limit = p.powerLimit;
+        Buy("ralvirex_200002");
+        Buy("ralvirex_100002");
+        Buy("ralvirex_200001");
+        Assert.Equal(new[] { gold + 1550, love, power + 50 }, new[] { p.gold, p.love, p.power });
         Assert.False(p.SkinIsHave(1002));
-        Payment.Execute("ralvirex_500101");
-        Payment.Execute("ralvirex_500101");
+        Buy("ralvirex_500101");
+        Buy("ralvirex_500101");
         Assert.True(p.SkinIsHave(1002));
         Assert.Equal(limit + 1, p.powerLimit);
+        NoErrors();
     }
 
     [Fact]
