@@ -15,8 +15,6 @@ namespace UnityEngine
         ChineseTraditional = 41, Unknown = 42
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-
     public static class Application
     {
         internal static string s_PersistentDataPath = ".";
@@ -24,26 +22,16 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return s_PersistentDataPath; } }
         public static string dataPath { get { return s_PersistentDataPath; } }
-        public static string temporaryCachePath { get { return s_PersistentDataPath; } }
-        public static string streamingAssetsPath { get { return Resources.s_Root; } }
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
-        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "com.game"; } }
-        public static string productName { get { return "Game"; } }
-        public static string unityVersion { get { return "5.6.0f3"; } }
 
         /// <summary>Asks the host to quit after the current frame.</summary>
         public static void Quit() { EngineHost.QuitRequested = true; }
-
-        public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
         internal static void EngineReset()
         {
@@ -63,8 +51,5 @@ namespace UnityEngine
                 return Convert.ToHexString(h).ToLowerInvariant();
             }
         }
-        public static string deviceModel { get { return "Stand-in device"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string operatingSystem { get { return "Android OS 7.0"; } }
     }
 }

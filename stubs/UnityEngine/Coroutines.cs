@@ -65,7 +65,6 @@ namespace UnityEngine
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_Progress; } }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 

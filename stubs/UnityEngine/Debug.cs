@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
 
         private static void Write(string prefix, object message)
         {

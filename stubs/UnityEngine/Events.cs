@@ -45,12 +45,6 @@ namespace UnityEngine.Events
             listeners.Remove(call);
         }
 
-        /// <summary>Removes the listeners added by code (the prefab's stay, as in Unity).</summary>
-        public void RemoveAllListeners()
-        {
-            if (listeners != null) listeners.Clear();
-        }
-
         protected void InvokePersistent(object[] values)
         {
             if (calls == null) return;

@@ -46,8 +46,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
@@ -260,22 +258,6 @@ namespace UnityEngine
             foreach (GameObject go in Runtime.AllSceneObjects())
                 if (go.name == name && go.activeInHierarchy) return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> r = new List<GameObject>();
-            foreach (GameObject go in Runtime.AllSceneObjects())
-                if (go.tag == tag && go.activeInHierarchy) r.Add(go);
-            return r.ToArray();
         }
     }
 }

@@ -11,10 +11,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get { return s_Position; } }
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static int touchCount { get { return 0; } }
-        public static bool anyKey { get { return s_Held; } }
-        public static bool anyKeyDown { get { return s_Down; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
@@ -45,14 +41,5 @@ namespace UnityEngine
     {
         public static int width { get { return 1242; } }
         public static int height { get { return 2208; } }
-        public static float dpi { get { return 401f; } }
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 }

@@ -8,16 +8,12 @@ namespace UnityEngine
     public class Object
     {
         [NonSerialized] private string m_Name;
-        [NonSerialized] private readonly int m_InstanceID = ++s_LastID;
-        private static int s_LastID;
 
         /// <summary>For a Component this is its GameObject's name, as in Unity.</summary>
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
         /// <summary>True once Destroy has taken effect; a destroyed object compares equal to null.</summary>
         [NonSerialized] internal bool destroyed;
-
-        public int GetInstanceID() { return m_InstanceID; }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -153,8 +149,6 @@ namespace UnityEngine
         /// <summary>OnEnable has run and OnDisable not since: the Behaviour takes part in the frame loop.</summary>
         [NonSerialized] internal bool enabledState;
 
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
-
         /// <summary>Called by the frame loop each frame on every enabled Behaviour of an active object
         /// (for engine components such as Animator that run without a MonoBehaviour's Update).</summary>
         internal virtual void EngineUpdate(float deltaTime) { }
@@ -167,10 +161,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [NonSerialized] internal bool started;
-
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) { Debug.Log(message); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
 

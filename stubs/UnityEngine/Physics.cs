@@ -8,7 +8,6 @@ namespace UnityEngine
         public Vector3 origin { get; set; }
         public Vector3 direction { get; set; }
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public struct RaycastHit
@@ -18,42 +17,17 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-    }
-
-    public class MeshCollider : Collider { }
-
-    public class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
     }
 
     public static class Physics
@@ -79,8 +53,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Hit(out hitInfo); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Hit(out hitInfo); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Hit(out hitInfo); }
-
-        public static RaycastHit[] RaycastAll(Ray ray) { return Hit(out RaycastHit h) ? new[] { h } : new RaycastHit[0]; }
 
         internal static void EngineReset() { s_PointerCollider = null; }
     }

@@ -45,10 +45,6 @@ namespace UnityEngine
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
-        public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); }
-        public static void DeleteAll() { s_Store = new Store(); }
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);

@@ -158,8 +158,6 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { colors[name] = value; }
 
-        /// <summary>An unset colour reads white, the shaders' default.</summary>
-        public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
     }
 
     public class Renderer : Component

@@ -37,12 +37,6 @@ namespace UnityEngine
             return key == file ? Load(path, asked) : asset;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-
-        public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Complete(); return op; }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
         private static Object LoadFile(string file, Type asked)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();

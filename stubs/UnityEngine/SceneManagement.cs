@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: SceneManagement (scenes are the prefab lists Resources/Scenes/<name>.txt), ScriptableObject, TextAsset.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -33,15 +32,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_Name; } }
         public string path { get { return "Scenes/" + m_Name; } }
-        public int buildIndex { get { return -1; } }
-        public bool isLoaded { get { return m_Name != null; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
-        public bool IsValid() { return m_Name != null; }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return Runtime.roots.Where(g => !g.destroyed && !g.dontDestroyOnLoad).ToArray();
-        }
 
         public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
@@ -54,8 +44,6 @@ namespace UnityEngine.SceneManagement
         private static Scene s_Active;
         private static int s_Handles;
         private static readonly List<KeyValuePair<string, AsyncOperation>> s_Pending = new List<KeyValuePair<string, AsyncOperation>>();
-
-        public static int sceneCount { get { return 1; } }
 
         public static Scene GetActiveScene() { return s_Active; }
 
@@ -104,7 +92,6 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject root in Runtime.roots.ToArray())
                 if (!root.dontDestroyOnLoad) Object.DestroyImmediate(root);
             s_Active = new Scene { m_Name = sceneName, m_Handle = ++s_Handles };
-            Time.LevelLoaded();
             List<GameObject> created = new List<GameObject>();
             Runtime.holdActivation = true;
             try

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         internal static double s_Time;
         private static double s_Unscaled;
-        private static double s_LevelLoad;
         private static float s_Delta;
         private static float s_UnscaledDelta;
         private static int s_Frame;
@@ -15,13 +14,7 @@ namespace UnityEngine
         public static float time { get { return (float)s_Time; } }
         public static float deltaTime { get { return s_Delta; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
-        public static float unscaledDeltaTime { get { return s_UnscaledDelta; } }
-        public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)(s_Time - s_LevelLoad); } }
-        public static float smoothDeltaTime { get { return s_Delta; } }
-        public static float fixedTime { get { return (float)s_Time; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get { return s_Frame; } }
 
@@ -37,11 +30,9 @@ namespace UnityEngine
             s_Frame++;
         }
 
-        internal static void LevelLoaded() { s_LevelLoad = s_Time; }
-
         internal static void EngineReset()
         {
-            s_Time = s_Unscaled = s_LevelLoad = 0; s_Delta = s_UnscaledDelta = 0; s_Frame = 0;
+            s_Time = s_Unscaled = 0; s_Delta = s_UnscaledDelta = 0; s_Frame = 0;
             timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }

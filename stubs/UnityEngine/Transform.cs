@@ -63,11 +63,6 @@ namespace UnityEngine
 
         private List<Transform> Siblings { get { return m_Parent != null ? m_Parent.m_Children : null; } }
 
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Runtime.roots.IndexOf(gameObject);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent != null)
@@ -80,19 +75,7 @@ namespace UnityEngine
                 Runtime.roots.Insert(Math.Max(0, Math.Min(index, Runtime.roots.Count)), gameObject);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent) if (ReferenceEquals(t, p)) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray()) c.SetParent(null);
-        }
 
         /// <summary>Finds a child by name or path ("A/B"), inactive ones too.</summary>
         public Transform Find(string n)
@@ -110,13 +93,10 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n) { return Find(n); }
-
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
         // ---- placement ----
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
         public Vector3 localEulerAngles
@@ -173,7 +153,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
@@ -205,7 +184,6 @@ namespace UnityEngine
             get { return new Vector2(m_LocalPosition.x, m_LocalPosition.y); }
             set { m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 offsetMin { get; set; }
@@ -221,13 +199,5 @@ namespace UnityEngine
                 return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
             }
         }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            Vector2 s = sizeDelta;
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, s.y) : new Vector2(s.x, size);
-        }
-
-        public enum Axis { Horizontal = 0, Vertical = 1 }
     }
 }

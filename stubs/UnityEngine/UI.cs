@@ -186,11 +186,9 @@ namespace UnityEngine.UI
 
         [SerializeField] private ScaleMode m_UiScaleMode;
         [SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
-        [SerializeField] private float m_MatchWidthOrHeight;
 
         public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
         public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
     }
 
     public class GraphicRaycaster : UIBehaviour

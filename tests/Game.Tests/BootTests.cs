@@ -13,6 +13,9 @@ public class BootTests
         string first = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         Assert.Contains(first, new[] { "SceneMain", "Scenes_2" });
         Assert.NotNull(EngineHost.Find("MainInterface"));
+        AudioSource bgm = Singleton<LorveRo.Audio.AudioManager>.Instance.BgmSource;
+        Assert.True(bgm.isPlaying);
+        Assert.Equal(Singleton<LorveRo.Audio.AudioManager>.Instance.GetSoundPath(201001), "Audio/UIInterface/" + bgm.clip.name);
         Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
         EngineHost.Quit();
 

@@ -52,14 +52,17 @@ public class NetworkLoginTests
     private static string BootUntil(Func<string, bool> done)
     {
         GameHost.Boot(seconds: 0);
-        StringWriter log = new StringWriter();
+        // The network's worker thread logs too: writes lock the synchronized writer, and so does each read.
+        StringWriter text = new StringWriter();
+        TextWriter log = TextWriter.Synchronized(text);
         EngineHost.LogOutput = log;
-        for (int i = 0; i < 2000 && !done(log.ToString()); i++)
+        Func<string> read = () => { lock (log) return text.ToString(); };
+        for (int i = 0; i < 2000 && !done(read()); i++)
         {
             EngineHost.Frame();
             Thread.Sleep(2);
         }
-        return log.ToString();
+        return read();
     }
 
     // The boot's AdvertisementManage logs in to the stand-in server on loopback (challenge, DH handshake,
