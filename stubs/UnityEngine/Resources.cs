@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resources.Load from the resources folder (TextAsset, prefab descriptions, ScriptableObjects, blank placeholders; see FORMATS).
+// Stand-in for the Unity engine: Resources.Load from the resources folder (TextAsset, prefab descriptions, ScriptableObjects, blank placeholders).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -124,7 +124,13 @@ namespace UnityEngine
         internal static void EngineReset() { s_Cache.Clear(); s_Files.Clear(); }
     }
 
-    /// <summary>Reads prefab descriptions and ScriptableObject descriptions (JSON, see FORMATS) into assets.</summary>
+    /// <summary>Reads prefab descriptions and ScriptableObject descriptions (JSON) into assets.
+    /// A prefab: { "name", "active", "tag", "layer", "components": [ { "type": class name, "enabled",
+    /// "fields": { field or property: value } } ], "children": [ prefab... ] } (the Transform is implicit;
+    /// list "RectTransform" to have one). A value is a number, string, enum name, bool, array, or an
+    /// object for a struct / [Serializable] class; "#path" names an object of the same prefab by child
+    /// path from the root (or from the component's own object), as a GameObject or the field's component
+    /// type; "@path" is an asset loaded by Resources path. A ScriptableObject: { "type", "fields" }.</summary>
     internal static class PrefabLoader
     {
         private static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
