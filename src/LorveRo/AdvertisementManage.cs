@@ -105,8 +105,10 @@ namespace LorveRo
                 case AdChannel.UnityAds:
                     break;
                 case AdChannel.Vungle:
-                    // Only Vungle creates an integration, and each call adds a new one. For other
-                    // channels Ad keeps its previous value.
+                    // Only Vungle creates an integration; a new one replaces the previous one, whose
+                    // SDK event handlers would otherwise report each ad twice. For other channels Ad
+                    // keeps its previous value.
+                    if (null != this.Ad) Destroy((VungleIntegration)this.Ad);
                     this.Ad = this.gameObject.AddComponent<VungleIntegration>();
                     break;
                 case AdChannel.AppLovin:
@@ -277,6 +279,9 @@ namespace LorveRo
                 // The channel id is cast through int to AdChannel, so the ids in the reply must
                 // match the enum values.
                 this.Initialzie((AdChannel)((int)response.channel.id), response.channel.appid, response.channel.interstitial, response.channel.rewarded, response.channel.reserved);
+                // The SDK's init loads the rewarded ad; the interstitial is loaded here, as
+                // Permanent.Start does for the built-in channel.
+                Request(AdType.Interstitial);
                 WriteTChannel();
             }
         }

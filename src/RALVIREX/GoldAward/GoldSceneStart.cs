@@ -21,7 +21,8 @@ namespace Ralvirex.GoldAward
             base.Awake();
             WaveAmount = 0;
             CsvChekPoint = csv_table.instance().get_info<d_checkpoint>(0);
-            GameModel.Instance.PauseTime = Time.time;
+            // Earlier rounds' time is carried over, so ResuseTime - PauseTime stays the whole time spent in rounds.
+            GameModel.Instance.PauseTime = Time.time - (GameModel.Instance.ResuseTime - GameModel.Instance.PauseTime);
         }
 
         protected override void Start()

@@ -19,7 +19,8 @@ namespace Ralvirex.Point
             WaveAmount = 0;
             // Only checkpoint row 1001 is read, so every score round uses the same settings.
             CsvCheckPoint = csv_table.instance().get_info<d_checkpoint>(1001);
-            GameModel.Instance.PauseTime = Time.time;
+            // Earlier rounds' time is carried over, so ResuseTime - PauseTime stays the whole time spent in rounds.
+            GameModel.Instance.PauseTime = Time.time - (GameModel.Instance.ResuseTime - GameModel.Instance.PauseTime);
         }
 
         protected override void Start()

@@ -60,6 +60,7 @@ namespace Ralvirex.UI
             if (GameModel.Instance.GameType == 2)
             {
                 Score.Value = GameModel.Instance.Score;
+                ScoreAchieve(Score.Value);
                 Process.Value = 0;
                 HistoryProcessRecord.Value = 0;
                 HistoryScoreRecord.Value = Singleton<PlayerInfo>.Instance.scoreRecord;
