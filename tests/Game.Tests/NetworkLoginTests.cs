@@ -84,6 +84,15 @@ public class NetworkLoginTests
             Assert.Equal("rew-9", PlayerPrefs.GetString("Reward"));
             Assert.Equal("res-9", PlayerPrefs.GetString("Reserved"));
             Assert.Contains("Vungle.init app-9", log);
+            // The server's channel replaces the built-in integration: its interstitial is loaded and a
+            // rewarded ad gives its reward once.
+            EngineHost.RunFor(0.1f);
+            LorveRo.AdShow ads = LorveRo.Singleton<LorveRo.AdShow>.Instance;
+            Assert.True(ads.InterstitialIsReady());
+            int rewards = 0;
+            ads.SetRewardCallBack(count => rewards += count);
+            ads.RewardPlay();
+            Assert.Equal(1, rewards);
             Assert.Contains("year = " + DateTime.Now.Year + ", month = " + DateTime.Now.Month + ",", log);
             Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
             EngineHost.Quit();

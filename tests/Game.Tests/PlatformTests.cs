@@ -150,7 +150,11 @@ public class PlatformTests
         GameHost.Click("Ranking");
         Assert.Equal(1, Count(log, "currentActivity.showLeaderboard()"));
 
-        AchieveBoard.Endless1000Achieve();
+        // An endless run's results with a score over 1000 report both score achievements.
+        GameHost.Click("Endless", 1f);
+        GameModel.Instance.Score = 1200;
+        Singleton<LorveRo.UI.UIManager>.Instance.ShowUI(LorveRo.UI.UIModule.Settle);
+        Assert.Equal(1, Count(log, "[Social] ReportProgress(GOOGLE_ACHIEVEMENT_ENDLESS_500, 100)"));
         Assert.Equal(1, Count(log, "[Social] ReportProgress(GOOGLE_ACHIEVEMENT_ENDLESS_1000, 100)"));
         // The skin collection unlocks at seven skins, counted in the second argument.
         AchieveBoard.SkinCollectAchieve(1, 6);
