@@ -119,10 +119,9 @@ namespace Ralvirex
                     SetNomalColor(meshRenderers[i * 2 + 1]);
                 }
 
-                var type = GameModel.Instance.EnterAwardScene;
-                // With no bonus scene armed (every endless start) new skins are rolled; otherwise
-                // the stored ones are reused.
-                if (type == ScenesType.None)
+                // A run starts with score 0 and rolls new skins; a bonus scene or the return from
+                // one reuses the stored ones.
+                if (GameModel.Instance.Score == 0)
                 {
                     EndlessSkins();
                 }

@@ -19,13 +19,23 @@ public class BonusTests
         return done();
     }
 
-    /// <summary>Starts an endless run and arms the score round as a wall passed at the interval does.</summary>
-    static void EndlessAtTheInterval()
+    /// <summary>The poses shown on the endless sticks 2, 4, 6, 8.</summary>
+    static string Sticks()
+    {
+        return string.Join(",", Array.ConvertAll(new[] { 2, 4, 6, 8 },
+            n => EngineHost.Find("Stick" + n).GetComponent<MeshRenderer>().materials[1].mainTexture.name));
+    }
+
+    /// <summary>Starts an endless run and arms the score round as a wall passed at the interval does.
+    /// Returns the run's poses.</summary>
+    static string EndlessAtTheInterval()
     {
         GameHost.Click("Endless", 1f);
+        string sticks = Sticks();
         GameModel.Instance.Score = GameModel.Instance.AwardPointScore - 10;
         GameModel.Instance.Score += 10;
         Assert.True(RunUntil(() => Scene == "Scene1Point", 20f), "no score round, scene " + Scene);
+        return sticks;
     }
 
     /// <summary>Runs the score round to its end; with a pose the player holds each wave's asked pose.
@@ -56,7 +66,8 @@ public class BonusTests
         GameHost.Boot();
         EngineHost.Drag(-400);                        // to the other map: the run returns to its lobby scene
         Assert.Equal(ScenesType.Scenes_2, GameModel.Instance.MainScene);
-        EndlessAtTheInterval();
+        string sticks = EndlessAtTheInterval();
+        Assert.Equal(sticks, Sticks());                // the round asks for the run's poses
         float entered = Time.time;
         int before = GameModel.Instance.Score;
 
@@ -71,6 +82,7 @@ public class BonusTests
         Assert.NotNull(EngineHost.Find("LoopGrade"));
         Assert.Null(EngineHost.Find("MainInterface"));
         Assert.True(GameModel.Instance.Score >= before + gained);
+        Assert.Equal(sticks, Sticks());
         NoErrors();
     }
 
