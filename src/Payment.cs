@@ -119,7 +119,6 @@ public class Payment : MonoBehaviour
                 }
                 break;
             case "ralvirex_400001":
-                PlayerInfo.Instance.RemoveAdFlag = 1;
                 MessageCenter<object>.Instance.Publisher("RemoveAd", null, 1);
                 break;
         }

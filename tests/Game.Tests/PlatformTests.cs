@@ -79,8 +79,12 @@ public class PlatformTests
         EngineHost.RunFor(0.1f);
         Assert.NotNull(EngineHost.Find("Revive"));
 
-        // The "RemoveAd" product: saved, the remove-ad entries hidden, no more interstitials.
+        // The "RemoveAd" product bought from Settings: saved, the remove-ad entries hidden, no more interstitials.
+        Singleton<LorveRo.UI.UIManager>.Instance.ShowUI(LorveRo.UI.UIModule.Setting);
+        EngineHost.RunFor(0.2f);
+        Assert.NotNull(EngineHost.Find("Setting/PopUpAd"));
         Buy("ralvirex_400001");
+        EngineHost.RunFor(0.2f);
         Assert.Equal(1, PlayerInfo.Instance.RemoveAdFlag);
         for (int i = 0; i < 30; i++)
         {
@@ -88,8 +92,6 @@ public class PlatformTests
             Assert.False((bool)playAd.Invoke(hero, null));
         }
         Assert.Equal(played, Count(log, "Vungle.playAd " + Interstitial));
-        Singleton<LorveRo.UI.UIManager>.Instance.ShowUI(LorveRo.UI.UIModule.Setting);
-        EngineHost.RunFor(0.2f);
         Assert.NotNull(EngineHost.Find("Setting/Restore"));
         Assert.Null(EngineHost.Find("Setting/PopUpAd"));
     }
