@@ -121,7 +121,8 @@ namespace Ralvirex.UI
         {
             if (count == 1)
             {          
-                d_item item = ParentViewModel is GetViewModel getVM ? getVM.csv : ((ShopViewModel)ParentViewModel).csv;
+                GetViewModel getVM = ParentViewModel as GetViewModel;
+                d_item item = getVM != null ? getVM.csv : ((ShopViewModel)ParentViewModel).csv;
                 Singleton<ItemHandel>.Instance.Add(item.id, csv.txt_num);
             }
         }

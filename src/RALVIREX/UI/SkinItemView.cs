@@ -104,9 +104,8 @@ namespace Ralvirex.UI
             }
             payTrans.gameObject.SetActive(true);
             adTrans.gameObject.SetActive(false);
-            // Needs a Text somewhere under the shown child, or this throws; the buy button itself may be
-            // hidden (an owned skin), so inactive children are searched too.
-            payTrans.GetComponentInChildren<Text>(true).text = cost;
+            // Needs a Text somewhere under the shown child, or this throws.
+            payTrans.GetComponentInChildren<Text>().text = cost;
         }
 
         /// <summary>
