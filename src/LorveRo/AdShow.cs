@@ -24,8 +24,8 @@ namespace LorveRo
                 advertisement = go.AddComponent<AdvertisementManage>();
             }
             
-            // Every Init call reinitialises with the fixed Vungle ids, which adds another
-            // integration component to the same object.
+            // Every Init call reinitialises with the fixed Vungle ids, which replaces the
+            // integration component on the same object.
             advertisement.Initialzie(AdChannel.Vungle, "YOUR_VUNGLE_APP_ID", "YOUR_VUNGLE_INTERSTITIAL_PLACEMENT_ID", "YOUR_VUNGLE_REWARD_PLACEMENT_ID", string.Empty);                                              
         }
 

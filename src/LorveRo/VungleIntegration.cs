@@ -14,6 +14,11 @@ namespace LorveRo
         // Dictionary of placementID, isReady
         private Dictionary<string, bool> placements = new Dictionary<string, bool>();
         private ADStatusCallback StatusCallback;
+        // The SDK's events are static: the handlers added in Initialize end with this component.
+        private Action<string> adStarted;
+        private Action<string, AdFinishedEventArgs> adFinished;
+        private Action<string, bool> adPlayable;
+        private Action initialized;
 
         /// <summary>
         /// 初始化
@@ -36,14 +41,14 @@ namespace LorveRo
             var placementArrary = new string[placements.Keys.Count];
             placements.Keys.CopyTo(placementArrary, 0);
 
-            Vungle.onAdStartedEvent += placementID =>
+            Vungle.onAdStartedEvent += adStarted = placementID =>
             {
                 Debuger.LogFormat("Ad:{0} is starting! Pause your game animation or sound here.", placementID);
             };
 
             // Every finished ad is reported, and only a completed view counts as success, so a
             // skipped rewarded ad reports PlayFailed.
-            Vungle.onAdFinishedEvent += (placementID, args) =>
+            Vungle.onAdFinishedEvent += adFinished = (placementID, args) =>
             {
                 if (args.IsCompletedView)
                 {
@@ -56,7 +61,7 @@ namespace LorveRo
                 Debuger.LogFormat("Ad finished, placementID:{0} was call to action clicked:{1} is completed view:{2}", placementID, args.WasCallToActionClicked, args.IsCompletedView);
             };
 
-            Vungle.adPlayableEvent += (placementID, playable) =>
+            Vungle.adPlayableEvent += adPlayable = (placementID, playable) =>
             {
                 // Flags are only ever set from this event, so IsReady stays false until the SDK
                 // reports the placement as playable.
@@ -66,7 +71,7 @@ namespace LorveRo
 
             // Handlers are attached before init so that no early SDK event arrives without a
             // listener.
-            Vungle.onInitializeEvent += () =>
+            Vungle.onInitializeEvent += initialized = () =>
             {
                 StatusCallback(ADStatus.InitializationSuccessful, null);
                 // A rewarded ad is requested as soon as the SDK is up, so one can be loaded before
@@ -75,6 +80,14 @@ namespace LorveRo
             };
 
             Vungle.init(appID, placementArrary);
+        }
+
+        void OnDestroy()
+        {
+            Vungle.onAdStartedEvent -= adStarted;
+            Vungle.onAdFinishedEvent -= adFinished;
+            Vungle.adPlayableEvent -= adPlayable;
+            Vungle.onInitializeEvent -= initialized;
         }
 
         /// <summary>

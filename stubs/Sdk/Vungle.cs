@@ -1,9 +1,7 @@
 // Stand-in for the Vungle ads SDK (Vungle, AdFinishedEventArgs): no ads are shown. init reports the
 // SDK as initialized, loadAd makes the placement playable, and playAd plays a completed view at once.
-// Events are raised synchronously, inside the call that causes them. The SDK lives as long as the app:
-// handlers of components destroyed since (an earlier boot of the engine in the same process) are skipped.
+// Events are raised synchronously, inside the call that causes them.
 using System;
-using System.Linq;
 using UnityEngine;
 
 public class AdFinishedEventArgs
@@ -22,28 +20,22 @@ public class Vungle
     public static void init(string appId, string[] placements)
     {
         Debug.Log(string.Format("Vungle.init {0} [{1}]", appId, string.Join(",", placements)));
-        foreach (Action h in Live(onInitializeEvent)) h();
+        onInitializeEvent?.Invoke();
     }
 
     public static void loadAd(string placementId)
     {
         Debug.Log("Vungle.loadAd " + placementId);
-        foreach (Action<string, bool> h in Live(adPlayableEvent)) h(placementId, true);
+        adPlayableEvent?.Invoke(placementId, true);
     }
 
     public static void playAd(string placementId)
     {
         Debug.Log("Vungle.playAd " + placementId);
-        foreach (Action<string> h in Live(onAdStartedEvent)) h(placementId);
+        onAdStartedEvent?.Invoke(placementId);
         // A played ad is used up until it is loaded again.
-        foreach (Action<string, bool> h in Live(adPlayableEvent)) h(placementId, false);
+        adPlayableEvent?.Invoke(placementId, false);
         Debug.Log("Vungle ad finished " + placementId + " (completed view)");
-        foreach (Action<string, AdFinishedEventArgs> h in Live(onAdFinishedEvent)) h(placementId, new AdFinishedEventArgs { IsCompletedView = true });
-    }
-
-    private static Delegate[] Live(Delegate handlers)
-    {
-        if (handlers == null) return new Delegate[0];
-        return handlers.GetInvocationList().Where(h => !(h.Target is UnityEngine.Object o) || o != null).ToArray();
+        onAdFinishedEvent?.Invoke(placementId, new AdFinishedEventArgs { IsCompletedView = true });
     }
 }

@@ -20,7 +20,7 @@ public static class GameHost
     }
 
     /// <summary>Forgets the game's own single instances (Singleton&lt;T&gt;, the message hub, the pools,
-    /// the tables), as a new start of the program does.</summary>
+    /// the tables) and the ad SDK's handlers, as a new start of the program does.</summary>
     public static void ResetGame()
     {
         const BindingFlags all = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -35,6 +35,7 @@ public static class GameHost
         }
         typeof(LorveRo.Message.MessageCenter<object>).GetField("_Instance", all).SetValue(null, null);
         ((System.Collections.Hashtable)typeof(Config.csv_tables_parser).GetField("name_map", all).GetValue(null)).Clear();
+        foreach (FieldInfo f in typeof(Vungle).GetFields(all)) f.SetValue(null, null);
     }
 
     /// <summary>Boots the scene (Main by default) and runs the given seconds of frames.</summary>
