@@ -10,8 +10,6 @@ public class BonusTests
 {
     static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
-    static void NoErrors() { Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors)); }
-
     /// <summary>Runs frames until the condition holds (at most the given seconds).</summary>
     static bool RunUntil(Func<bool> done, float seconds)
     {
@@ -83,7 +81,7 @@ public class BonusTests
         Assert.Null(EngineHost.Find("MainInterface"));
         Assert.True(GameModel.Instance.Score >= before + gained);
         Assert.Equal(sticks, Sticks());
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -95,7 +93,7 @@ public class BonusTests
         int before = GameModel.Instance.Score;
         Assert.Equal(1, PlayScoreRound(false));
         Assert.Equal(before, GameModel.Instance.Score);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -109,7 +107,7 @@ public class BonusTests
         Assert.True(PlayerInfo.Instance.gold > gold, PlayerInfo.Instance.gold + " <= " + gold);
         // The round ran from the boot (time 0) to the load of the lobby.
         Assert.InRange(GameModel.Instance.ResuseTime - GameModel.Instance.PauseTime, Time.time - 0.5f, Time.time);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -140,7 +138,7 @@ public class BonusTests
             EngineHost.RunFor(1f);
             Assert.Equal(lobby, GameModel.Instance.MainScene.ToString());
             Assert.NotNull(EngineHost.Find(onMain ? "Map(Clone)" : "Scene2Map(Clone)"));
-            NoErrors();
+            GameHost.NoErrors();
             EngineHost.Quit();
         }
     }

@@ -16,7 +16,7 @@ public class BootTests
         AudioSource bgm = Singleton<LorveRo.Audio.AudioManager>.Instance.BgmSource;
         Assert.True(bgm.isPlaying);
         Assert.Equal(Singleton<LorveRo.Audio.AudioManager>.Instance.GetSoundPath(201001), "Audio/UIInterface/" + bgm.clip.name);
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        GameHost.NoErrors();
         EngineHost.Quit();
 
         GameHost.Boot(saveDir: save);

@@ -48,6 +48,12 @@ public static class GameHost
         EngineHost.RunFor(seconds);
     }
 
+    /// <summary>Fails with the logged errors, if any.</summary>
+    public static void NoErrors()
+    {
+        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+    }
+
     /// <summary>Clicks a button or toggle by name or path, then runs the given seconds.</summary>
     public static void Click(string path, float seconds = 0.5f)
     {

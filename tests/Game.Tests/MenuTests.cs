@@ -28,8 +28,6 @@ public class MenuTests
         return go;
     }
 
-    static void NoErrors() { Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors)); }
-
     static void Restart(string save)
     {
         EngineHost.Quit();
@@ -49,7 +47,7 @@ public class MenuTests
         GameHost.Click("MainInterface/Classic");
         Assert.Equal(GameMode.Classic, GameModel.Instance.Mode);
         Assert.Equal("Btn_home_03", SpriteOf("MainInterface/Classic"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -80,7 +78,7 @@ public class MenuTests
         Assert.False(Open(UIModule.Setting));
         Assert.True(Open(UIModule.MainInterface));
         Assert.False(Open(UIModule.Top));
-        NoErrors();
+        GameHost.NoErrors();
 
         Restart(save);
         GameHost.Click("MainInterface/Setting");
@@ -113,7 +111,7 @@ public class MenuTests
         Assert.Equal("ハート", TextOf("Get/Title"));
         Assert.Equal("無料", TextOf("Get/Offer1/OfferGet1/Price"));
         Assert.Equal("ハートx5", TextOf("Get/Offer2/Des"));
-        NoErrors();
+        GameHost.NoErrors();
 
         Restart(save);
         GameHost.Click("MainInterface/Setting");
@@ -149,7 +147,7 @@ public class MenuTests
         Assert.Null(Singleton<UIManager>.Instance.GetUI(UIModule.SkinDetail).transform);
         Assert.True(Find("Shop/SkinTab").GetComponent<Toggle>().isOn);
         Assert.True(Shown("1003/Icon"));
-        NoErrors();
+        GameHost.NoErrors();
 
         Restart(save);
         GameHost.Click("MainInterface/Shop");
@@ -157,7 +155,7 @@ public class MenuTests
         GameHost.Click("Shop/Back");
         GameHost.Click("MainInterface/Endless", 1f);   // the run's hero wears it too
         Assert.Equal("hero_01_red", Find("Scene1GameStart/Hero/hero_01(Clone)").GetComponentInChildren<SkinnedMeshRenderer>().materials[0].mainTexture.name);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -180,7 +178,7 @@ public class MenuTests
         Assert.False(Open(UIModule.Get));
         Assert.True(Open(UIModule.Shop));
         Assert.Equal("4", TextOf("Hearts/HeartNum"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -194,7 +192,7 @@ public class MenuTests
         GameHost.Click("Top/AddLove");
         Assert.True(Open(UIModule.Get));
         Assert.Equal("Hearts", TextOf("Get/Title"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     static void SetChapters(params string[] progress)
@@ -208,13 +206,17 @@ public class MenuTests
     public void ChapterSelectShowsProgressScoreTipsAndStartsAnUnlockedChapter()
     {
         GameHost.Boot();
-        SetChapters("100", "40");
+        SetChapters("100", "99", "100");               // a chapter unlocks only after a full previous one
         GameHost.Click("MainInterface/Adventure");
         Assert.Equal("100%", TextOf("Chapter1/Progress"));
-        Assert.Equal("40%", TextOf("Chapter2/Progress"));
+        Assert.Equal("99%", TextOf("Chapter2/Progress"));
         Assert.Equal("1050", TextOf("Chapter/TotalScore")); // 0+10+...+140
         Assert.False(Shown("Chapter2/Lock"));
         Assert.True(Shown("Chapter3/Lock"));
+        Assert.False(Shown("Chapter4/Lock"));
+        Assert.True(Shown("Chapter5/Lock"));
+        Assert.Equal("Uibg_mission_01", SpriteOf("Chapter4"));
+        Assert.Null(Find("Chapter3").GetComponent<Image>().sprite);
 
         GameHost.Click("Chapter3");
         Assert.Equal("Clear the previous chapter first", TextOf("Tips/Text"));
@@ -231,25 +233,7 @@ public class MenuTests
         Assert.Equal(1, GameModel.Instance.GameType);
         Assert.False(Open(UIModule.Chapter));
         Assert.False(Open(UIModule.Top));
-        NoErrors();
-    }
-
-    [Fact]
-    public void ChapterUnlocksOnlyAfterAFullPreviousChapter()
-    {
-        GameHost.Boot();
-        SetChapters("100", "99", "100", "100");
-        GameHost.Click("MainInterface/Adventure");
-        Assert.True(Shown("Chapter1"));
-        Assert.False(Shown("Chapter1/Lock"));
-        Assert.False(Shown("Chapter2/Lock"));
-        Assert.True(Shown("Chapter3/Lock"));
-        Assert.False(Shown("Chapter4/Lock"));
-        Assert.False(Shown("Chapter5/Lock"));
-        Assert.True(Shown("Chapter6/Lock"));
-        Assert.Equal("Uibg_mission_01", SpriteOf("Chapter4"));
-        Assert.Null(Find("Chapter3").GetComponent<Image>().sprite);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -265,7 +249,7 @@ public class MenuTests
         Assert.Equal(6, PlayerInfo.Instance.power);
         AwayFor(8, 2 * FixedValue.PowerRecoverTime + 350);
         Assert.Equal(FixedValue.BasePowerLimit, PlayerInfo.Instance.power); // capped at the limit
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     static void AwayFor(int power, int seconds)
@@ -304,7 +288,7 @@ public class MenuTests
         Singleton<UIManager>.Instance.ClearStack();
         GameHost.Click("Shop/Back");               // nothing left to restore
         Assert.False(Open(UIModule.MainInterface));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]

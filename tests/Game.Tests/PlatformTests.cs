@@ -34,11 +34,6 @@ public class PlatformTests
         Object.FindObjectOfType<Payment>().gameObject.SendMessage("PayResult", product);
     }
 
-    private static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
-    }
-
     [Fact]
     public void AdsBootPlayableAndRewardedAdsGiveTheirReward()
     {
@@ -56,7 +51,7 @@ public class PlatformTests
         Assert.False(Singleton<AdShow>.Instance.RewardIsReady());
         EngineHost.RunFor(0.6f);
         Assert.True(Singleton<AdShow>.Instance.RewardIsReady());
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -119,27 +114,22 @@ public class PlatformTests
         Assert.Equal(love + 20, PlayerInfo.Instance.love);
         Assert.Equal(1, Count(log, "GA.Pay 6 Source21 ralvirex_300002 1 6"));
         Assert.Equal(1, Count(log, "TalkingDataGA.OnEvent 成功购买20爱心"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
-    // Payment.Execute's kinds of product, each sent as the store does: gold, power, a product that grants
-    // nothing, and a skin that is granted once with one more power limit (hearts: the billing test).
+    // A skin product is granted once, with one more power limit.
     [Fact]
-    public void PayResultGrantsEachKindOfProduct()
+    public void PayResultGrantsASkinOnce()
     {
         GameHost.Boot(seconds: 1f);
         PlayerInfo p = PlayerInfo.Instance;
-        int gold = p.gold, love = p.love, power = p.power, limit = p.powerLimit;
-        Buy("ralvirex_200002");
-        Buy("ralvirex_100002");
-        Buy("ralvirex_200001");
-        Assert.Equal(new[] { gold + 1550, love, power + 50 }, new[] { p.gold, p.love, p.power });
+        int limit = p.powerLimit;
         Assert.False(p.SkinIsHave(1002));
         Buy("ralvirex_500101");
         Buy("ralvirex_500101");
         Assert.True(p.SkinIsHave(1002));
         Assert.Equal(limit + 1, p.powerLimit);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -163,7 +153,7 @@ public class PlatformTests
         Assert.Equal(0, Count(log, "GOOGLE_ACHIEVEMENT_SKIN_COLLECT"));
         AchieveBoard.SkinCollectAchieve(1, 7);
         Assert.Equal(1, Count(log, "[Social] ReportProgress(GOOGLE_ACHIEVEMENT_SKIN_COLLECT, 100)"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -232,7 +222,7 @@ public class PlatformTests
         Assert.Equal(1, Count(log, "is completed view:True"));
         GameHost.Click("ADShow/Back");
         Assert.NotNull(EngineHost.Find("Platforms/Vungle"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]

@@ -87,11 +87,6 @@ public class RunTests
         EngineHost.RunFor(after);
     }
 
-    private static void NoErrors()
-    {
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
-    }
-
     private static Wall[] Walls()
     {
         Wave wave = CurrentWave();
@@ -137,7 +132,7 @@ public class RunTests
         Assert.Equal(gold + 11, PlayerInfo.Instance.gold);
         Assert.Equal("70", Text("Settle/Score"));
         Assert.StartsWith("1-100-70|2-0-0|", PlayerPrefs.GetString("ralvirex_gameCapter"));
-        NoErrors();
+        GameHost.NoErrors();
         EngineHost.Quit();
 
         // after a restart chapter 1 shows 100% and chapter 2 is open
@@ -145,7 +140,7 @@ public class RunTests
         GameHost.Click("Adventure");
         Assert.Equal("100%", Text("Chapter1/Progress"));
         Assert.Null(EngineHost.Find("Chapter2/Lock"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -174,7 +169,7 @@ public class RunTests
         GameHost.Click("Endless", 3.5f);                // and the menu starts the next run
         Assert.Equal(2, GameModel.Instance.GameType);
         Assert.Contains(Pending()[0].id, GameModel.Instance.EndlessSkins);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     // ---------------- 2. endless run ----------------
@@ -202,7 +197,7 @@ public class RunTests
         Assert.Equal(1, GameModel.Instance.Loop);     // d_loop 1: three waves of grade 1
         Assert.Equal(10f / 2.5f, lastSpeed, 3);        // Classic: 0.5 less per 45 s step
         Assert.True(GameModel.Instance.Score >= 90);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -226,7 +221,7 @@ public class RunTests
         GameHost.Click("Revive/Close", 1f);  // a final death: the loop grade starts again at the first
         Assert.Equal(score.ToString(), Text("Settle/Score"));
         Assert.Equal(0, GameModel.Instance.Loop);
-        NoErrors();
+        GameHost.NoErrors();
         EngineHost.Quit();
         GameHost.Boot(saveDir: save);
         Assert.Equal(score, PlayerInfo.Instance.scoreRecord);
@@ -255,7 +250,7 @@ public class RunTests
         });
         Assert.True(gold && change && net, "gold " + gold + ", change " + change + ", net " + net);
         Assert.Equal(10 + 10 + 10 + 20 + 10 + 20, GameModel.Instance.Score);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -268,7 +263,7 @@ public class RunTests
         Assert.Equal("act_00_die", State("Scene1GameStart/Hero/hero_01(Clone)"));
         EngineHost.RunFor(4f);           // DieEnd, 1 s, then Revive (or an interstitial that opens it)
         Assert.NotNull(EngineHost.Find("Revive"));
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     // ---------------- 4. death and revive ----------------
@@ -295,7 +290,7 @@ public class RunTests
         Assert.Equal(70, GameModel.Instance.Score);
         Assert.Equal(100, GameModel.Instance.Process);
         Assert.Equal(0, GameModel.Instance.CurrentWaveAmount);     // a chapter revive leaves the endless wave count alone
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     [Fact]
@@ -321,7 +316,7 @@ public class RunTests
         EngineHost.RunFor(8f);           // the 5 s countdown runs out
         Assert.NotNull(EngineHost.Find("Settle"));
         Assert.Equal(0, GameModel.Instance.CurrentWaveAmount);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     // ---------------- 5. pose hint ----------------
@@ -344,7 +339,7 @@ public class RunTests
         EngineHost.RunFor(4f);
         Assert.Equal(10, GameModel.Instance.Score);
         Assert.Equal(5, Pending().Count);
-        NoErrors();
+        GameHost.NoErrors();
     }
 
     // ---------------- 6. NPC reactions ----------------
@@ -401,6 +396,6 @@ public class RunTests
         Assert.Equal(0, GameModel.Instance.Loop);       // after the last grade, the first again
         Assert.Equal(1, GameModel.Instance.CurrentWaveAmount);
         Assert.InRange(Pending().Count, 3, 4);          // d_grade 1: 3 to 4 walls
-        NoErrors();
+        GameHost.NoErrors();
     }
 }
