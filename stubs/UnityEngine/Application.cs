@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application (paths set by the host, frame rate, platform, language, quit), RuntimePlatform, SystemLanguage, SystemInfo.
+// Stand-in for the Unity engine: Application (paths set by the host, frame rate, platform, language), RuntimePlatform, SystemLanguage, SystemInfo.
 using System;
 
 namespace UnityEngine
@@ -25,13 +25,8 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return s_SystemLanguage; } }
-        public static string version { get { return "1.0"; } }
-
-        /// <summary>Asks the host to quit after the current frame.</summary>
-        public static void Quit() { EngineHost.QuitRequested = true; }
 
         internal static void EngineReset()
         {

@@ -31,8 +31,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     /// <summary>Waits while keepWaiting is true (checked once per frame, after Update).</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -40,20 +38,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
     /// <summary>An asynchronous load (scenes): progress stops at 0.9 while allowSceneActivation is false.</summary>

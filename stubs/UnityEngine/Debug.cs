@@ -43,8 +43,5 @@ namespace UnityEngine
             Write("Exception: ", exception);
         }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
-
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError(message); }
     }
 }

@@ -8,8 +8,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     /// <summary>Stand-in only: a listener wired in the prefab (Unity's persistent call). Calls <see cref="method"/>
     /// by name on the components of <see cref="target"/> (or on the GameObject itself, e.g. "SetActive"),
@@ -37,12 +35,6 @@ namespace UnityEngine.Events
             if (call == null) return;
             if (listeners == null) listeners = new List<Delegate>();
             listeners.Add(call);
-        }
-
-        protected void RemoveCall(Delegate call)
-        {
-            if (listeners == null || call == null) return;
-            listeners.Remove(call);
         }
 
         protected void InvokePersistent(object[] values)
@@ -77,7 +69,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
 
         public void Invoke()
         {
@@ -90,7 +81,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 
         public void Invoke(T0 arg0)
         {

@@ -1,8 +1,7 @@
-// Stand-in for the Unity engine: GameObject (components, activation, find, messages) and SendMessageOptions.
+// Stand-in for the Unity engine: GameObject (components, activation, messages) and SendMessageOptions.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -45,8 +44,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
 
         public int layer { get; set; }
-
-        public Scene scene { get { return SceneManager.GetActiveScene(); } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -125,14 +122,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { List<T> r = new List<T>(); GetComponents(r); return r.ToArray(); }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> r = new List<Component>();
-            foreach (Component c in components)
-                if (!c.destroyed && type.IsInstanceOfType(c)) r.Add(c);
-            return r.ToArray();
-        }
-
         public void GetComponents<T>(List<T> results)
         {
             results.Clear();
@@ -194,18 +183,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> r = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                    foreach (Component c in t.gameObject.components)
-                        if (!c.destroyed && c is T x) r.Add(x);
-            return r.ToArray();
-        }
-
         // ---- messages ----
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -224,39 +201,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_Transform.m_Children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, parameter, options);
-        }
-
-        // ---- find ----
-        /// <summary>Finds an active object by name, or by path ("A/B/C") from a root.</summary>
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                string first = path.Split('/')[0];
-                foreach (GameObject root in Runtime.roots.ToArray())
-                {
-                    if (root.destroyed || root.name != first) continue;
-                    Transform t = path.Length == first.Length ? root.transform : root.transform.Find(path.Substring(first.Length + 1));
-                    if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                }
-                return null;
-            }
-            foreach (GameObject go in Runtime.AllSceneObjects())
-                if (go.name == name && go.activeInHierarchy) return go;
-            return null;
         }
     }
 }

@@ -97,15 +97,9 @@ namespace UnityEngine
             set { if (gameObject != null) gameObject.name = value; else base.name = value; }
         }
 
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public Component GetComponent(string type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
-        public void GetComponents<T>(List<T> results) { gameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
@@ -113,16 +107,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public Component GetComponentInParent(Type type) { return gameObject.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return gameObject.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return gameObject.GetComponentsInParent<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName) { gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { gameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObject.BroadcastMessage(methodName, parameter, options); }
 
         /// <summary>Called once when the component's object is first active (engine components' Awake).</summary>
         internal virtual void EngineAwake() { }
@@ -179,8 +163,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutines(this, c => c == routine); }
-        public void StopAllCoroutines() { Runtime.StopCoroutines(this, c => true); }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
@@ -24,11 +22,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
     }
 
-    public class BoxCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
-    }
+    public class BoxCollider : Collider { }
 
     public static class Physics
     {
@@ -41,7 +35,6 @@ namespace UnityEngine
             hit = default(RaycastHit);
             if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) return false;
             hit.collider = c;
-            hit.point = c.transform.position;
             hit.distance = 1f;
             return true;
         }

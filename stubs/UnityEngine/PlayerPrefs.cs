@@ -11,7 +11,6 @@ namespace UnityEngine
         private class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -32,16 +31,13 @@ namespace UnityEngine
             }
         }
 
-        private static void Remove(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
+        private static void Remove(string key) { Data.ints.Remove(key); Data.strings.Remove(key); }
 
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; }
-        public static void SetFloat(string key, float value) { Remove(key); Data.floats[key] = value; }
         public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
