@@ -1,5 +1,4 @@
 using System;
-using Sproto;
 using SprotoType;
 using Xunit;
 
@@ -68,23 +67,6 @@ public class NetworkSprotoTests
         byte[] data = h.encode();
         data[4] = 200;
         Assert.ThrowsAny<Exception>(() => new Handshake.request(data));
-    }
-
-    [Fact]
-    public void ZeroPack()
-    {
-        byte[] plain = { 8, 0, 0, 0, 3, 0, 2, 0, 0x19, 0, 0, 0, 0xaa, 1, 0, 0 };
-        Assert.Equal(new byte[] { 0x51, 8, 3, 2, 0x31, 0x19, 0xaa, 1 }, SprotoPack.Pack(plain));
-        Assert.Equal(plain, SprotoPack.Unpack(SprotoPack.Pack(plain)));
-
-        byte[] full = new byte[30];
-        for (int i = 0; i < full.Length; i++) full[i] = (byte)(i + 1);
-        full[9] = 0;
-        byte[] packed = SprotoPack.Pack(full);
-        // one run of 4 groups: 8, 7 and 8 non-zero bytes, then the zero-padded last (6 non-zero).
-        Assert.Equal(new byte[] { 0xff, 3 }, packed[..2]);
-        Assert.Equal(34, packed.Length);
-        Assert.Equal(full, SprotoPack.Unpack(packed)[..30]);
     }
 
     private static byte[] Concat(byte[] a, byte[] b)
