@@ -57,7 +57,9 @@ public class NetworkLoginTests
         TextWriter log = TextWriter.Synchronized(text);
         EngineHost.LogOutput = log;
         Func<string> read = () => { lock (log) return text.ToString(); };
-        for (int i = 0; i < 2000 && !done(read()); i++)
+        // Ends on the condition; the real-time limit is far above the normal time (under a second), for a loaded machine.
+        DateTime end = DateTime.Now.AddSeconds(30);
+        while (!done(read()) && DateTime.Now < end)
         {
             EngineHost.Frame();
             Thread.Sleep(2);
