@@ -96,7 +96,7 @@ public class NetworkLoginTests
             ads.RewardPlay();
             Assert.Equal(1, rewards);
             Assert.Contains("year = " + DateTime.Now.Year + ", month = " + DateTime.Now.Month + ",", log);
-            Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+            GameHost.NoErrors();
             EngineHost.Quit();
         }
         finally
@@ -116,7 +116,7 @@ public class NetworkLoginTests
         Assert.Equal(0, PlayerPrefs.GetInt("ADChannel", 0));
         EngineHost.RunFor(1f);
         Assert.True(LorveRo.Singleton<LorveRo.AdShow>.Instance.RewardIsReady());
-        Assert.True(EngineHost.Errors.Count == 0, string.Join("\n", EngineHost.Errors));
+        GameHost.NoErrors();
         EngineHost.Quit();
     }
 
