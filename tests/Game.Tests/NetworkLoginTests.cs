@@ -58,11 +58,13 @@ public class NetworkLoginTests
         EngineHost.LogOutput = log;
         Func<string> read = () => { lock (log) return text.ToString(); };
         // Ends on the condition; the real-time limit is far above the normal time (under a second), for a loaded machine.
+        // Each frame takes its real time (30 fps), as on a device, so that the web's answer comes before the boot
+        // scene's loading is over and InternetTime is gone with it.
         DateTime end = DateTime.Now.AddSeconds(30);
         while (!done(read()) && DateTime.Now < end)
         {
             EngineHost.Frame();
-            Thread.Sleep(2);
+            Thread.Sleep(33);
         }
         return read();
     }
