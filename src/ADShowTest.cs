@@ -99,8 +99,7 @@ public class ADShowTest : MonoBehaviour {
                 
                 break;
             case "Vungle":
-                // Each Vungle selection adds another component to goADShow. Back clears the
-                // reference but leaves the component in place.
+                // Each Vungle selection adds a component to goADShow; Back destroys it.
                 this.advertisement = goADShow.AddComponent<VungleIntegration>();
                 break;
         };
@@ -157,40 +156,47 @@ public class ADShowTest : MonoBehaviour {
     }
 
     /// <summary>
-    /// These handlers need Initialize(platform) to have set advertisement first, since they call it
-    /// without a null check.
+    /// These handlers do nothing until Initialize(platform) has set advertisement, which only
+    /// Vungle does.
     /// </summary>
     private void OnBtnInitializeClick()
     {
         // StatusCallback ignores every status, so this screen shows load state only through the
         // IsReady polling in Update.
-        this.advertisement.Initialize(this.appID, this.interstitialID, this.rewardID, this.reserve, StatusCallback);
+        if (null != advertisement)
+            this.advertisement.Initialize(this.appID, this.interstitialID, this.rewardID, this.reserve, StatusCallback);
     }
 
     private void OnBtnLoadInterstitialClick()
     {
-        this.advertisement.RequestAD(this.interstitialID);
+        if (null != advertisement)
+            this.advertisement.RequestAD(this.interstitialID);
     }
 
     private void OnBtnPlayInterstitialClick()
     {
-        this.advertisement.PlayAD(this.interstitialID);
+        if (null != advertisement)
+            this.advertisement.PlayAD(this.interstitialID);
     }
 
     private void OnBtnLoadRewardClick()
     {
-        this.advertisement.RequestAD(this.rewardID);
+        if (null != advertisement)
+            this.advertisement.RequestAD(this.rewardID);
     }
 
     private void OnBtnPlayRewardClick()
     {
-        this.advertisement.PlayAD(this.rewardID);
+        if (null != advertisement)
+            this.advertisement.PlayAD(this.rewardID);
     }
 
     private void OnBackClick()
     {
         // Clearing the reference stops the polling in Update, and the platform list is shown again
         // for a new choice.
+        if (null != advertisement)
+            Destroy((VungleIntegration)advertisement);
         this.advertisement = null;
         goADShow.SetActive(false);
         goPlatform.SetActive(true);

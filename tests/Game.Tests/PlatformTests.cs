@@ -222,6 +222,10 @@ public class PlatformTests
         Assert.Equal(1, Count(log, "is completed view:True"));
         GameHost.Click("ADShow/Back");
         Assert.NotNull(EngineHost.Find("Platforms/Vungle"));
+        // A network without an integration here: its buttons do nothing.
+        GameHost.Click("Platforms/AdMob");
+        GameHost.Click("ADShow/Initialize");
+        GameHost.Click("ADShow/LoadReward");
         GameHost.NoErrors();
     }
 
