@@ -35,6 +35,9 @@ public class SceneChoice : MonoBehaviour
 
     void TouchDown()
     {
+        // A Reset still pending from the last release would clear this new start point; the next
+        // release starts it again.
+        StopCoroutine("Reset");
         originPoint = Input.mousePosition;
         
     }

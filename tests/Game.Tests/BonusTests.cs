@@ -123,6 +123,8 @@ public class BonusTests
             Assert.NotNull(EngineHost.Find(onMain ? "Map(Clone)" : "Scene2Map(Clone)"));
 
             EngineHost.Drag(200);                      // shorter than a quarter of the screen: nothing
+            EngineHost.RunFor(0.35f);
+            EngineHost.Drag(200);                      // again within half a second of the release: nothing
             EngineHost.RunFor(1f);
             Assert.Equal(lobby, GameModel.Instance.MainScene.ToString());
 
