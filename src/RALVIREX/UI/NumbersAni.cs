@@ -84,9 +84,9 @@ namespace Ralvirex.UI
             if (ChangedFrame == 0)
             {
                 // The frame at half the roll at target frame rate; for example 90 × 60 / 1440
-                // gives frame 3. A targetFrameRate of -1 yields a negative value that never
-                // matches, so the digit never swaps mid-roll.
-                ChangedFrame = (int) (MaxRotateAngles / 2 * Application.targetFrameRate / Speed);
+                // gives frame 3. At least frame 1, since the count is raised before it is compared:
+                // a targetFrameRate of -1 or below 16 gives 0.
+                ChangedFrame = Mathf.Max(1, (int) (MaxRotateAngles / 2 * Application.targetFrameRate / Speed));
             }
         }
 
