@@ -82,9 +82,8 @@ namespace Ralvirex.UI
                 {
                     var skinData = new SkinData();
                     skinData.id = id;
-                    // Ownership is a substring test on the owned-id string, so id 1 also matches
-                    // when only 11 is owned.
-                    skinData.IsHave = ids.Contains(id.ToString()) ? 1 : 0;
+                    // Ownership is a whole id of the '|'-separated owned ids.
+                    skinData.IsHave = System.Array.IndexOf(ids.Split('|'), id.ToString()) >= 0 ? 1 : 0;
                     members.Add(skinData);
                 }
 
