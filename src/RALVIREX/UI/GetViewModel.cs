@@ -53,6 +53,7 @@ namespace Ralvirex.UI
         /// </summary>
         private void MessageHandle(object sender, object args)
         {
+            if (csv == null) return;
             Title.Value = Util.GetTextById(csv.name);
         }
         public void Back()
