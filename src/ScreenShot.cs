@@ -71,7 +71,7 @@ public class ScreenShot : MonoBehaviour
     private void SaveTexture(Texture2D texture)
     {
         byte[] bytes = texture.EncodeToPNG();
-        filename = string.Format("{0}/{1}", Application.dataPath, filename);
+        filename = string.Format("{0}/{1}", Application.persistentDataPath, filename);
         System.IO.File.WriteAllBytes(filename, bytes);
         Debug.Log(string.Format("截屏了一张照片: {0}", filename));
     }

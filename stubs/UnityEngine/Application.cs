@@ -21,7 +21,6 @@ namespace UnityEngine
         internal static SystemLanguage s_SystemLanguage = SystemLanguage.English;
 
         public static string persistentDataPath { get { return s_PersistentDataPath; } }
-        public static string dataPath { get { return s_PersistentDataPath; } }
 
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
