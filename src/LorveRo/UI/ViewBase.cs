@@ -11,7 +11,7 @@ namespace LorveRo.UI
         private bool IsInitialized;
 
         /// <summary>
-        /// Reading Model before Awake still hooks the change handler first.
+        /// Reading or setting Model before Awake still hooks the change handler first.
         /// </summary>
         public T Model
         {
@@ -25,8 +25,10 @@ namespace LorveRo.UI
             }
             set
             {
-                // A value set before initialization is not bound, because the handler is
-                // subscribed only in OnInitialize.
+                if (!IsInitialized)
+                {
+                    OnInitialize();
+                }
                 propertyBindModel.Value = value;
             }
         }
