@@ -145,7 +145,7 @@ namespace LorveRo.UI
                     item.gameObject.SetActive(false);
 
                     var uiView = GetUI(item.name);
-                    if(uiView == null) { break; }
+                    if(uiView == null) { continue; }
 
                     if(uiView.config.hideRule == UIHideRule.SaveToStack)
                     {
