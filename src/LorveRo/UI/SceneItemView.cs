@@ -54,14 +54,14 @@ namespace LorveRo.UI
                 {
                     ChoiceBtns[i].transform.GetChild(0).gameObject.SetActive(true);
                     ChoiceBtns[i].transform.GetChild(1).gameObject.SetActive(false);
-                    // The button at index gets DontChoiceIcon and all the others get ChoiceIcon.
-                    ChoiceBtns[i].GetComponent<Image>().sprite = DontChoiceIcon;
+                    // The button at index gets ChoiceIcon and all the others get DontChoiceIcon.
+                    ChoiceBtns[i].GetComponent<Image>().sprite = ChoiceIcon;
                 }
                 else
                 {
                     ChoiceBtns[i].transform.GetChild(0).gameObject.SetActive(false);
                     ChoiceBtns[i].transform.GetChild(1).gameObject.SetActive(true);
-                    ChoiceBtns[i].GetComponent<Image>().sprite = ChoiceIcon;
+                    ChoiceBtns[i].GetComponent<Image>().sprite = DontChoiceIcon;
                 }
             }
         }
