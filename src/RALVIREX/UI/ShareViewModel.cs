@@ -41,9 +41,11 @@ public class ShareViewModel : ViewModelBase
         string path = string.Format("{0}/{1}", Application.persistentDataPath, "IxveTia.png");
         System.IO.File.WriteAllBytes(path, bytes);//保存到路径
         // Needs Android, with the current activity providing a ShareImage(path, text) method.
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        currentActivity.Call("ShareImage", path, str);
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            currentActivity.Call("ShareImage", path, str);
+        }
     }
 
     public void Close()
