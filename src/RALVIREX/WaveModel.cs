@@ -75,7 +75,7 @@ namespace Ralvirex
             {
                 // GameChapter is 1-based while the sorted chapter list is 0-based.
                 d_chapter _Chapter = GameChapter.Instance.chapter[GameModel.Instance.GameChapter - 1];
-                List<string> revivePointArray = new List<string>(_Chapter.revive_point.Split(new char[] { '|' }));               
+                List<string> revivePointArray = new List<string>(_Chapter.revive_point.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries));               
                 var speed = GameChapter.Instance.chapter[GameModel.Instance.GameChapter - 1].move_rate;
                 // Throws if the chapter has no rhythm rows.
                 var wallInfoArray = GameTime.Instance.rhythm[GameModel.Instance.GameChapter];

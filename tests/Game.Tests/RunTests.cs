@@ -294,6 +294,31 @@ public class RunTests
     }
 
     [Fact]
+    public void AChapterRevivesWithoutRevivePointsAndFromAPointAfterItsLastBeat()
+    {
+        Boot();
+        GameChapter.Instance.chapter[0].revive_point = "";         // no revive point: a revive plays it all again
+        GameHost.Click("Adventure");
+        GameHost.Click("Chapter1", 3.5f);
+        Assert.Equal(6, Pending().Count(w => !w.isRevivePoint));
+        MissWall(6);
+        GameHost.Click("Revive/Revive", 2f);
+        Assert.Equal(6, Pending().Count);
+        GameHost.NoErrors();
+
+        Boot();
+        GameChapter.Instance.chapter[0].revive_point = "12.5";     // after the last beat (12 s), its wall the fourth
+        GameHost.Click("Adventure");
+        GameHost.Click("Chapter1", 3.5f);
+        MissWall(2);
+        Assert.StartsWith("1|40|", GameModel.Instance.RevivePointInfo);
+        GameHost.Click("Revive/Revive", 3f);                        // the music restarts (no error)
+        Play(10f, () => EngineHost.Find("Settle") != null);
+        Assert.Equal(100, GameModel.Instance.Process);
+        GameHost.NoErrors();
+    }
+
+    [Fact]
     public void EndlessRevivesByAdOrHeartGoesToTheShopOrRunsOut()
     {
         Start("Endless");

@@ -178,11 +178,9 @@ namespace LorveRo.Audio
                 var revide_time = float.Parse(g_chapterTableInfo.revive_point.Split('|')[reviveNum - 1]); //复活节点点击数
 
                 // The time is only used if it falls strictly between two consecutive rhythm
-                // entries. If it lands exactly on a beat, the result is 0.
-                for (int i = 0; i < g_yinTableList.Count; i++)
+                // entries. If it lands exactly on a beat, or after the last one, the result is 0.
+                for (int i = 0; i < g_yinTableList.Count - 1; i++)
                 {
-                    // The i + 1 index runs past the list on the last entry whenever the first
-                    // condition still holds there.
                     if (g_yinTableList[i].time < revide_time && g_yinTableList[i + 1].time > revide_time)
                     {
                         time = revide_time;
