@@ -111,6 +111,36 @@ public class BonusTests
     }
 
     [Fact]
+    public void BonusWavesWhoseWallsEndBeforeTheNextComesEndOnceAfterTheirLastWave()
+    {
+        int hits = 0;
+        MessageHandle hit = (s, a) => hits++;
+        UnityEngine.Random.InitState(1);
+        GameHost.Boot();
+        EndlessAtTheInterval();
+        Config.d_checkpoint point = Config.csv_table.instance().get_info<Config.d_checkpoint>(1001);
+        point.wall_num = "2|2";
+        point.score_up = "1";                       // 60 more points: no second round at 200
+        point.duration = 2.5f;                      // a wall's run is 2 s
+        MessageCenter<object>.Instance.SubScription("Addition", hit);
+        Assert.Equal(1, PlayScoreRound(true));
+        Assert.Equal(6, hits);                      // three waves of two walls
+        GameHost.NoErrors();
+
+        hits = 0;
+        GameHost.Boot("Scene1Gold", 1f);
+        Config.d_checkpoint gold = Config.csv_table.instance().get_info<Config.d_checkpoint>(0);
+        gold.gold_up = "1";                         // 5 gold a robber
+        gold.duration = 2f;                         // a robber's run is 1.6 s
+        MessageCenter<object>.Instance.SubScription("Addition", hit);
+        int before = PlayerInfo.Instance.gold;
+        Assert.True(RunUntil(() => Scene != "Scene1Gold", 60f), "the gold round did not end");
+        Assert.InRange(hits, 9, 15);                // three waves of three to five robbers
+        Assert.Equal(before + 5 * hits, PlayerInfo.Instance.gold);
+        GameHost.NoErrors();
+    }
+
+    [Fact]
     public void ASwipeInEitherLobbySwapsTheMapAndTheLight()
     {
         Color main = new Color(255 / 255f, 155 / 255f, 150 / 255f), second = new Color(172 / 255f, 178 / 255f, 244 / 255f);

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Ralvirex.GoldAward
 {
     /// <summary>
-    /// Spawns Amount robbers Interval seconds apart and fires CallBack after every spawned robber
-    /// has reported its end.
+    /// Spawns Amount robbers Interval seconds apart and fires CallBack after every robber has been
+    /// spawned and has reported its end.
     /// </summary>
     public class GoldAwardWave : MonoBehaviour
     {
@@ -15,6 +15,7 @@ namespace Ralvirex.GoldAward
         private float MoveSpeed;
         private float Interval;
         private Dictionary<int, GameObject> Map = new Dictionary<int, GameObject>();
+        private bool AllSpawned;
 
         /// <summary>
         /// 初始化
@@ -30,6 +31,7 @@ namespace Ralvirex.GoldAward
 
             // Clearing drops references from any earlier run; it does not destroy them.
             Map.Clear();
+            AllSpawned = false;
             StartCoroutine("Execute");
         }
 
@@ -55,6 +57,7 @@ namespace Ralvirex.GoldAward
                     yield return new WaitForSeconds(Interval);
                 }
             }
+            AllSpawned = true;
             yield return null;
         }
 
@@ -89,9 +92,9 @@ namespace Ralvirex.GoldAward
                 Map.Remove(id);
             }
 
-            // If every spawned robber has ended before the next spawn, CallBack can fire early and
-            // then fire again later.
-            if (Map.Count == 0)
+            // Only once the last robber has spawned, so robbers that end before the next spawn do
+            // not end the wave early.
+            if (Map.Count == 0 && AllSpawned)
                 Notification();
         }
 

@@ -17,6 +17,7 @@ namespace Ralvirex.Point
         float Interval;
 
         Dictionary<int, GameObject> Map = new Dictionary<int, GameObject>();
+        bool AllSpawned;
 
         public void Init(int amount, float speed, float interval) {
             Amount = amount;
@@ -25,6 +26,7 @@ namespace Ralvirex.Point
             // Clearing here lets one component run wave after wave, though a new Init does not
             // stop a previous Execute.
             Map.Clear();
+            AllSpawned = false;
             StartCoroutine("Execute");
         }
 
@@ -55,6 +57,7 @@ namespace Ralvirex.Point
                     yield return new WaitForSeconds(Interval);
                 }
             }
+            AllSpawned = true;
             yield return null;
         }
 
@@ -103,8 +106,9 @@ namespace Ralvirex.Point
                 Map.Remove(id);
             }
 
-            // Success is only reported once all walls have called End and left the map.
-            if (Map.Count == 0)
+            // Success is only reported once the last wall has spawned and all walls have called End
+            // and left the map.
+            if (Map.Count == 0 && AllSpawned)
             {
                 Notification(true);
             }
