@@ -15,11 +15,7 @@ namespace Ralvirex
             LorveRo.Message.MessageCenter<object>.Instance.SubScription("ChangeColor", ChangeColor);
         }
 
-        /// <summary>
-        /// Unity never calls this, since its name does not match OnDestroy, so the subscription
-        /// made in Start stays registered.
-        /// </summary>
-        private void Destory()
+        private void OnDestroy()
         {
             LorveRo.Message.MessageCenter<object>.Instance.UnSubScription("ChangeColor", ChangeColor);
         }
