@@ -141,10 +141,9 @@ namespace Ralvirex
         }
 
         /// <summary>
-        /// Mouse polling happens in FixedUpdate, so a down or up that falls between physics steps
-        /// can be missed.
+        /// Mouse polling happens once a frame, so no down or up is missed.
         /// </summary>
-        void FixedUpdate()
+        void Update()
         {
             if(ClickFlag)
             {
