@@ -29,11 +29,7 @@ namespace Ralvirex
         /// </summary>
         Main = 100,
         SceneMain = 1000,
-        /// <summary>
-        /// Scene1Gold has the same value 0 as None, so the two compare equal and ToString may
-        /// return either name.
-        /// </summary>
-        Scene1Gold = 0,
+        Scene1Gold = 1002,
         Scene1Point = 1001,
         Scenes_2 = 2001
     }
