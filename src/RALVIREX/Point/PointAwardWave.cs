@@ -36,7 +36,8 @@ namespace Ralvirex.Point
             //传正确数据
             int ActID = GameModel.Instance.EndlessSkins[Random.Range(0, 4)];
             ActionsData data = new ActionsData();
-            // The time sent with CorrectId is a wall's travel time, for example 10 / 2 gives 5.
+            // The time sent with CorrectId is a wall's travel time: MoveSpeed is the walls' Animator
+            // speed, for example 10 / 5 gives 2.
             data.time = WallsPool.Instance.MaxDuration / MoveSpeed;
             data.id = ActID;
             MessageCenter.Instance.Publisher("CorrectId", null, data);
