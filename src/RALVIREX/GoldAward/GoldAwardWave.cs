@@ -92,8 +92,8 @@ namespace Ralvirex.GoldAward
                 Map.Remove(id);
             }
 
-            // Only once the last robber has spawned, so robbers that end before the next spawn do
-            // not end the wave early.
+            // Reported only after the last spawn, so robbers that end before the next spawn do not
+            // end the wave early.
             if (Map.Count == 0 && AllSpawned)
                 Notification();
         }
