@@ -242,13 +242,13 @@ namespace Config
 
             parse_line(table[0], line_1f);
 
-            // Starts at 2 because row 1 is skipped; row i is stored under key i - 2.
+            // Starts at 2 because row 1 is skipped; kept rows are stored under keys 0 to count - 1.
             for (int i = 2; i < table.Length; i++)
             {
                 line_temp.Clear();
                 parse_line(table[i], line_temp);
-                // Rows whose cell count differs from the header are dropped, leaving a gap in the
-                // row keys.
+                // Rows whose cell count differs from the header are dropped; the next kept row takes
+                // the next key.
                 if (line_temp.Count == line_1f.Count)
                 {
                     Hashtable hash = new Hashtable();
@@ -258,7 +258,7 @@ namespace Config
                         hash.Add(line_1f[index], line_temp[index]);
                     }
 
-                    elements.Add(i - 2, hash);
+                    elements.Add(count, hash);
                 }
             }
         }

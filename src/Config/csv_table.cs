@@ -204,7 +204,7 @@ namespace Config
 
                 // Calls the list type's public Add method through reflection, so lt must have one.
                 lt.InvokeMember("Add",
-                    BindingFlags.InvokeMethod | BindingFlags.Public,
+                    BindingFlags.InvokeMethod | BindingFlags.Instance | BindingFlags.Public,
                     null, list, new object[] { ob });
             }
 
@@ -253,7 +253,7 @@ namespace Config
 
             if (parser.count > 0)
             {
-                // table stays null for a file with no data rows, and nothing is stored for it.
+                // table stays null for a file with no data rows, and null is stored for it.
                 table = new Hashtable();
             }
 
@@ -284,7 +284,7 @@ namespace Config
                         catch(Exception ex)
                         {
                             UnityEngine.Debug.LogErrorFormat("FileName:{0}, KeyName:{1}, KeyType:{2}, KeyValue:{3}, ErrorCode:{4}",
-                            type.Name, fields[index].Name, fields[index].FieldType, parser[i][fields[index].Name].ToString(),ex.Message);
+                            type.Name, fields[index].Name, fields[index].FieldType, parser[i][fields[index].Name],ex.Message);
                         }
 
                         // The key column is compared after trimming the registered name.
@@ -299,7 +299,7 @@ namespace Config
                 table.Add(kfield.GetValue(val), val);
             }
 
-            if (table != null) tables.Add(type.Name, table);
+            tables.Add(type.Name, table);
         }
 
         public void init()

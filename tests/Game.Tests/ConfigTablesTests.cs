@@ -46,4 +46,28 @@ public class ConfigTablesTests
             EngineHost.SystemLanguage = device;
         }
     }
+
+    // Tables as their files may come: a row with a cell too many is dropped and the rows after it are
+    // read, a column of the class missing in the file is logged, a file with no rows gives none; a list
+    // field's elements are added to its list.
+    [Fact]
+    public void TablesWithADroppedRowAMissingColumnOrNoRows()
+    {
+        string dir = GameHost.NewSaveDir();
+        Directory.CreateDirectory(Path.Combine(dir, "csv"));
+        Directory.CreateDirectory(Path.Combine(dir, "Scenes"));
+        File.WriteAllText(Path.Combine(dir, "Scenes", "Main.txt"), "");
+        File.WriteAllText(Path.Combine(dir, "csv", "d_skin.csv"), "id,name\r\nint,string\r\n1,a,x\r\n2,b\r\n");
+        File.WriteAllText(Path.Combine(dir, "csv", "d_item.csv"), "id,name\r\nint,int\r\n");
+        Assert.True(EngineHost.Boot(dir, GameHost.NewSaveDir()));
+        GameHost.ResetGame();
+        csv_table.instance().init();
+
+        Assert.Equal("b", csv_table.instance().get_info<d_skin>(2).name);
+        Assert.Contains(EngineHost.Errors, e => e.StartsWith("FileName:d_skin, KeyName:currency"));
+        Assert.Null(csv_table.instance().get_info<d_item>(1));
+        Assert.Null(csv_table.instance().get_table<d_item>());
+        var list = csv_table.instance().parse_list_items(1, 2, new System.Collections.Hashtable(), typeof(System.Collections.Generic.List<object>), typeof(object), parse_assist.instance());
+        Assert.Equal(2, ((System.Collections.Generic.List<object>)list).Count);
+    }
 }
