@@ -61,8 +61,8 @@ namespace Config
         public string get_actual_name(System.Type tt, string name, int index)
         {
             // Throws KeyNotFoundException when no profile is registered for this type name.
+            if (!profiles.ContainsKey(tt.Name)) Debuger.LogError(tt.Name + " is not found in profiles");
             profile pro = profiles[tt.Name];
-            Debuger.LogError(tt.Name + " is not found in profiles");
             // The format string takes the element index, so index 3 with format "a{0}" gives
             // column "a3".
             return string.Format(pro.format[name], index);
@@ -79,8 +79,8 @@ namespace Config
         public object parse_list_item(csv_table ct, Hashtable ht, System.Type lt, System.Type it)
         {
             // Needs a profile keyed by the element type's name, as in get_actual_name.
+            if (!profiles.ContainsKey(it.Name)) Debuger.LogError(it.Name + " is not found in profiles");
             profile pro = profiles[it.Name];
-            Debuger.LogError(it.Name + " is not found in profiles");
             return ct.parse_list_items(pro.begin, pro.stop, ht, lt, it, this);
         }
     }
