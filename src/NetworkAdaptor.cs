@@ -193,7 +193,14 @@ public class NetworkAdaptor
                     {
                         lock (mutex)
                         {
-                            while (ReceiveMessage(Slots[i]));
+                            try
+                            {
+                                while (ReceiveMessage(Slots[i]));
+                            }
+                            catch (Exception e)
+                            {
+                                Debuger.Log(e.Message);
+                            }
                         }
                         if (Slots[i].Sock.NetState != NetworkErrors.Error_OK)
                         {
@@ -326,7 +333,8 @@ public class NetworkAdaptor
                     break;
                 }
             }
-            ret = true;
+            // True only when a whole message went through the processors.
+            ret = count > 0 && arg != null;
         }
         return ret;
     }

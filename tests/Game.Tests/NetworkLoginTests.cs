@@ -122,8 +122,24 @@ public class NetworkLoginTests
         EngineHost.Quit();
     }
 
-    [Fact]
-    public void RemoteCloseIsReported()
+    private class ThrowsWhenClosed : IPostReceive
+    {
+        public NetworkAdaptor Adaptor;
+
+        Argument IPostReceive.Process(Argument arg)
+        {
+            if (Adaptor.IsNetworkConnected(0)) return null;
+            throw new InvalidOperationException("bad message");
+        }
+    }
+
+    // The close is reported also when it leaves bytes unread (the start of a message), and when a
+    // receive processor throws on them.
+    [Theory]
+    [InlineData(0, false)]
+    [InlineData(3, false)]
+    [InlineData(3, true)]
+    public void RemoteCloseIsReported(int unread, bool throwing)
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -134,7 +150,9 @@ public class NetworkLoginTests
         NetworkException error = null;
         client.RegisterException(e => error = e);
         client.ConnectServer("127.0.0.1", port);
-        listener.AcceptTcpClient().Close();
+        // The adaptor's first socket is the client's.
+        if (throwing) adaptor.RegisterPostReceive(0, new ThrowsWhenClosed { Adaptor = adaptor });
+        using (TcpClient remote = listener.AcceptTcpClient()) remote.GetStream().Write(new byte[] { 0, 5, 1 }, 0, unread);
         Pump(client, () => error != null);
         adaptor.Destroy();
         listener.Stop();
