@@ -165,7 +165,7 @@ public partial class SocketWrapper
         catch (SocketException ex)
         {
             Debuger.LogFormat("EndReceive. socket exception. msg:{0}", ex.Message);
-            Sending = false;
+            Receiving = false;
             NetworkError = NetworkErrors.Error_Remote_Host_Closed;
             SocketState = SocketStates.INVALID;
             return;
@@ -217,7 +217,7 @@ public partial class SocketWrapper
         catch (SocketException ex)
         {
             Debuger.LogFormat("BeginReceive. socket exception. msg:{0}", ex.Message);
-            Sending = false;
+            Receiving = false;
             NetworkError = NetworkErrors.Error_Remote_Host_Closed;
             SocketState = SocketStates.INVALID;
         }
