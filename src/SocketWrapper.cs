@@ -104,13 +104,18 @@ public partial class SocketWrapper
             SendBuffer.Offset = 0;
         }
 
-        if (SendRingBuffer.Size > 0 || SendBuffer.Size > 0)
+        // The same lock as Send(byte[]) takes to push, so no data is pushed between this check and
+        // clearing Sending (it would be left in the ring).
+        lock (this)
         {
-            Send();
-        }
-        else
-        {
-            Sending = false;
+            if (SendRingBuffer.Size > 0 || SendBuffer.Size > 0)
+            {
+                Send();
+            }
+            else
+            {
+                Sending = false;
+            }
         }
     }
 
@@ -389,21 +394,24 @@ public partial class SocketWrapper
             return SendAndReceiveStates.NETWORK_ERROR;
         }
 
-        if (SendRingBuffer.Push(buffer, buffer.Length))
+        lock (this)
         {
-            if (!Sending)
+            if (SendRingBuffer.Push(buffer, buffer.Length))
             {
-                Send();
+                if (!Sending)
+                {
+                    Send();
+                }
+                return SendAndReceiveStates.OK;
             }
-            return SendAndReceiveStates.OK;
-        }
-        else
-        {
-            if (!Sending)
+            else
             {
-                Send();
+                if (!Sending)
+                {
+                    Send();
+                }
+                return SendAndReceiveStates.WAIT_ERROR;
             }
-            return SendAndReceiveStates.WAIT_ERROR;
         }
     }
 
