@@ -59,8 +59,10 @@ namespace Sproto
 
         public byte ReadByte()
         {
+            // pos advances and is checked before reading, as in Read.
+            pos++;
             check();
-            return buffer[pos++];
+            return buffer[pos - 1];
         }
 
         public void Seek(int offset)

@@ -67,6 +67,11 @@ public class NetworkSprotoTests
         byte[] data = h.encode();
         data[4] = 200;
         Assert.ThrowsAny<Exception>(() => new Handshake.request(data));
+
+        // A reader's window ends where it says, even inside a longer buffer.
+        Sproto.SprotoTypeReader reader = new Sproto.SprotoTypeReader(data, 0, 1);
+        reader.ReadByte();
+        Assert.ThrowsAny<Exception>(() => reader.ReadByte());
     }
 
     private static byte[] Concat(byte[] a, byte[] b)
