@@ -74,6 +74,13 @@ public class NetworkSprotoTests
         Assert.ThrowsAny<Exception>(() => reader.ReadByte());
     }
 
+    [Fact]
+    public void TextIsFramedInUtf8()
+    {
+        Assert.Equal(new byte[] { 0, 3, (byte)'a', 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.Pack("aé"));
+        Assert.Equal(new byte[] { 0, 6, 0xC3, 0xA9, 0, 0, 0, 9 }, Crypto.SocketHelper.PACK.PackRequest("é", 9));
+    }
+
     private static byte[] Concat(byte[] a, byte[] b)
     {
         byte[] r = new byte[a.Length + b.Length];

@@ -17,7 +17,7 @@ namespace Crypto.SocketHelper
             {
                 return new byte[2];
             }
-            byte[] contentbytes = UTF8Encoding.ASCII.GetBytes(content);
+            byte[] contentbytes = UTF8Encoding.UTF8.GetBytes(content);
             return Pack(contentbytes);
         }
 
@@ -84,7 +84,7 @@ namespace Crypto.SocketHelper
             {
                 return new byte[] { 0, 0, sessionBytes[0], sessionBytes[1], sessionBytes[2], sessionBytes[3] };
             }
-            int countLength = content.Length + 4;
+            int countLength = UTF8Encoding.UTF8.GetByteCount(content) + 4;
             byte[] bytes = new byte[2];
 
             if (countLength < 256)
@@ -97,7 +97,7 @@ namespace Crypto.SocketHelper
                 bytes[0] = (byte)(countLength / 256);
                 bytes[1] = (byte)(countLength % 256);
             }
-            byte[] contents = UTF8Encoding.ASCII.GetBytes(content);
+            byte[] contents = UTF8Encoding.UTF8.GetBytes(content);
             byte[] arrayResult = new byte[contents.Length + 6];
             arrayResult[0] = bytes[0];
             arrayResult[1] = bytes[1];
