@@ -75,10 +75,16 @@ public class NetworkSprotoTests
     }
 
     [Fact]
-    public void TextIsFramedInUtf8()
+    public void FramesCarryUtf8TextAndUnpackWhole()
     {
         Assert.Equal(new byte[] { 0, 3, (byte)'a', 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.Pack("aé"));
-        Assert.Equal(new byte[] { 0, 6, 0xC3, 0xA9, 0, 0, 0, 9 }, Crypto.SocketHelper.PACK.PackRequest("é", 9));
+        byte[] request = Crypto.SocketHelper.PACK.PackRequest("é", 9);
+        Assert.Equal(new byte[] { 0, 6, 0xC3, 0xA9, 0, 0, 0, 9 }, request);
+
+        int session;
+        Assert.Equal(new byte[] { 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.UnPackRequest(request, out session));
+        Assert.Equal(9, session);
+        Assert.Equal(new byte[] { 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.UnPackRequest(request[2..], 6, out session));
     }
 
     private static byte[] Concat(byte[] a, byte[] b)

@@ -161,7 +161,7 @@ namespace Crypto.SocketHelper
             }
             int len = packs[0] * 256 + packs[1];
             session = (int)(packs[len + 1] + packs[len] * Math.Pow(2, 8) + packs[len - 1] * Math.Pow(2, 16) + packs[len - 2] * Math.Pow(2, 24));
-            byte[] contents = new byte[len - 5];
+            byte[] contents = new byte[len - 4];
 
             for (int i = 0; i < contents.Length; i++)
             {
@@ -180,7 +180,7 @@ namespace Crypto.SocketHelper
             }
 
             session = (int)(packs[size - 1] + packs[size - 2] * Math.Pow(2, 8) + packs[size - 3] * Math.Pow(2, 16) + packs[size - 4] * Math.Pow(2, 24));
-            byte[] contents = new byte[size - 5];
+            byte[] contents = new byte[size - 4];
 
             for (int i = 0; i < contents.Length; i++)
             {
