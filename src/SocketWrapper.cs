@@ -45,7 +45,8 @@ public partial class SocketWrapper
 
     private object Param = null;
 
-    private SocketStates SocketState = SocketStates.INVALID;
+    // CREATED until Connect, so the adaptor's worker does not free (as INVALID) the slot Start has just made.
+    private SocketStates SocketState = SocketStates.CREATED;
     private NetworkErrors NetworkError = NetworkErrors.Error_OK;
 
     private bool Sending = false;
