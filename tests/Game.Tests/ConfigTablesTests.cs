@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Config;
@@ -67,7 +69,7 @@ public class ConfigTablesTests
         Assert.Contains(EngineHost.Errors, e => e.StartsWith("FileName:d_skin, KeyName:currency"));
         Assert.Null(csv_table.instance().get_info<d_item>(1));
         Assert.Null(csv_table.instance().get_table<d_item>());
-        var list = csv_table.instance().parse_list_items(1, 2, new System.Collections.Hashtable(), typeof(System.Collections.Generic.List<object>), typeof(object), parse_assist.instance());
-        Assert.Equal(2, ((System.Collections.Generic.List<object>)list).Count);
+        object list = csv_table.instance().parse_list_items(1, 2, new Hashtable(), typeof(List<object>), typeof(object), parse_assist.instance());
+        Assert.Equal(2, ((List<object>)list).Count);
     }
 }
