@@ -45,7 +45,8 @@ public partial class SocketWrapper
 
     private object Param = null;
 
-    private SocketStates SocketState = SocketStates.INVALID;
+    // CREATED until Connect, so the adaptor's worker does not free (as INVALID) the slot Start has just made.
+    private SocketStates SocketState = SocketStates.CREATED;
     private NetworkErrors NetworkError = NetworkErrors.Error_OK;
 
     private bool Sending = false;
@@ -104,13 +105,18 @@ public partial class SocketWrapper
             SendBuffer.Offset = 0;
         }
 
-        if (SendRingBuffer.Size > 0 || SendBuffer.Size > 0)
+        // The same lock as Send(byte[]) takes to push, so no data is pushed between this check and
+        // clearing Sending (it would be left in the ring).
+        lock (this)
         {
-            Send();
-        }
-        else
-        {
-            Sending = false;
+            if (SendRingBuffer.Size > 0 || SendBuffer.Size > 0)
+            {
+                Send();
+            }
+            else
+            {
+                Sending = false;
+            }
         }
     }
 
@@ -165,7 +171,7 @@ public partial class SocketWrapper
         catch (SocketException ex)
         {
             Debuger.LogFormat("EndReceive. socket exception. msg:{0}", ex.Message);
-            Sending = false;
+            Receiving = false;
             NetworkError = NetworkErrors.Error_Remote_Host_Closed;
             SocketState = SocketStates.INVALID;
             return;
@@ -217,7 +223,7 @@ public partial class SocketWrapper
         catch (SocketException ex)
         {
             Debuger.LogFormat("BeginReceive. socket exception. msg:{0}", ex.Message);
-            Sending = false;
+            Receiving = false;
             NetworkError = NetworkErrors.Error_Remote_Host_Closed;
             SocketState = SocketStates.INVALID;
         }
@@ -389,21 +395,24 @@ public partial class SocketWrapper
             return SendAndReceiveStates.NETWORK_ERROR;
         }
 
-        if (SendRingBuffer.Push(buffer, buffer.Length))
+        lock (this)
         {
-            if (!Sending)
+            if (SendRingBuffer.Push(buffer, buffer.Length))
             {
-                Send();
+                if (!Sending)
+                {
+                    Send();
+                }
+                return SendAndReceiveStates.OK;
             }
-            return SendAndReceiveStates.OK;
-        }
-        else
-        {
-            if (!Sending)
+            else
             {
-                Send();
+                if (!Sending)
+                {
+                    Send();
+                }
+                return SendAndReceiveStates.WAIT_ERROR;
             }
-            return SendAndReceiveStates.WAIT_ERROR;
         }
     }
 

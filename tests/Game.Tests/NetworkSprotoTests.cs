@@ -67,6 +67,24 @@ public class NetworkSprotoTests
         byte[] data = h.encode();
         data[4] = 200;
         Assert.ThrowsAny<Exception>(() => new Handshake.request(data));
+
+        // A reader's window ends where it says, even inside a longer buffer.
+        Sproto.SprotoTypeReader reader = new Sproto.SprotoTypeReader(data, 0, 1);
+        reader.ReadByte();
+        Assert.ThrowsAny<Exception>(() => reader.ReadByte());
+    }
+
+    [Fact]
+    public void FramesCarryUtf8TextAndUnpackWhole()
+    {
+        Assert.Equal(new byte[] { 0, 3, (byte)'a', 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.Pack("aé"));
+        byte[] request = Crypto.SocketHelper.PACK.PackRequest("é", 9);
+        Assert.Equal(new byte[] { 0, 6, 0xC3, 0xA9, 0, 0, 0, 9 }, request);
+
+        int session;
+        Assert.Equal(new byte[] { 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.UnPackRequest(request, out session));
+        Assert.Equal(9, session);
+        Assert.Equal(new byte[] { 0xC3, 0xA9 }, Crypto.SocketHelper.PACK.UnPackRequest(request[2..], 6, out session));
     }
 
     private static byte[] Concat(byte[] a, byte[] b)

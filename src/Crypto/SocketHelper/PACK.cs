@@ -17,7 +17,7 @@ namespace Crypto.SocketHelper
             {
                 return new byte[2];
             }
-            byte[] contentbytes = UTF8Encoding.ASCII.GetBytes(content);
+            byte[] contentbytes = UTF8Encoding.UTF8.GetBytes(content);
             return Pack(contentbytes);
         }
 
@@ -84,7 +84,7 @@ namespace Crypto.SocketHelper
             {
                 return new byte[] { 0, 0, sessionBytes[0], sessionBytes[1], sessionBytes[2], sessionBytes[3] };
             }
-            int countLength = content.Length + 4;
+            int countLength = UTF8Encoding.UTF8.GetByteCount(content) + 4;
             byte[] bytes = new byte[2];
 
             if (countLength < 256)
@@ -97,7 +97,7 @@ namespace Crypto.SocketHelper
                 bytes[0] = (byte)(countLength / 256);
                 bytes[1] = (byte)(countLength % 256);
             }
-            byte[] contents = UTF8Encoding.ASCII.GetBytes(content);
+            byte[] contents = UTF8Encoding.UTF8.GetBytes(content);
             byte[] arrayResult = new byte[contents.Length + 6];
             arrayResult[0] = bytes[0];
             arrayResult[1] = bytes[1];
@@ -161,7 +161,7 @@ namespace Crypto.SocketHelper
             }
             int len = packs[0] * 256 + packs[1];
             session = (int)(packs[len + 1] + packs[len] * Math.Pow(2, 8) + packs[len - 1] * Math.Pow(2, 16) + packs[len - 2] * Math.Pow(2, 24));
-            byte[] contents = new byte[len - 5];
+            byte[] contents = new byte[len - 4];
 
             for (int i = 0; i < contents.Length; i++)
             {
@@ -180,7 +180,7 @@ namespace Crypto.SocketHelper
             }
 
             session = (int)(packs[size - 1] + packs[size - 2] * Math.Pow(2, 8) + packs[size - 3] * Math.Pow(2, 16) + packs[size - 4] * Math.Pow(2, 24));
-            byte[] contents = new byte[size - 5];
+            byte[] contents = new byte[size - 4];
 
             for (int i = 0; i < contents.Length; i++)
             {
