@@ -352,10 +352,10 @@ namespace LorveRo.Audio
             switch ((AudioType)Info.type)
             {
                 case AudioType.Scene:
-                    path = "Audio/Scene/";
+                    path = AudioPath.PATH_AUDIO_SCENE;
                     break;
                 case AudioType.UI_Interface:
-                    path = "Audio/UIInterface/";
+                    path = AudioPath.PATH_AUDIO_UI_INTERFACE;
                     break;
             }
 
