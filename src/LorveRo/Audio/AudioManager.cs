@@ -171,19 +171,19 @@ namespace LorveRo.Audio
 
                 // The chapter table is 0-based here while the rhythm table is indexed by the
                 // chapter number itself.
-                var g_chapterTableInfo = GameChapter.Instance.chapter[chapter - 1];
-                var g_yinTableList = GameTime.Instance.rhythm[chapter];
+                var chapterInfo = GameChapter.Instance.chapter[chapter - 1];
+                var rhythmList = GameTime.Instance.rhythm[chapter];
 
                 // For example, a revive_point of "12.5|30" with reviveNum 2 gives 30 seconds.
-                var revide_time = float.Parse(g_chapterTableInfo.revive_point.Split('|')[reviveNum - 1]); //复活节点点击数
+                var reviveTime = float.Parse(chapterInfo.revive_point.Split('|')[reviveNum - 1]); //复活节点点击数
 
                 // The time is only used if it falls strictly between two consecutive rhythm
                 // entries. If it lands exactly on a beat, or after the last one, the result is 0.
-                for (int i = 0; i < g_yinTableList.Count - 1; i++)
+                for (int i = 0; i < rhythmList.Count - 1; i++)
                 {
-                    if (g_yinTableList[i].time < revide_time && g_yinTableList[i + 1].time > revide_time)
+                    if (rhythmList[i].time < reviveTime && rhythmList[i + 1].time > reviveTime)
                     {
-                        time = revide_time;
+                        time = reviveTime;
                         break;
                     }
                 }
