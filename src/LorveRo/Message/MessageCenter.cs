@@ -16,14 +16,14 @@ namespace LorveRo.Message
         {
             get
             {
-                if (MessageCenter<T>._Instance == null)
+                if (_Instance == null)
                 {
                     // Created lazily, without locking, so it is meant to be used from a single
                     // thread.
-                    MessageCenter<T>._Instance = new MessageCenter<T>();
+                    _Instance = new MessageCenter<T>();
                 }
 
-                return MessageCenter<T>._Instance;
+                return _Instance;
             }
         }
         /// <summary>
