@@ -20,12 +20,12 @@ namespace LorveRo.Audio
             GameObject obj = new GameObject("AudioSource");
             // The suffix is a running number, for example "AudioSource007", so the objects can be
             // told apart in the hierarchy.
-            obj.name += CustomAudioSource.INDEX.ToString("#000");
+            obj.name += INDEX.ToString("#000");
             obj.transform.SetParent(parent);
-            this.audioSource = obj.AddComponent<AudioSource>();
-            this.audioSource.loop = loop;
-            this.audioSource.playOnAwake = false;
-            this.SetActive(false);
+            audioSource = obj.AddComponent<AudioSource>();
+            audioSource.loop = loop;
+            audioSource.playOnAwake = false;
+            SetActive(false);
         }
 
         public bool active { get; private set; }
@@ -33,25 +33,25 @@ namespace LorveRo.Audio
 
         public void CreateSource(AudioClip clip, float duration = 0)
         {
-            this.currentTime = 0;
+            currentTime = 0;
             // The duration argument is ignored. The source stays busy for the clip length plus
             // half a second, so a 2 s clip holds it for 2.5 s.
             this.duration = clip.length + 0.5f;
-            this.audioSource.clip = clip;
-            this.Play();
+            audioSource.clip = clip;
+            Play();
         }
 
         public void Update()
         {
-            if (this.active)
+            if (active)
             {
-                this.currentTime += Time.deltaTime;
-                if (this.currentTime < this.duration)
+                currentTime += Time.deltaTime;
+                if (currentTime < duration)
                 {
                     return;
                 }
 
-                this.Stop();
+                Stop();
             }
         }
 
@@ -59,25 +59,25 @@ namespace LorveRo.Audio
         {
             // This is Unity's null check, so it returns when the AudioSource was destroyed along
             // with its object.
-            if (!this.audioSource)
+            if (!audioSource)
             {
                 return;
             }
 
-            this.SetActive(false);
-            this.audioSource.Stop();
-            this.audioSource.clip = null;
+            SetActive(false);
+            audioSource.Stop();
+            audioSource.clip = null;
         }
 
         public void Play()
         {
-            if (!this.audioSource)
+            if (!audioSource)
             {
                 return;
             }
 
-            this.SetActive(true);
-            this.audioSource.Play();
+            SetActive(true);
+            audioSource.Play();
         }
 
         private void SetActive(bool active)
@@ -103,9 +103,9 @@ namespace LorveRo.Audio
         {
             get
             {
-                if (this.audioSource)
+                if (audioSource)
                 {
-                    return this.audioSource.loop;
+                    return audioSource.loop;
                 }
 
                 return false;
@@ -113,9 +113,9 @@ namespace LorveRo.Audio
 
             set
             {
-                if (this.audioSource)
+                if (audioSource)
                 {
-                    this.audioSource.loop = value;
+                    audioSource.loop = value;
                 }
             }
         }
