@@ -20,8 +20,7 @@ namespace LorveRo.UI
         {
             rootCanvas = canvas;
 
-            var arrs = Enum.GetValues(type);
-            foreach (var item in arrs)
+            foreach (var item in Enum.GetValues(type))
             {
                 var go = CanvasRoot.CreateLayer(canvas.transform, item.ToString());
                 // Enum members that share an int value create their layer object, but only the
