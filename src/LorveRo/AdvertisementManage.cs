@@ -83,14 +83,14 @@ namespace LorveRo
         }
 
         /// <summary>
-        /// Initialzie the specified channel, appid, arg1, arg2 and reserved.
+        /// Initialzie the specified channel, appid, interstitial, rewarded and reserved.
         /// </summary>
         /// <param name="channel">Channel.</param>
         /// <param name="appid">Appid.</param>
-        /// <param name="arg1">Arg1.</param>
-        /// <param name="arg2">Arg2.</param>
+        /// <param name="interstitial">Interstitial.</param>
+        /// <param name="rewarded">Rewarded.</param>
         /// <param name="reserved">Reserved.</param>
-        public void Initialzie(AdChannel channel, String appid, String arg1, String arg2, String reserved)
+        public void Initialzie(AdChannel channel, String appid, String interstitial, String rewarded, String reserved)
         {
             // The channel is stored even when it gets no integration below.
             adChannel = channel;
@@ -125,10 +125,10 @@ namespace LorveRo
                 this.CurrentChannel = new TChannel();
                 this.CurrentChannel.AppID = appid;
                 this.CurrentChannel.Channel = channel;
-                this.CurrentChannel.Interstitial = arg1;
-                this.CurrentChannel.Reward = arg2;
+                this.CurrentChannel.Interstitial = interstitial;
+                this.CurrentChannel.Reward = rewarded;
                 this.CurrentChannel.Reserved = reserved;
-                this.Ad.Initialize(appid, arg1, arg2, reserved, AdStatusEvents);
+                this.Ad.Initialize(appid, interstitial, rewarded, reserved, AdStatusEvents);
             }
         }
 
