@@ -11,7 +11,7 @@ namespace LorveRo
         #region Ad API
         private AdvertisementManage advertisement;
 
-        public AdShow() : base()
+        public AdShow()
         {
         }
 
