@@ -15,7 +15,7 @@ namespace LorveRo
     {
         private AdChannel adChannel;
 
-        private bool ChannelUpdated = false;
+        private bool ChannelUpdating = false;
 
         private IAdvertisement Ad;
 
@@ -272,7 +272,7 @@ namespace LorveRo
         /// </summary>
         private void AdResponse(SprotoRpc.RpcInfo rpc)
         {
-            ChannelUpdated = false;
+            ChannelUpdating = false;
             Advertisement.response response = (Advertisement.response)rpc.responseObj;
             if (response.error == 1)
             {
@@ -288,7 +288,7 @@ namespace LorveRo
 
         private void AdNetworkException(NetworkException exp)
         {
-            ChannelUpdated = false;
+            ChannelUpdating = false;
             Debuger.LogWarningFormat("update ad channel failed. network error:{0}", (NetworkErrors)exp.ErrorNo);
         }
 
@@ -306,11 +306,11 @@ namespace LorveRo
             NetworkClient client = NetworkManager.Instance.Client;
             client.RegisterResponse("Advertisement", AdResponse);
             client.RegisterException(AdNetworkException);
-            ChannelUpdated = true;
+            ChannelUpdating = true;
             NetworkManager.Instance.ConnectServer();
             client.Authenticate();
             bool requested = false;
-            while (ChannelUpdated)
+            while (ChannelUpdating)
             {
                 NetworkManager.Instance.DispatchMessage();
                 if (client.Authenticated && !requested)
