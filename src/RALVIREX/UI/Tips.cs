@@ -17,13 +17,13 @@ namespace Ralvirex.UI
         public float time = 0f;
         private float duration;
 
-        public void Init(int strid)
+        public void Init(int textId)
         {
             if(uIText==null)
             {
                 return;
             }
-            uIText.ChangedTextId(strid);
+            uIText.ChangedTextId(textId);
         }
 
         private void OnEnable()
@@ -44,7 +44,7 @@ namespace Ralvirex.UI
         /// <summary>
         /// The Tips UI is shown before it is looked up. If it is not registered, no text is set.
         /// </summary>
-        public static void Show(int striid)
+        public static void Show(int textId)
         {
             UIManager.Instance.ShowUI(UIModule.Tips);
             UIBase ui = UIManager.Instance.GetUI(UIModule.Tips);
@@ -52,8 +52,8 @@ namespace Ralvirex.UI
             {
                 return;
             }
-            Tips uitext = ui.transform.GetComponent<Tips>();
-            uitext.Init(striid);
+            Tips tips = ui.transform.GetComponent<Tips>();
+            tips.Init(textId);
         }
     }
 }
