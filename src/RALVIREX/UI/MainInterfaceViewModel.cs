@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LorveRo.Audio;
+using LorveRo.Audio.Protocol;
 using LorveRo.Message;
 using LorveRo.UI;
 using LorveRo;
@@ -45,7 +46,7 @@ namespace Ralvirex.UI
         {
             if ((int)args == 1)
             {
-                Singleton<AudioManager>.Instance.PlayBGM(201001, true);
+                Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey1001, true);
             }
             else
             {

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LorveRo;
 using LorveRo.Audio;
+using LorveRo.Audio.Protocol;
 using LorveRo.Message;
 using LorveRo.UI;
 
@@ -230,7 +231,7 @@ namespace Ralvirex.UI
         {
             Singleton<TDEvent>.Instance.AddEvent("点击再来一局（结算界面）");
             EventPlayAgain();
-            Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+            Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
             SetUIRoleNone();
 
             Singleton<UIManager>.Instance.HideUI(UIModule.Settle);
@@ -246,9 +247,9 @@ namespace Ralvirex.UI
 
             LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
             LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
-            Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
+            Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
             LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
-          Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+          Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
 
         }
 
@@ -283,7 +284,7 @@ namespace Ralvirex.UI
             SetUIRoleNone();
             Singleton<UIManager>.Instance.HideUI(UIModule.Settle);
             Singleton<UIManager>.Instance.HideUI(UIModule.Top);
-            Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+            Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
             CharacterAction characterAction = new CharacterAction()
             {
                 id = 100,
@@ -293,7 +294,7 @@ namespace Ralvirex.UI
 
             LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
             LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
-            Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
+            Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
             LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
         }
 
