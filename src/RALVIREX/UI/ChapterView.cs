@@ -62,7 +62,7 @@ namespace Ralvirex.UI
                         // Items are processed in order, so the previous item's text has already
                         // been updated in this pass. This code only unlocks, never relocks, and it
                         // never touches the first item's lock.
-                        bool chapter_isPass = items[i - 1].progress.text.Equals("100%") ? true : false;//用图片的显示和隐藏作为解锁标志，过关的章节是绿色可以进入
+                        bool chapter_isPass = items[i - 1].progress.text.Equals("100%");//用图片的显示和隐藏作为解锁标志，过关的章节是绿色可以进入
                         if (chapter_isPass)
                         {
                             items[i].img_lock.gameObject.SetActive(false);

@@ -37,7 +37,7 @@ namespace Ralvirex.UI
             // screen exists; removed again in OnDestroy.
             LorveRo.Message.MessageCenter<object>.Instance.SubScription("Love", LoveChanged);
             HaveLove.Value = Singleton<PlayerInfo>.Instance.love;
-            Enough.Value = (Singleton<PlayerInfo>.Instance.love > 0 ? true : false);
+            Enough.Value = Singleton<PlayerInfo>.Instance.love > 0;
         }
 
         public override void OnDestroy()
@@ -153,7 +153,7 @@ namespace Ralvirex.UI
         private void LoveChanged(object sender, object args)
         {
             // The message payload must be a boxed int; anything else throws on the cast.
-            Enough.Value = (int)args > 0 ? true : false;
+            Enough.Value = (int)args > 0;
             HaveLove.Value = (int)args;
         }
 

@@ -26,9 +26,9 @@ namespace Ralvirex.UI
             this.Model = new SettingViewModel();
             // Any switch value of 1 or more counts as on, and the list needs at least four rows or
             // this throws.
-            ChildsView[1].Model.Open.Value = Singleton<PlayerInfo>.Instance.musicSwitch >= 1 ? true : false;
-            ChildsView[2].Model.Open.Value = Singleton<PlayerInfo>.Instance.soundSwitch >= 1 ? true : false;
-            ChildsView[3].Model.Open.Value = Singleton<PlayerInfo>.Instance.vibrateSwitch >= 1 ? true : false;
+            ChildsView[1].Model.Open.Value = Singleton<PlayerInfo>.Instance.musicSwitch >= 1;
+            ChildsView[2].Model.Open.Value = Singleton<PlayerInfo>.Instance.soundSwitch >= 1;
+            ChildsView[3].Model.Open.Value = Singleton<PlayerInfo>.Instance.vibrateSwitch >= 1;
         }
 
         private void HightIndexOnChanged(SettingItemType oldValue, SettingItemType newValue)
@@ -76,17 +76,17 @@ namespace Ralvirex.UI
                     // The stored switch is flipped to 0 or 1 before the label reads it back, so
                     // the label shows the new state before the model reacts.
                     Singleton<PlayerInfo>.Instance.musicSwitch = Singleton<PlayerInfo>.Instance.musicSwitch >= 1 ? 0 : 1;
-                    ChildsView[1].Model.Open.Value = Singleton<PlayerInfo>.Instance.musicSwitch >= 1 ? true : false;
+                    ChildsView[1].Model.Open.Value = Singleton<PlayerInfo>.Instance.musicSwitch >= 1;
                     this.Model.Music();
                     break;
                 case "Sound":
                     Singleton<PlayerInfo>.Instance.soundSwitch = Singleton<PlayerInfo>.Instance.soundSwitch >= 1 ? 0 : 1;
-                    ChildsView[2].Model.Open.Value = Singleton<PlayerInfo>.Instance.soundSwitch >= 1 ? true : false;
+                    ChildsView[2].Model.Open.Value = Singleton<PlayerInfo>.Instance.soundSwitch >= 1;
                     this.Model.Sound();
                     break;
                 case "Vibrate":
                     Singleton<PlayerInfo>.Instance.vibrateSwitch = Singleton<PlayerInfo>.Instance.vibrateSwitch >= 1 ? 0 : 1;
-                    ChildsView[3].Model.Open.Value = Singleton<PlayerInfo>.Instance.vibrateSwitch >= 1 ? true : false;
+                    ChildsView[3].Model.Open.Value = Singleton<PlayerInfo>.Instance.vibrateSwitch >= 1;
                     this.Model.Vibrate();
                     break;
                 case "Language":

@@ -12,7 +12,7 @@ namespace Ralvirex.UI
         public void Switch()
         {
             // Flips the state first, then reports the new value to the listener.
-            IsOn.Value = IsOn.Value ? false : true;
+            IsOn.Value = !IsOn.Value;
             Notifation?.Invoke(IsOn.Value);
         }
     }
