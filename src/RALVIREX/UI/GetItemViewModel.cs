@@ -13,7 +13,7 @@ namespace Ralvirex.UI
     /// </summary>
     public class GetItemViewModel : ViewModelBase
     {
-        private Config.d_get csv;
+        private d_get csv;
         public readonly PropertyBindModel<Sprite> Icon = new PropertyBindModel<Sprite>();
         public readonly PropertyBindModel<String> Des = new PropertyBindModel<string>();
         public readonly PropertyBindModel<string> Price = new PropertyBindModel<string>();
@@ -61,7 +61,7 @@ namespace Ralvirex.UI
             // An unknown id leaves csv null, and every later method except Get returns early.
             csv = csv_table.instance().get_info<d_get>(id);
             if (csv == null) return;
-            Icon.Value = Resources.Load<UnityEngine.Sprite>(string.Format("{0}{1}", PathConst.ImgPath, csv.icon));
+            Icon.Value = Resources.Load<Sprite>(string.Format("{0}{1}", PathConst.ImgPath, csv.icon));
             InitDes();
             InitPrice();
         }

@@ -9,7 +9,7 @@ namespace Ralvirex.UI
     /// Revive offer screen: counts down from FixedValue.MaxRemainingTime seconds, then falls
     /// through to the results screen unless a heart or a rewarded ad is spent.
     /// </summary>
-    public class ReviveViewModel : LorveRo.UI.ViewModelBase
+    public class ReviveViewModel : ViewModelBase
     {
         /// <summary>
         /// Seconds elapsed since the countdown last restarted; reset on enable and after a rewarded
@@ -78,7 +78,7 @@ namespace Ralvirex.UI
             }
             // Re-read every frame so the ad button follows ad availability while the screen is
             // open.
-            if (LorveRo.Singleton<AdShow>.Instance.RewardIsReady())
+            if (Singleton<AdShow>.Instance.RewardIsReady())
             {
                 AdBtn.Value = true;
             }

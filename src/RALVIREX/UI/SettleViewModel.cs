@@ -211,14 +211,14 @@ namespace Ralvirex.UI
         {
             Singleton<TDEvent>.Instance.AddEvent("点击商店（结算界面）");
             Singleton<UIManager>.Instance.ShowUI(UIModule.Shop);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("ShopShow", null, 0);
+            MessageCenter<object>.Instance.Publisher("ShopShow", null, 0);
         }
 
         public void GoToMainIterface()
         {
             Singleton<TDEvent>.Instance.AddEvent("点击返回主界面（结算界面）");
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("UnInitHero", null, null);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.MainInterfaceAni.ToString(),null,1);
+            MessageCenter<object>.Instance.Publisher("UnInitHero", null, null);
+            MessageCenter<object>.Instance.Publisher(MessageType.MainInterfaceAni.ToString(),null,1);
             // The hide rule is reset before leaving, so this screen is not saved to the stack when
             // the next screen replaces it.
             SetUIRoleNone();
@@ -245,10 +245,10 @@ namespace Ralvirex.UI
             };
             GameModel.Instance.ResetModel();
 
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
+            MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
+            MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
             Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
+            MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
           Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
 
         }
@@ -280,7 +280,7 @@ namespace Ralvirex.UI
         private void StartGame()
         {
             Singleton<TDEvent>.Instance.AddEvent("进入关卡" + GameModel.Instance.GameChapter);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("StickSet", null, 1);
+            MessageCenter<object>.Instance.Publisher("StickSet", null, 1);
             SetUIRoleNone();
             Singleton<UIManager>.Instance.HideUI(UIModule.Settle);
             Singleton<UIManager>.Instance.HideUI(UIModule.Top);
@@ -292,10 +292,10 @@ namespace Ralvirex.UI
             };
             GameModel.Instance.ResetModel();
 
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
+            MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
+            MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
             Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
+            MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
         }
 
         private void SetUIRoleNone()

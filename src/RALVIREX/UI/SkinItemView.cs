@@ -39,7 +39,7 @@ namespace Ralvirex.UI
             Model = new SkinItemViewModel();
         }
 
-        private void IconOnChanged(UnityEngine.Sprite oldValue, UnityEngine.Sprite newValue)
+        private void IconOnChanged(Sprite oldValue, Sprite newValue)
         {
             if (Icon != null)
             {
