@@ -67,7 +67,7 @@ namespace Ralvirex.UI
                         {
                             items[i].img_lock.gameObject.SetActive(false);
                             items[i].progress.GetComponent<Text>().color = green;
-                            items[i].img_lock.GetComponentInParent<Image>().sprite = Resources.Load<Sprite>(string.Format("{0}{1}", PathConst.BgPath, "Uibg_mission_01")) as Sprite;
+                            items[i].img_lock.GetComponentInParent<Image>().sprite = Resources.Load<Sprite>(string.Format("{0}{1}", PathConst.BgPath, "Uibg_mission_01"));
                         }
                     }
                 }

@@ -74,7 +74,7 @@ namespace Ralvirex.UI
                 durcation += Time.deltaTime;
                 // Fill runs from 1 down to 0 and goes a little negative in the final second, e.g.
                 // 1 - 10.5/10 = -0.05.
-                TimeFillAmount.Value = 1f - durcation / (float)FixedValue.MaxRemainingTime;
+                TimeFillAmount.Value = 1f - durcation / FixedValue.MaxRemainingTime;
             }
             // Re-read every frame so the ad button follows ad availability while the screen is
             // open.
@@ -132,7 +132,7 @@ namespace Ralvirex.UI
             else
             {
                 Singleton<TDEvent>.Instance.AddEvent("点击看广告按钮进入奖励广告（复活界面）");
-                Singleton<AdShow>.Instance.SetRewardCallBack(new RewardCallback(RewardCallBack));
+                Singleton<AdShow>.Instance.SetRewardCallBack(RewardCallBack);
                 Singleton<AdShow>.Instance.RewardPlay();
             }
             

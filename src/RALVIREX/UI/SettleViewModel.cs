@@ -152,7 +152,7 @@ namespace Ralvirex.UI
 
         private void SetProcess()
         {
-            float process = (float)GameModel.Instance.Process;
+            float process = GameModel.Instance.Process;
             float capter = GameModel.Instance.GameChapter / 100f;
             // For example, 87% in chapter 3 gives 87.03; the whole part is what is shown and what
             // gets stored.
