@@ -31,11 +31,10 @@ namespace Ralvirex.UI
         {
             power = PlayerInfo.Instance.power;
             powerLimit = PlayerInfo.Instance.powerLimit;
-            int times = 0;
             // Masking the sign bit keeps the tick value non-negative after Environment.TickCount
             // wraps past int.MaxValue.
-            times = Environment.TickCount & int.MaxValue;
-            int durTime = times - PlayerInfo.Instance.powerTime;
+            int now = Environment.TickCount & int.MaxValue;
+            int durTime = now - PlayerInfo.Instance.powerTime;
             // If the elapsed time is zero or negative, power becomes the larger of the limit and
             // its current value.
             if (durTime <= 0)
@@ -44,26 +43,24 @@ namespace Ralvirex.UI
                 power = PlayerInfo.Instance.power;
                 return;
             }
-            int durSeconds = 0;
-            durSeconds = durTime / 1000;
-            int num = 0;
+            int durSeconds = durTime / 1000;
             // Counts whole recovery periods. For example, 1,000,000 ms is 1000 s, which gives 2
             // points at 360 s each, with 280 s left over.
-            num = durSeconds / FixedValue.PowerRecoverTime;
+            int periods = durSeconds / FixedValue.PowerRecoverTime;
             // When the catch-up would reach the limit, power is capped at the limit. A power
             // already above the limit is kept, not lowered.
-            if ((num + power) >= powerLimit)
+            if ((periods + power) >= powerLimit)
             {
                 PlayerInfo.Instance.power = (powerLimit > power) ? powerLimit : power;
                 durcation = 0;
                 power = PlayerInfo.Instance.power;
                 return;
             }
-            PlayerInfo.Instance.power += num;
+            PlayerInfo.Instance.power += periods;
             // The leftover seconds carry into the current period, so partial progress is not lost.
             durcation = durSeconds % FixedValue.PowerRecoverTime;
             // The credited periods are used up: the next Init (focus and pause both call it) counts from here.
-            PlayerInfo.Instance.powerTime = times - (int)durcation * 1000;
+            PlayerInfo.Instance.powerTime = now - (int)durcation * 1000;
             power = PlayerInfo.Instance.power;
         }
 
