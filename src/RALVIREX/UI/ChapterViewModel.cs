@@ -32,20 +32,20 @@ namespace Ralvirex.UI
         /// </summary>
         private void ChapterInfoDeal(object sender, object args)
         {
-            var dic = GameModel.Instance.ChapterInfo;
-            var list = new List<string>();
-            foreach (var item in dic["processInfo"])
+            var info = GameModel.Instance.ChapterInfo;
+            var progress = new List<string>();
+            foreach (var item in info["processInfo"])
             {
-                list.Add(item);
+                progress.Add(item);
             }
-            chapter.Value = list;
+            chapter.Value = progress;
 
-            var list2 = new List<string>();
-            foreach (var item in dic["scoreInfo"])
+            var scores = new List<string>();
+            foreach (var item in info["scoreInfo"])
             {
-                list2.Add(item);
+                scores.Add(item);
             }
-            score.Value = list2;
+            score.Value = scores;
         }
         /// <summary>
         /// Hides the menus and clears the UI stack before resetting the model, then signals the

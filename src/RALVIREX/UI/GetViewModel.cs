@@ -43,10 +43,10 @@ namespace Ralvirex.UI
             if (csv == null) return;
             // The item's "get" column must hold at least three '|'-separated integers, such as
             // "3|7|12"; fewer parts or non-numbers throw.
-            string[] strArr = csv.get.Split('|');
-            view1ID.Value = int.Parse(strArr[0]);
-            View2ID.Value = int.Parse(strArr[1]);
-            View3ID.Value = int.Parse(strArr[2]);
+            string[] getIds = csv.get.Split('|');
+            view1ID.Value = int.Parse(getIds[0]);
+            View2ID.Value = int.Parse(getIds[1]);
+            View3ID.Value = int.Parse(getIds[2]);
         }
         /// <summary>
         /// 消息处理函数  通过更新语言来更新界面

@@ -119,12 +119,12 @@ namespace Ralvirex.UI
             chapterInfo.Clear();
             // The outer '|' are trimmed so no empty entry breaks the split; an empty string still
             // gives one entry and throws.
-            string[] strArr = PlayerInfo.Instance.getCapter().Trim('|').Split('|');
-            for (int i = 0; i < strArr.Length; i++)
+            string[] chapters = PlayerInfo.Instance.getCapter().Trim('|').Split('|');
+            for (int i = 0; i < chapters.Length; i++)
             {
-                string[] strArr2 = strArr[i].Split('-');
-                chapterInfo.Add(strArr2[1]);
-                scoreInfo.Add(strArr2[2]);
+                string[] fields = chapters[i].Split('-');
+                chapterInfo.Add(fields[1]);
+                scoreInfo.Add(fields[2]);
             }
             info.Add("processInfo", chapterInfo);
             info.Add("scoreInfo", scoreInfo);
