@@ -19,7 +19,7 @@ namespace Ralvirex.UI
         private Image progerss;
 
         private int curProgress = 0;
-        private AsyncOperation asc;
+        private AsyncOperation operation;
 
         List<int> soundList = new List<int>();
         private void Start()
@@ -78,14 +78,14 @@ namespace Ralvirex.UI
 
             // The scene is loaded by the enum name, so ScenesType names must match the scene
             // names.
-            asc = SceneManager.LoadSceneAsync(SetScenes().ToString());
+            operation = SceneManager.LoadSceneAsync(SetScenes().ToString());
             // With activation held, AsyncOperation.progress stops at 0.9. The first phase
             // therefore ends at a fill of 0.45, and toProgress is re-read each time the bar
             // catches up.
-            asc.allowSceneActivation = false;
-            while (asc.progress < Mathf.Epsilon)
-                yield return null; // wait until asc is really doing somthing
-            toProgress = (int)(asc.progress * 100);
+            operation.allowSceneActivation = false;
+            while (operation.progress < Mathf.Epsilon)
+                yield return null; // wait until operation is really doing somthing
+            toProgress = (int)(operation.progress * 100);
             while (displayProgress < toProgress)
             {
                 ++displayProgress;
@@ -93,7 +93,7 @@ namespace Ralvirex.UI
                 yield return new WaitForEndOfFrame();
                 if (displayProgress == toProgress)
                 {
-                    toProgress = (int)(asc.progress * 100);
+                    toProgress = (int)(operation.progress * 100);
                 }
             }
             displayProgress = 0;
@@ -112,7 +112,7 @@ namespace Ralvirex.UI
             }
 
             yield return new WaitForSeconds(0.1f);
-            asc.allowSceneActivation = true;
+            operation.allowSceneActivation = true;
         }
     }
 }

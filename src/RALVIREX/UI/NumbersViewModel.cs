@@ -29,17 +29,17 @@ namespace Ralvirex.UI
                 
             // Zero-padded to nine places; 1234 becomes "000001234", so Unit is 4 and Kilobit is 1.
             // Values of ten digits or more shift every place, and the highest digit is dropped.
-            var val = count.ToString("D9");
+            var digits = count.ToString("D9");
 
-            Unit.Value = int.Parse(val[8].ToString());
-            Ten.Value = int.Parse(val[7].ToString());
-            Hundreds.Value = int.Parse(val[6].ToString());
-            Kilobit.Value = int.Parse(val[5].ToString());
-            Myriad.Value = int.Parse(val[4].ToString());
-            TenMyriad.Value = int.Parse(val[3].ToString());
-            Million.Value = int.Parse(val[2].ToString());
-            Billion.Value = int.Parse(val[1].ToString());
-            Calculate.Value = int.Parse(val[0].ToString());
+            Unit.Value = int.Parse(digits[8].ToString());
+            Ten.Value = int.Parse(digits[7].ToString());
+            Hundreds.Value = int.Parse(digits[6].ToString());
+            Kilobit.Value = int.Parse(digits[5].ToString());
+            Myriad.Value = int.Parse(digits[4].ToString());
+            TenMyriad.Value = int.Parse(digits[3].ToString());
+            Million.Value = int.Parse(digits[2].ToString());
+            Billion.Value = int.Parse(digits[1].ToString());
+            Calculate.Value = int.Parse(digits[0].ToString());
         }
     }
 }

@@ -35,7 +35,7 @@ public class ShareViewModel : ViewModelBase
     {
         if (texture == null) return;
         // Localized text 1055 is a format string that takes the whole-number score.
-        string str = string.Format(Util.GetTextById(1055), (int)float.Parse(Score.Value));
+        string text = string.Format(Util.GetTextById(1055), (int)float.Parse(Score.Value));
         byte[] bytes = texture.EncodeToPNG();//编码成PNG格式
         // Uses a fixed file name, so each share overwrites the last image.
         string path = string.Format("{0}/{1}", Application.persistentDataPath, "IxveTia.png");
@@ -44,7 +44,7 @@ public class ShareViewModel : ViewModelBase
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
         {
-            currentActivity.Call("ShareImage", path, str);
+            currentActivity.Call("ShareImage", path, text);
         }
     }
 
