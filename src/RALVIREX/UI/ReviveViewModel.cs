@@ -9,7 +9,7 @@ namespace Ralvirex.UI
     /// Revive offer screen: counts down from FixedValue.MaxRemainingTime seconds, then falls
     /// through to the results screen unless a heart or a rewarded ad is spent.
     /// </summary>
-    public class ReviveViewModel : LorveRo.UI.ViewModelBase
+    public class ReviveViewModel : ViewModelBase
     {
         /// <summary>
         /// Seconds elapsed since the countdown last restarted; reset on enable and after a rewarded
@@ -37,7 +37,7 @@ namespace Ralvirex.UI
             // screen exists; removed again in OnDestroy.
             LorveRo.Message.MessageCenter<object>.Instance.SubScription("Love", LoveChanged);
             HaveLove.Value = Singleton<PlayerInfo>.Instance.love;
-            Enough.Value = (Singleton<PlayerInfo>.Instance.love > 0 ? true : false);
+            Enough.Value = Singleton<PlayerInfo>.Instance.love > 0;
         }
 
         public override void OnDestroy()
@@ -74,11 +74,11 @@ namespace Ralvirex.UI
                 durcation += Time.deltaTime;
                 // Fill runs from 1 down to 0 and goes a little negative in the final second, e.g.
                 // 1 - 10.5/10 = -0.05.
-                TimeFillAmount.Value = 1f - durcation / (float)FixedValue.MaxRemainingTime;
+                TimeFillAmount.Value = 1f - durcation / FixedValue.MaxRemainingTime;
             }
             // Re-read every frame so the ad button follows ad availability while the screen is
             // open.
-            if (LorveRo.Singleton<AdShow>.Instance.RewardIsReady())
+            if (Singleton<AdShow>.Instance.RewardIsReady())
             {
                 AdBtn.Value = true;
             }
@@ -132,7 +132,7 @@ namespace Ralvirex.UI
             else
             {
                 Singleton<TDEvent>.Instance.AddEvent("点击看广告按钮进入奖励广告（复活界面）");
-                Singleton<AdShow>.Instance.SetRewardCallBack(new RewardCallback(RewardCallBack));
+                Singleton<AdShow>.Instance.SetRewardCallBack(RewardCallBack);
                 Singleton<AdShow>.Instance.RewardPlay();
             }
             
@@ -153,7 +153,7 @@ namespace Ralvirex.UI
         private void LoveChanged(object sender, object args)
         {
             // The message payload must be a boxed int; anything else throws on the cast.
-            Enough.Value = (int)args > 0 ? true : false;
+            Enough.Value = (int)args > 0;
             HaveLove.Value = (int)args;
         }
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using LorveRo;
 using LorveRo.Audio;
+using LorveRo.Audio.Protocol;
 using LorveRo.Message;
 using LorveRo.UI;
 
@@ -151,7 +152,7 @@ namespace Ralvirex.UI
 
         private void SetProcess()
         {
-            float process = (float)GameModel.Instance.Process;
+            float process = GameModel.Instance.Process;
             float capter = GameModel.Instance.GameChapter / 100f;
             // For example, 87% in chapter 3 gives 87.03; the whole part is what is shown and what
             // gets stored.
@@ -210,14 +211,14 @@ namespace Ralvirex.UI
         {
             Singleton<TDEvent>.Instance.AddEvent("点击商店（结算界面）");
             Singleton<UIManager>.Instance.ShowUI(UIModule.Shop);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("ShopShow", null, 0);
+            MessageCenter<object>.Instance.Publisher("ShopShow", null, 0);
         }
 
         public void GoToMainIterface()
         {
             Singleton<TDEvent>.Instance.AddEvent("点击返回主界面（结算界面）");
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("UnInitHero", null, null);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.MainInterfaceAni.ToString(),null,1);
+            MessageCenter<object>.Instance.Publisher("UnInitHero", null, null);
+            MessageCenter<object>.Instance.Publisher(MessageType.MainInterfaceAni.ToString(),null,1);
             // The hide rule is reset before leaving, so this screen is not saved to the stack when
             // the next screen replaces it.
             SetUIRoleNone();
@@ -230,7 +231,7 @@ namespace Ralvirex.UI
         {
             Singleton<TDEvent>.Instance.AddEvent("点击再来一局（结算界面）");
             EventPlayAgain();
-            Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+            Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
             SetUIRoleNone();
 
             Singleton<UIManager>.Instance.HideUI(UIModule.Settle);
@@ -244,11 +245,11 @@ namespace Ralvirex.UI
             };
             GameModel.Instance.ResetModel();
 
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
-            Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
-          Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+            MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
+            MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
+            Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
+            MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
+          Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
 
         }
 
@@ -279,11 +280,11 @@ namespace Ralvirex.UI
         private void StartGame()
         {
             Singleton<TDEvent>.Instance.AddEvent("进入关卡" + GameModel.Instance.GameChapter);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("StickSet", null, 1);
+            MessageCenter<object>.Instance.Publisher("StickSet", null, 1);
             SetUIRoleNone();
             Singleton<UIManager>.Instance.HideUI(UIModule.Settle);
             Singleton<UIManager>.Instance.HideUI(UIModule.Top);
-            Singleton<AudioManager>.Instance.PlayBGM(202001, true);
+            Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001, true);
             CharacterAction characterAction = new CharacterAction()
             {
                 id = 100,
@@ -291,10 +292,10 @@ namespace Ralvirex.UI
             };
             GameModel.Instance.ResetModel();
 
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
-            Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
-            LorveRo.Message.MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
+            MessageCenter<object>.Instance.Publisher("PlayAction", null, characterAction);
+            MessageCenter<object>.Instance.Publisher(MessageType.CountDownAni.ToString(), null, true);
+            Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
+            MessageCenter<object>.Instance.Publisher("AnimatorSet", null, null);
         }
 
         private void SetUIRoleNone()
