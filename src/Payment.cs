@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Ralvirex;
 using Ralvirex.UI;
 using LorveRo.Message;
+using Umeng;
 
 public class Payment : MonoBehaviour
 {

@@ -12,16 +12,16 @@ public class UmengManager : MonoBehaviour
     {
         if (isPause)
         {
-            Ralvirex.Analytics.onPause();
+            Umeng.Analytics.onPause();
         }
         else
         {
-            Ralvirex.Analytics.onResume();
+            Umeng.Analytics.onResume();
         }
     }
 
     void  OnApplicationQuit()
     {
-        Ralvirex.Analytics.onKillProcess();
+        Umeng.Analytics.onKillProcess();
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the Umeng analytics SDK (Analytics, GA), as the game names it in namespace Ralvirex:
+// Stand-in for the Umeng analytics SDK (namespace Umeng: Analytics, GA):
 // each call is only logged.
 using UnityEngine;
 
-namespace Ralvirex
+namespace Umeng
 {
     public class Analytics
     {

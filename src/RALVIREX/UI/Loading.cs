@@ -6,6 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Ralvirex;
 using LorveRo.Audio;
+using Umeng;
 
 namespace Ralvirex.UI
 {
