@@ -4,9 +4,9 @@ public class NetworkManager
 {
     private static NetworkManager _instance;
 
-    private NetworkProcessor ANetworkProcessor;
-    private HashProcessor AHashProcessor;
-    private SprotoProcessor ASprotoProcessor;
+    private NetworkProcessor ClientNetworkProcessor;
+    private HashProcessor ClientHashProcessor;
+    private SprotoProcessor ClientSprotoProcessor;
 
     private NetworkAdaptor Adaptor;
 
@@ -14,12 +14,12 @@ public class NetworkManager
     {
         Adaptor = new NetworkAdaptor();
 
-        ANetworkProcessor = new NetworkProcessor();
-        AHashProcessor = new HashProcessor();
-        ASprotoProcessor = new SprotoProcessor();
+        ClientNetworkProcessor = new NetworkProcessor();
+        ClientHashProcessor = new HashProcessor();
+        ClientSprotoProcessor = new SprotoProcessor();
 
         _Client = new NetworkClient(
-            ANetworkProcessor, AHashProcessor, ASprotoProcessor, Adaptor);
+            ClientNetworkProcessor, ClientHashProcessor, ClientSprotoProcessor, Adaptor);
     }
 
     public static NetworkManager Instance
