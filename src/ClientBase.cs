@@ -62,11 +62,11 @@ public class ClientBase
     {
     }
 
-    public ClientBase(NetworkProcessor p1, HashProcessor p2, SprotoProcessor p3, NetworkAdaptor adaptor)
+    public ClientBase(NetworkProcessor networkProcessor, HashProcessor hashProcessor, SprotoProcessor sprotoProcessor, NetworkAdaptor adaptor)
     {
-        ClientNetworkProcessor = p1;
-        ClientHashProcessor = p2;
-        ClientSprotoProcessor = p3;
+        ClientNetworkProcessor = networkProcessor;
+        ClientHashProcessor = hashProcessor;
+        ClientSprotoProcessor = sprotoProcessor;
         Adaptor = adaptor;
     }
 

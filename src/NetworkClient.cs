@@ -5,11 +5,11 @@ public class NetworkClient : ClientBase
 {
     private NetworkClient() : base() { }
     public NetworkClient(
-        NetworkProcessor p1,
-        HashProcessor p2,
-        SprotoProcessor p3,
+        NetworkProcessor networkProcessor,
+        HashProcessor hashProcessor,
+        SprotoProcessor sprotoProcessor,
         NetworkAdaptor adaptor)
-        : base(p1,p2,p3,adaptor)
+        : base(networkProcessor,hashProcessor,sprotoProcessor,adaptor)
     {
     }
 
