@@ -27,7 +27,7 @@ public class NetworkClient : ClientBase
     public void Authenticate()
     {
         RegisterProcessorsWithoutHash();
-        this.PostMessge(new Argument(Protocol.Challenge.Tag, GetSessionByName("Challenge"), null));
+        this.PostMessge(new Argument(Protocol.Challenge.Tag, GetSessionByName(NetworkConst.CHALLENGE), null));
     }
     
     public void AdRequest(int platform, string device, int channel)
@@ -37,7 +37,7 @@ public class NetworkClient : ClientBase
         req.device = device;
         req.channel = new SprotoType.ChannelDesc();
         req.channel.id = channel;
-        this.PostMessge(new Argument(Protocol.Advertisement.Tag, GetSessionByName("Advertisement"), req));
+        this.PostMessge(new Argument(Protocol.Advertisement.Tag, GetSessionByName(NetworkConst.ADVERTISEMENT), req));
     }
 
 
@@ -50,7 +50,7 @@ public class NetworkClient : ClientBase
         this.PrivateKey = DH.RandomKey();
         byte[] clientKey = DH.DHExchange(this.PrivateKey);
         req.client_pub = System.Convert.ToBase64String(clientKey);
-        this.PostMessge(new Argument(Protocol.Handshake.Tag, GetSessionByName("Handshake"), req));
+        this.PostMessge(new Argument(Protocol.Handshake.Tag, GetSessionByName(NetworkConst.HANDSHAKE), req));
     }
     private void HandshakeResponse(Sproto.SprotoRpc.RpcInfo rsp)
     {
@@ -58,7 +58,7 @@ public class NetworkClient : ClientBase
         byte[] serverKey = System.Convert.FromBase64String(((SprotoType.Handshake.response)rsp.responseObj).server_pub);
         this.Secret = DH.DHSecret(serverKey, this.PrivateKey);
         req.challenge = System.Convert.ToBase64String(HMAC.Hmac64(this.ChallengeString, this.Secret));
-        this.PostMessge(new Argument(Protocol.Verify.Tag, GetSessionByName("Verify"), req));
+        this.PostMessge(new Argument(Protocol.Verify.Tag, GetSessionByName(NetworkConst.VERIFY), req));
     }
     private void VerifyResponse(Sproto.SprotoRpc.RpcInfo rsp)
     {
@@ -74,13 +74,13 @@ public class NetworkClient : ClientBase
         {
             switch (this.GetNameBySession((int)rsp.session.Value))
             {
-                case "Challenge":
+                case NetworkConst.CHALLENGE:
                     ChallengeResponse(rsp);
                     break;
-                case "Handshake":
+                case NetworkConst.HANDSHAKE:
                     HandshakeResponse(rsp);
                     break;
-                case "Verify":
+                case NetworkConst.VERIFY:
                     VerifyResponse(rsp);
                     break;
                 default:
