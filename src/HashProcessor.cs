@@ -30,7 +30,7 @@ public class HashProcessor : IPreDelivery, IPostReceive
         if( arg != null )
         {
             // 加密
-            arg.Data = Crypto.CryptoHelper.DES.Encode(this.Key, arg.Data);
+            arg.Data = Crypto.CryptoHelper.DES.Encode(Key, arg.Data);
             return arg;
         }
         return null;
@@ -40,7 +40,7 @@ public class HashProcessor : IPreDelivery, IPostReceive
         if( arg != null )
         {
             // 解密
-            arg.Data = Crypto.CryptoHelper.DES.Decode(this.Key, arg.Data);
+            arg.Data = Crypto.CryptoHelper.DES.Decode(Key, arg.Data);
             return arg;
         }
         return null;

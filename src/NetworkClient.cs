@@ -3,7 +3,7 @@ using Crypto.CryptoHelper;
 
 public class NetworkClient : ClientBase
 {
-    private NetworkClient() : base() { }
+    private NetworkClient() { }
     public NetworkClient(
         NetworkProcessor networkProcessor,
         HashProcessor hashProcessor,
@@ -20,14 +20,14 @@ public class NetworkClient : ClientBase
 
     public override void DisconnectServer()
     {
-        this._Authenticated = false;
+        _Authenticated = false;
         base.DisconnectServer();
     }
 
     public void Authenticate()
     {
         RegisterProcessorsWithoutHash();
-        this.PostMessge(new Argument(Protocol.Challenge.Tag, GetSessionByName(NetworkConst.CHALLENGE), null));
+        PostMessge(new Argument(Protocol.Challenge.Tag, GetSessionByName(NetworkConst.CHALLENGE), null));
     }
     
     public void AdRequest(int platform, string device, int channel)
@@ -37,7 +37,7 @@ public class NetworkClient : ClientBase
         req.device = device;
         req.channel = new SprotoType.ChannelDesc();
         req.channel.id = channel;
-        this.PostMessge(new Argument(Protocol.Advertisement.Tag, GetSessionByName(NetworkConst.ADVERTISEMENT), req));
+        PostMessge(new Argument(Protocol.Advertisement.Tag, GetSessionByName(NetworkConst.ADVERTISEMENT), req));
     }
 
 
@@ -46,24 +46,24 @@ public class NetworkClient : ClientBase
     private void ChallengeResponse(Sproto.SprotoRpc.RpcInfo rsp)
     {
         SprotoType.Handshake.request req = new SprotoType.Handshake.request();
-        this.ChallengeString = System.Convert.FromBase64String(((SprotoType.Challenge.response)rsp.responseObj).challenge);
-        this.PrivateKey = DH.RandomKey();
-        byte[] clientKey = DH.DHExchange(this.PrivateKey);
+        ChallengeString = System.Convert.FromBase64String(((SprotoType.Challenge.response)rsp.responseObj).challenge);
+        PrivateKey = DH.RandomKey();
+        byte[] clientKey = DH.DHExchange(PrivateKey);
         req.client_pub = System.Convert.ToBase64String(clientKey);
-        this.PostMessge(new Argument(Protocol.Handshake.Tag, GetSessionByName(NetworkConst.HANDSHAKE), req));
+        PostMessge(new Argument(Protocol.Handshake.Tag, GetSessionByName(NetworkConst.HANDSHAKE), req));
     }
     private void HandshakeResponse(Sproto.SprotoRpc.RpcInfo rsp)
     {
         SprotoType.Verify.request req = new SprotoType.Verify.request();
         byte[] serverKey = System.Convert.FromBase64String(((SprotoType.Handshake.response)rsp.responseObj).server_pub);
-        this.Secret = DH.DHSecret(serverKey, this.PrivateKey);
-        req.challenge = System.Convert.ToBase64String(HMAC.Hmac64(this.ChallengeString, this.Secret));
-        this.PostMessge(new Argument(Protocol.Verify.Tag, GetSessionByName(NetworkConst.VERIFY), req));
+        Secret = DH.DHSecret(serverKey, PrivateKey);
+        req.challenge = System.Convert.ToBase64String(HMAC.Hmac64(ChallengeString, Secret));
+        PostMessge(new Argument(Protocol.Verify.Tag, GetSessionByName(NetworkConst.VERIFY), req));
     }
     private void VerifyResponse(Sproto.SprotoRpc.RpcInfo rsp)
     {
-        this.ClientHashProcessor.SetKey(this.Secret);
-        this._Authenticated = true;
+        ClientHashProcessor.SetKey(Secret);
+        _Authenticated = true;
         RegisterProcessorsWithHash();
     }
 
@@ -72,7 +72,7 @@ public class NetworkClient : ClientBase
         var rsp = arg.SprotoResponse;
         if (rsp.session != null && rsp.session.Value > 0)
         {
-            switch (this.GetNameBySession((int)rsp.session.Value))
+            switch (GetNameBySession((int)rsp.session.Value))
             {
                 case NetworkConst.CHALLENGE:
                     ChallengeResponse(rsp);
