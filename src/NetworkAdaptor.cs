@@ -36,9 +36,9 @@ public class NetworkException
 {
     public int ErrorNo;
 
-    public NetworkException(int e)
+    public NetworkException(int errorNo)
     {
-        ErrorNo = e;
+        ErrorNo = errorNo;
     }
 }
 
@@ -151,25 +151,25 @@ public class NetworkAdaptor
         return ret;
     }
 
-    public void Stop(int s)
+    public void Stop(int sock)
     {
-        if (s >= 0 && s < MAX_SOCK_COUNT)
+        if (sock >= 0 && sock < MAX_SOCK_COUNT)
         {
-            if (Slots[s] != null)
+            if (Slots[sock] != null)
             {
-                Slots[s].Sock.Disconnect();
+                Slots[sock].Sock.Disconnect();
             }
         }
     }
 
     private void WorkThreadProc()
     {
-        bool fHaveMessage = false;
+        bool haveMessage = false;
         int notActiveCount = 0;
         while (WorkThreadRunning)
         {
             notActiveCount = 0;
-            fHaveMessage = false;
+            haveMessage = false;
             for (int i = 0; i < MAX_SOCK_COUNT; ++i)
             {
                 if (Slots[i] != null)
@@ -180,8 +180,8 @@ public class NetworkAdaptor
                         {
                             try
                             {
-                                fHaveMessage = (DeliveryMessage(Slots[i]) || fHaveMessage);
-                                fHaveMessage = (ReceiveMessage(Slots[i]) || fHaveMessage);
+                                haveMessage = (DeliveryMessage(Slots[i]) || haveMessage);
+                                haveMessage = (ReceiveMessage(Slots[i]) || haveMessage);
                             }
                             catch (Exception e)
                             {
@@ -223,7 +223,7 @@ public class NetworkAdaptor
             {
                 Thread.Sleep(50);
             }
-            else if (!fHaveMessage)
+            else if (!haveMessage)
             {
                 Thread.Sleep(1);
             }
