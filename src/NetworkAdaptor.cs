@@ -134,7 +134,7 @@ public class NetworkAdaptor
         // 如果找到空位，则创建一个
         if (ret >= 0)
         {
-            Slots.SetValue(new SocketItem(), ret);
+            Slots[ret] = new SocketItem();
         }
 
         return ret;
@@ -210,7 +210,7 @@ public class NetworkAdaptor
                             }
                         }
                         Slots[i].Sock.ReleaseResource();
-                        Slots.SetValue(null, i);
+                        Slots[i] = null;
                     }
                 }
                 else
@@ -310,7 +310,7 @@ public class NetworkAdaptor
         }
         if (arg != null)
         {
-            SendAndReceiveStates ret = si.Sock.Send(arg.Data);
+            si.Sock.Send(arg.Data);
             return true;
         }
         return false;
