@@ -6,7 +6,7 @@ using Sproto;
 /// </summary>
 public class SprotoProcessor : IPreDelivery, IPostReceive
 {
-    private Sproto.SprotoRpc.RpcRequest SprotoRpcRequest;
+    private SprotoRpc.RpcRequest SprotoRpcRequest;
     private SprotoRpc SprotoHost;
 
     public SprotoProcessor()
