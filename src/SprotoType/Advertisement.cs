@@ -30,7 +30,7 @@ namespace SprotoType
                 set
                 {
                     has_field.set_field(0, true);
-                    _platform = (long)value;
+                    _platform = value;
                 }
                 get
                 {
@@ -48,7 +48,7 @@ namespace SprotoType
                 set
                 {
                     has_field.set_field(1, true);
-                    _device = (string)value;
+                    _device = value;
                 }
                 get
                 {
@@ -66,7 +66,7 @@ namespace SprotoType
                 set
                 {
                     has_field.set_field(2, true);
-                    _channel = (SprotoType.ChannelDesc)value;
+                    _channel = value;
                 }
                 get
                 {
@@ -157,7 +157,7 @@ namespace SprotoType
                 set 
                 {
                     has_field.set_field(0,true);
-                    _error = (long)value;
+                    _error = value;
                 }
                 get
                 {
@@ -175,7 +175,7 @@ namespace SprotoType
                 set 
                 {
                     has_field.set_field(1,true);
-                    _channel = (SprotoType.ChannelDesc)value;
+                    _channel = value;
                 }
                 get
                 {
