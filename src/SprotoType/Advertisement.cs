@@ -119,20 +119,17 @@ namespace SprotoType
 
                 if (has_field.has_field(0))
                 {
-                    long _v = platform;
-                    serialize.write_integer(_v, 0);
+                    serialize.write_integer(platform, 0);
                 }
 
                 if (has_field.has_field(1))
                 {
-                    string _v = device;
-                    serialize.write_string(_v, 1);
+                    serialize.write_string(device, 1);
                 }
 
                 if (has_field.has_field(2))
                 {
-                    SprotoType.ChannelDesc _v = channel;
-                    serialize.write_obj(_v, 2);
+                    serialize.write_obj(channel, 2);
                 }
   
                 return serialize.close();
@@ -221,14 +218,12 @@ namespace SprotoType
 
                 if (has_field.has_field(0))
                 {
-                    long _v = error;
-                    serialize.write_integer(_v, 0);
+                    serialize.write_integer(error, 0);
                 }
 
                 if (has_field.has_field(1))
                 {
-                    SprotoType.ChannelDesc _v = channel;
-                    serialize.write_obj(_v, 1);
+                    serialize.write_obj(channel, 1);
                 }
   
                 return serialize.close();
