@@ -47,7 +47,7 @@ public class SceneChoice : MonoBehaviour
         endPoint = Input.mousePosition;
 
         //判断滑动距离
-        bool slideResult = (endPoint - originPoint).magnitude > moveLength ? true : false;
+        bool slideResult = (endPoint - originPoint).magnitude > moveLength;
         
         // "1" is sent when the current main scene is SceneMain and "0" otherwise, so the message
         // receiver chooses the target.
