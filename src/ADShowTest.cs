@@ -116,9 +116,9 @@ public class ADShowTest : MonoBehaviour {
     void Start () {
         // Child names must match the scene hierarchy. Find returns null for a missing child, and
         // reading .gameObject on it then throws.
-        goPlatform = base.transform.Find("Platforms").gameObject;
+        goPlatform = transform.Find("Platforms").gameObject;
 
-        goADShow = base.transform.Find("ADShow").gameObject;
+        goADShow = transform.Find("ADShow").gameObject;
         goInitialize = goADShow.transform.Find("Initialize").gameObject;
         goLoadInterstitial = goADShow.transform.Find("LoadInterstitial").gameObject;
         goPlayInterstitial = goADShow.transform.Find("PlayInterstitial").gameObject;

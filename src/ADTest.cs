@@ -29,8 +29,8 @@ public class ADTest : MonoBehaviour {
     // Use this for initialization
     void Start () {
         // Both canvases are children of this object, and their names must match the scene.
-        goPlatform = base.transform.Find("Platforms").gameObject;
-        goADShow = base.transform.Find("ADShow").gameObject;
+        goPlatform = transform.Find("Platforms").gameObject;
+        goADShow = transform.Find("ADShow").gameObject;
 
         // The test starts on the platform list, with the ad screen hidden until a network is
         // picked.
@@ -39,7 +39,7 @@ public class ADTest : MonoBehaviour {
 
         // ADShowTest is added at runtime to this same object, so its Start finds the same
         // Platforms and ADShow children.
-        adShowTest = base.gameObject.AddComponent<ADShowTest>();
+        adShowTest = gameObject.AddComponent<ADShowTest>();
 
         goAdColony = goPlatform.transform.Find("ADColony").gameObject;
         goAdMob = goPlatform.transform.Find("AdMob").gameObject;
