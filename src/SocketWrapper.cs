@@ -339,10 +339,10 @@ public partial class SocketWrapper
     {
         SocketState = SocketStates.CONNECTING;
 
-        IPAddress iAddress;
+        IPAddress address;
         try
         {
-            iAddress = IPAddress.Parse(hostname);
+            address = IPAddress.Parse(hostname);
         }
         catch (FormatException)
         {
@@ -350,7 +350,7 @@ public partial class SocketWrapper
             return;
         }
 
-        ServerEndPoint = new IPEndPoint(iAddress, port);
+        ServerEndPoint = new IPEndPoint(address, port);
         Connect();
     }
 
