@@ -177,7 +177,7 @@ namespace Config
         //
         public object parse_list_items(int min, int max, Hashtable table, System.Type lt, System.Type it, parse_assist pa)
         {
-            System.Reflection.FieldInfo[] it_fields = it.GetFields();
+            FieldInfo[] it_fields = it.GetFields();
             string ni;
 
             object list = System.Activator.CreateInstance(lt);
@@ -187,7 +187,7 @@ namespace Config
             {
                 object ob = System.Activator.CreateInstance(it);
 
-                foreach (System.Reflection.FieldInfo fi in it_fields)
+                foreach (FieldInfo fi in it_fields)
                 {
                     ni = pa.get_actual_name(it, fi.Name, i);
                     try
@@ -196,7 +196,7 @@ namespace Config
                         // field keeps its default.
                         fi.SetValue(ob, System.Convert.ChangeType(table[ni].ToString(), fi.FieldType));
                     }
-                    catch (System.Exception e)
+                    catch (Exception e)
                     {
                         Debuger.LogError(e.Message);
                     }
@@ -236,7 +236,7 @@ namespace Config
         /// </summary>
         public void parse_table(System.Type type, string key, parse_assist pa)
         {
-            System.Reflection.FieldInfo[] fields = type.GetFields();
+            FieldInfo[] fields = type.GetFields();
 
             TextAsset asset = null;
             Hashtable table = null;
@@ -312,9 +312,9 @@ namespace Config
                 {
                     csv_tables_parser.initialize();
                 }
-                catch (System.Exception e)
+                catch (Exception e)
                 {
-                    throw new System.Exception("Parse json files failed:" + e.Message);
+                    throw new Exception("Parse json files failed:" + e.Message);
                 }
             }
         }
