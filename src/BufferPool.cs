@@ -4,7 +4,7 @@
 public class BufferPool 
 {
     public BufferPool() {
-        Pool = new System.Object[64];
+        Pool = new object[64];
     }
 
     private object[] Pool;
