@@ -3,6 +3,7 @@ using UnityEngine;
 using LorveRo.UI;
 using LorveRo.Message;
 using LorveRo.Audio;
+using LorveRo.Audio.Protocol;
 
 namespace Ralvirex.Scene2
 {
@@ -133,7 +134,7 @@ namespace Ralvirex.Scene2
                 ani.Play("CameraEnter");
                 //开始舞蹈钢管
                 MessageCenter<object>.Instance.Publisher(MessageType.InitHero.ToString(), null, false);
-                Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
+                Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
                 ShotFlag = false;
             }
             else//回主界面记录状态
@@ -154,7 +155,7 @@ namespace Ralvirex.Scene2
             if (ShotFlag)
             {
                 //播放背景音乐
-                Singleton<AudioManager>.Instance.PlayBGM(201001, true);
+                Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey1001, true);
             }
         }
 
