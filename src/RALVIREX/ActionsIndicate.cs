@@ -197,7 +197,7 @@ namespace Ralvirex
 
         private void ExecuteAction(GameObject go)
         {
-            AudioManager.Instance.PlayNormalAudio(202005);
+            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.btn_battle_01);
 
             // The clicked object's index in actionGo selects the id at the same index in
             // ActionIds.

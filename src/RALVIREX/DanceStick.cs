@@ -253,7 +253,7 @@ namespace Ralvirex
                     if (actID != oldActId)
                     {
                         if(GameModel.Instance.GameType == 2)
-                            AudioManager.Instance.PlayNormalAudio(202005);
+                            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.btn_battle_01);
 
                         PlayEffect(hit);
                         CharacterAction action = new CharacterAction { id = actID, type = CharacterActionType.free_pose };

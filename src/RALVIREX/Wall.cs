@@ -192,7 +192,7 @@ namespace Ralvirex
                 {
                     if (GameModel.Instance.GameType == 2)
                     {
-                        AudioManager.Instance.PlayNormalAudio(202006);
+                        AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.cross_wall_0);
                     }
                     Transform e = EffectManager.Instance.Get(EffectType.se_role_hero_01_cross_wall);
                     e.position = transform.position;
@@ -202,7 +202,7 @@ namespace Ralvirex
                 }
                 else
                 {
-                    AudioManager.Instance.PlayNormalAudio(202008);
+                    AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.die);
                     // A miss publishes false on DanceStickFlag. A hit publishes nothing there.
                     MessageCenter<object>.Instance.Publisher("DanceStickFlag", null, false);
                 }

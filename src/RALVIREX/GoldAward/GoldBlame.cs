@@ -56,7 +56,7 @@ namespace Ralvirex.GoldAward
         private void Check()
         {
             MessageCenter<object>.Instance.Publisher("Addition", null, null);
-            AudioManager.Instance.PlayNormalAudio(202007);
+            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.coin);
             // Reporting here lets the wave destroy this object at once; the effects placed
             // afterwards use a position that is still readable this frame.
             Notifaction();

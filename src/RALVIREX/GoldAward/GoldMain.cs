@@ -19,7 +19,7 @@ namespace Ralvirex.GoldAward
         void Start() {
             // The background track is started before the transition so that music and the opening
             // effect begin together.
-            AudioManager.Instance.PlayBGM(202003, true);
+            AudioManager.Instance.PlayBGM((int)MusicSoundID.bgm_battle_02, true);
             PlayTransitionsAnimation();
         }
 

@@ -22,7 +22,7 @@ namespace Ralvirex.Point
 
         void Start()
         {
-            AudioManager.Instance.PlayBGM(202003, true);
+            AudioManager.Instance.PlayBGM((int)MusicSoundID.bgm_battle_02, true);
             PlayTransitionsAnimation();
         }
 

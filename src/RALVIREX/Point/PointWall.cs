@@ -89,7 +89,7 @@ namespace Ralvirex.Point
 
             if (result)
             {
-                AudioManager.Instance.PlayNormalAudio(202006);
+                AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.cross_wall_0);
                 MessageCenter.Instance.Publisher("Addition", null, null);
                 Transform trans = EffectManager.Instance.Get(EffectType.se_checkpoint_ani_score_get);
                 trans.gameObject.SetActive(true);
@@ -103,7 +103,7 @@ namespace Ralvirex.Point
             }
             else
             {
-                AudioManager.Instance.PlayNormalAudio(202008);
+                AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.die);
             }
 
             if (CheckResultCallBack != null)
