@@ -66,7 +66,7 @@ namespace Ralvirex
                 PlayAnimation();
             }
 
-            if (model.type == 201)
+            if (model.type == (int)WallType.Change)
             {
                 Transform action;
                 while (true)
@@ -97,11 +97,11 @@ namespace Ralvirex
                 e1.localEulerAngles = Vector3.zero;
                 e1.gameObject.SetActive(true);
             }
-            else if (model.type == 301)
+            else if (model.type == (int)WallType.Disturb)
             {
                 SetActionEntity(model.id);
             }
-            else if (model.type == 102)
+            else if (model.type == (int)WallType.GlodBlame)
             {
                 // A gold wall always uses the first id of GoldRobbersIDRange, then also places its
                 // pose.
@@ -247,7 +247,7 @@ namespace Ralvirex
 
         protected virtual void PlaySpiderBody()
         {
-            if (model.type == 301)
+            if (model.type == (int)WallType.Disturb)
             {
                 // This wall is itself subscribed, so the publish comes back to this wall's
                 // SpiderNetMessageHandle, which adds the net.

@@ -140,7 +140,7 @@ namespace Ralvirex
             {
                 Debug.LogError("find wall type is error ....");
                 // Falls back to wall type 101 when the library row is missing.
-                return 101;
+                return (int)WallType.Normal;
             }
 
             string[] array = wall.wall_type.Split(new char[] { '|' });
