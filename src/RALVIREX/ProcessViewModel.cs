@@ -8,7 +8,7 @@ namespace Ralvirex
     {
         public readonly PropertyBindModel<int> FillAmount = new PropertyBindModel<int>();
 
-        private const int num = 3;
+        private const int PointsPerSegment = 3;
 
         private bool reviveFlag;
 
@@ -37,14 +37,14 @@ namespace Ralvirex
                 {
                     // While in the award scene the bar shows the full award score divided into
                     // steps of 3.
-                    FillAmount.Value = GameModel.Instance.AwardPointScore / num;
+                    FillAmount.Value = GameModel.Instance.AwardPointScore / PointsPerSegment;
                 }
                 else
                 {
                     // Otherwise it shows progress within the current award cycle; for example
                     // score 20 with an award score of 9 gives 2, then 2 / 3 = 0 filled.
-                    int variable = ((int) args) % GameModel.Instance.AwardPointScore;
-                    FillAmount.Value = variable / num;
+                    int cycleScore = ((int) args) % GameModel.Instance.AwardPointScore;
+                    FillAmount.Value = cycleScore / PointsPerSegment;
                 }
             }
         }
