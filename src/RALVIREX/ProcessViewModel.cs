@@ -33,7 +33,7 @@ namespace Ralvirex
         {
             if (GameModel.Instance.GameType == 2)
             {
-                if ((int) GameModel.Instance.EnterAwardScene != 0)
+                if (GameModel.Instance.EnterAwardScene != ScenesType.None)
                 {
                     // While in the award scene the bar shows the full award score divided into
                     // steps of 3.
