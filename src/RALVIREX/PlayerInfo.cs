@@ -304,12 +304,12 @@ namespace Ralvirex
         /// </summary>
         public int CurLanguage
         {
-            get { return UnityEngine.PlayerPrefs.GetInt(CurLanguageKey, 3); }
+            get { return UnityEngine.PlayerPrefs.GetInt(CurLanguageKey, (int)LanguageType.EN); }
             set
             {
                 // Language is written and "Language" is published only when the value actually
                 // changes.
-                if (value != UnityEngine.PlayerPrefs.GetInt(CurLanguageKey, 3))
+                if (value != UnityEngine.PlayerPrefs.GetInt(CurLanguageKey, (int)LanguageType.EN))
                 {
                     UnityEngine.PlayerPrefs.SetInt(CurLanguageKey, value);
                     MessageCenter<UIText>.Instance.Publisher("Language", null, value);
