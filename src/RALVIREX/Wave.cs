@@ -34,7 +34,7 @@ namespace Ralvirex
         /// <summary>
         /// 复活点
         /// </summary>
-        int rp;
+        int revivePointIndex;
         /// <summary>
         /// 墙数据
         /// </summary>
@@ -108,26 +108,26 @@ namespace Ralvirex
         /// <param name="offset">墙间隔偏移</param>
         private Transform RandomWallEntity(int i, int offset)
         {
-            int a = 0;
+            int wallId = 0;
             if (GameModel.Instance.GameType == 2)
             {
                 //如果是舞蹈模式，随机出墙
-                a = UnityEngine.Random.Range(WallsIDRange.start, WallsIDRange.end + 1);
+                wallId = UnityEngine.Random.Range(WallsIDRange.start, WallsIDRange.end + 1);
             }
             else
             {
                 //跑酷模式是谱面
-                a = ChapterModelWallsID(i + offset);
+                wallId = ChapterModelWallsID(i + offset);
             }
             //从对象池取
-            Transform trans = WallsPool.Instance.GetEntity(a);
+            Transform trans = WallsPool.Instance.GetEntity(wallId);
 
             if (trans == null)
             {
                 return null;
             }
             trans.SetParent(this.transform);
-            trans.name = a.ToString();
+            trans.name = wallId.ToString();
             trans.position = Vector3.one * 1000f;
             return trans;
 
@@ -176,22 +176,22 @@ namespace Ralvirex
                     if (!GameModel.Instance.ReviveFlag)
                     {
                         //给第一个复活点赋值，每到一个复活点，就把已经走过的墙的得分和现在正确进度赋值好
-                        rp++;
+                        revivePointIndex++;
                         int tempScore = GameModel.Instance.Score;
                         int tempProcess = process;
-                        GameModel.Instance.RevivePointInfo = rp + "|" + tempScore + "|" + tempProcess;
+                        GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + tempScore + "|" + tempProcess;
                     }
                     else
                     {
                         // With nothing stored yet, no revive point is written after a revive.
                         if (GameModel.Instance.RevivePointInfo != string.Empty)
                         {
-                            string[] g = GameModel.Instance.RevivePointInfo.Split('|');
+                            string[] savedInfo = GameModel.Instance.RevivePointInfo.Split('|');
                             //赋值复活点，准备下次跑的时候复活
-                            rp = int.Parse(g[0]) + 1;
+                            revivePointIndex = int.Parse(savedInfo[0]) + 1;
                             int tempScore = GameModel.Instance.Score;
                             int tempProcess = process;
-                            GameModel.Instance.RevivePointInfo = rp + "|" + tempScore + "|" + tempProcess;
+                            GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + tempScore + "|" + tempProcess;
                         }
                     }
                 }
