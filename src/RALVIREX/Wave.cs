@@ -57,7 +57,7 @@ namespace Ralvirex
             this.ClearChild();
              // The coroutine is started by name, so only a name-based StopCoroutine can stop it;
              // old children are cleared and the cached chapter list reset first.
-             base.StartCoroutine("InstantateWall", offset);
+             StartCoroutine("InstantateWall", offset);
            // Announces the wall at the front of model before any wall has been spawned.
            this.SendMessage();
         }
@@ -140,8 +140,7 @@ namespace Ralvirex
             {
                 this.wallList = GameTime.Instance.rhythm[GameModel.Instance.GameChapter];
             }
-            int id = this.wallList[i].wall;
-            return id;
+            return this.wallList[i].wall;
         }
 
 
@@ -177,9 +176,7 @@ namespace Ralvirex
                     {
                         //给第一个复活点赋值，每到一个复活点，就把已经走过的墙的得分和现在正确进度赋值好
                         revivePointIndex++;
-                        int tempScore = GameModel.Instance.Score;
-                        int tempProcess = process;
-                        GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + tempScore + "|" + tempProcess;
+                        GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + GameModel.Instance.Score + "|" + process;
                     }
                     else
                     {
@@ -189,9 +186,7 @@ namespace Ralvirex
                             string[] savedInfo = GameModel.Instance.RevivePointInfo.Split('|');
                             //赋值复活点，准备下次跑的时候复活
                             revivePointIndex = int.Parse(savedInfo[0]) + 1;
-                            int tempScore = GameModel.Instance.Score;
-                            int tempProcess = process;
-                            GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + tempScore + "|" + tempProcess;
+                            GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + GameModel.Instance.Score + "|" + process;
                         }
                     }
                 }
