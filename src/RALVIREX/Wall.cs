@@ -31,7 +31,7 @@ namespace Ralvirex
             }
         }
 
-        bool flag = true;
+        bool animate = true;
 
         void Awake()
         {
@@ -57,12 +57,12 @@ namespace Ralvirex
         void StopAni(object sender,object args) {
             // args must be a bool or the cast throws. The flag is only read when StartMove begins,
             // so walls already moving keep their animation.
-            flag = (bool)args;
+            animate = (bool)args;
         }
 
         protected virtual IEnumerator StartMove()
         {
-            if (flag) {
+            if (animate) {
                 PlayAnimation();
             }
 
@@ -91,11 +91,11 @@ namespace Ralvirex
                 {
                     GameObject.Destroy(action.gameObject);
                 }
-                Transform e1 = EffectManager.Instance.Get(EffectType.se_wall_change_02);
-                e1.parent = this.transform;
-                e1.localPosition = Vector3.zero;
-                e1.localEulerAngles = Vector3.zero;
-                e1.gameObject.SetActive(true);
+                Transform changeEffect = EffectManager.Instance.Get(EffectType.se_wall_change_02);
+                changeEffect.parent = this.transform;
+                changeEffect.localPosition = Vector3.zero;
+                changeEffect.localEulerAngles = Vector3.zero;
+                changeEffect.gameObject.SetActive(true);
             }
             else if (model.type == (int)WallType.Disturb)
             {
@@ -183,21 +183,21 @@ namespace Ralvirex
             {
                 // The pose matches only when the character's current action id equals this wall's
                 // id.
-                bool checkFlag = (CharacterBaseController.currentId == model.id) ? true : false;
+                bool matched = (CharacterBaseController.currentId == model.id) ? true : false;
                 if (CheckResultCallBack != null)
                 {
-                    CheckResultCallBack(checkFlag, model);
+                    CheckResultCallBack(matched, model);
                 }
-                if (checkFlag)
+                if (matched)
                 {
                     if (GameModel.Instance.GameType == 2)
                     {
                         AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.cross_wall_0);
                     }
-                    Transform e = EffectManager.Instance.Get(EffectType.se_role_hero_01_cross_wall);
-                    e.position = transform.position;
-                    e.eulerAngles = new Vector3(90, 0, 0);
-                    e.gameObject.SetActive(true);
+                    Transform effect = EffectManager.Instance.Get(EffectType.se_role_hero_01_cross_wall);
+                    effect.position = transform.position;
+                    effect.eulerAngles = new Vector3(90, 0, 0);
+                    effect.gameObject.SetActive(true);
                     PlatformInterface.PlayVibrate(100, 0.5f);
                 }
                 else
@@ -238,9 +238,9 @@ namespace Ralvirex
             {
                 if (GameModel.Instance.GameType == 2)
                 {
-                    CharacterAction action2 = new CharacterAction();
-                    action2.id = ActionsIDRange.start - 1;
-                    action2.type = CharacterActionType.stand;
+                    CharacterAction action = new CharacterAction();
+                    action.id = ActionsIDRange.start - 1;
+                    action.type = CharacterActionType.stand;
                 }
             }
         }
@@ -325,14 +325,14 @@ namespace Ralvirex
         {
             if (!Map.ContainsKey(id))
             {
-                Transform pos = Load(id);
+                Transform template = Load(id);
                 // A failed load is not cached, so a missing prefab is looked up again on every
                 // request.
-                if (pos == null)
+                if (template == null)
                 {
                     return null;
                 }
-                Map.Add(id, pos);
+                Map.Add(id, template);
             }
             // Map holds one inactive template per id under WallsRoot. Every call returns a new
             // clone, so callers own and must activate and destroy what they get.
@@ -362,14 +362,14 @@ namespace Ralvirex
                 {
                     // Rocket effects are attached to the template once, so every clone carries its
                     // own copies without a further EffectManager call.
-                    Transform e = EffectManager.Instance.Get(EffectType.se_wall_rocket);
-                    if (e != null)
+                    Transform effect = EffectManager.Instance.Get(EffectType.se_wall_rocket);
+                    if (effect != null)
                     {
-                        e.parent = wallEntity.EffectBinds[i];
-                        e.localPosition = Vector3.zero;
-                        e.localEulerAngles = Vector3.zero;
-                        e.localScale = Vector3.one;
-                        e.gameObject.SetActive(true);
+                        effect.parent = wallEntity.EffectBinds[i];
+                        effect.localPosition = Vector3.zero;
+                        effect.localEulerAngles = Vector3.zero;
+                        effect.localScale = Vector3.one;
+                        effect.gameObject.SetActive(true);
                     }
                 }
             }
