@@ -49,7 +49,7 @@ namespace Ralvirex
         public virtual void Init(WallModel model)
         {
             this.model = model;
-            gameObject.transform.gameObject.SetActive(true);
+            gameObject.SetActive(true);
             // Started by name so it can also be stopped by name with StopCoroutine("StartMove").
             StartCoroutine("StartMove");
         }
@@ -143,7 +143,7 @@ namespace Ralvirex
             {
                 // Without a bind point the entity stays unparented, and its local zero position is
                 // the world origin.
-                action.transform.parent = wallEntity.ActBind;
+                action.parent = wallEntity.ActBind;
             }
             action.name = id.ToString();
             action.localPosition = Vector3.zero;
@@ -167,7 +167,7 @@ namespace Ralvirex
             }
             if (wallEntity.GoldBind != null)
             {
-                gold.transform.parent = wallEntity.GoldBind;
+                gold.parent = wallEntity.GoldBind;
             }
             gold.name = string.Format("gold_{0}", id);
             gold.localPosition = Vector3.zero;
@@ -183,7 +183,7 @@ namespace Ralvirex
             {
                 // The pose matches only when the character's current action id equals this wall's
                 // id.
-                bool matched = (CharacterBaseController.currentId == model.id) ? true : false;
+                bool matched = CharacterBaseController.currentId == model.id;
                 if (CheckResultCallBack != null)
                 {
                     CheckResultCallBack(matched, model);
