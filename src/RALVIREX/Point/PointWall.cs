@@ -53,7 +53,7 @@ namespace Ralvirex.Point
             animator.enabled = true;
         }
 
-        UnityEngine.Transform SetActionEntity(int id) {
+        Transform SetActionEntity(int id) {
             Transform trans = GetEntity(id);
             if (trans == null)
             {
@@ -85,7 +85,7 @@ namespace Ralvirex.Point
             {
                 return;
             }
-            bool result = CharacterBaseController.currentId == ActID ? true : false;
+            bool result = CharacterBaseController.currentId == ActID;
 
             if (result)
             {
