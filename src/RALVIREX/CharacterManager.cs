@@ -22,9 +22,9 @@ namespace Ralvirex
             RoleName = GetRoleName(PlayerInfo.Instance.GetWearSkinID());
             entityObj =  LoadRoleEntity(RoleName);
             CharacterBaseController controller = entityObj.GetComponent<CharacterBaseController>();
-            Texture tx = GetTexture(PlayerInfo.Instance.GetWearSkinID());
+            Texture texture = GetTexture(PlayerInfo.Instance.GetWearSkinID());
             if (controller != null) {
-                controller.ChangeSkinTexture(tx);
+                controller.ChangeSkinTexture(texture);
             }           
         }
 
@@ -93,26 +93,26 @@ namespace Ralvirex
         /// swaps the texture.
         /// </summary>
         private void WearSkin(object sender, object args) {
-            string skillName = GetRoleName((int)args);
-            if (skillName == null)
+            string roleName = GetRoleName((int)args);
+            if (roleName == null)
             {
                 return;
             }
-            if ((!skillName.Equals(RoleName))&&entityObj!=null) {
+            if ((!roleName.Equals(RoleName))&&entityObj!=null) {
                GameObject.Destroy(entityObj);
                 entityObj = null;
             }
             if (entityObj==null)
             {
-                entityObj = LoadRoleEntity(skillName);
-                RoleName = skillName;
+                entityObj = LoadRoleEntity(roleName);
+                RoleName = roleName;
             }
             // Looks only for CharacterController, so models loaded in the point scene do not get
             // the texture.
-            CharacterController cccController = entityObj.GetComponent<CharacterController>();
-            Texture txt = GetTexture((int)args);
-            if (cccController != null) {
-                cccController.ChangeSkinTexture(txt);
+            CharacterController controller = entityObj.GetComponent<CharacterController>();
+            Texture texture = GetTexture((int)args);
+            if (controller != null) {
+                controller.ChangeSkinTexture(texture);
             }
         }
     }
