@@ -51,8 +51,8 @@ namespace Ralvirex{
             if(Singleton<LorveRo.AdShow>.Instance.InterstitialIsReady() && Singleton<Ralvirex.PlayerInfo>.Instance.RemoveAdFlag!=1){
                 // Random.Range with ints excludes the upper bound, giving 1 to 3, so about one
                 // death in three shows an ad when one is ready and ads are not removed.
-                int num = Random.Range(1,4);
-                if(num==3){
+                int roll = Random.Range(1,4);
+                if(roll==3){
                     Singleton<LorveRo.AdShow>.Instance.SetInsterstitialCallBack(
                         (int count)=>{
                             Singleton<UIManager>.Instance.ShowUI(UIModule.Revive);
@@ -79,7 +79,7 @@ namespace Ralvirex{
         }
 
         //播插屏广告
-        private static LorveRo.InterstitialCallBack bo = null;
+        private static LorveRo.InterstitialCallBack interstitialCallBack = null;
      
     }
 }
