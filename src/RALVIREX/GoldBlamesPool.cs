@@ -56,8 +56,7 @@ namespace Ralvirex
 
             // Every call returns a new clone. Disposing of it is the caller's job; the cached
             // template is never handed out.
-            var trans = GameObject.Instantiate(Map[id].gameObject).transform;
-            return trans;
+            return GameObject.Instantiate(Map[id].gameObject).transform;
         }
 
         private Transform Load(int id)

@@ -58,8 +58,7 @@ namespace Ralvirex.GoldAward
             }
             // Callers always get a new instance; the template under the root is never returned and
             // stays inactive.
-            Transform Wall_Instan = GameObject.Instantiate(Map[id].gameObject).transform;
-            return Wall_Instan;
+            return GameObject.Instantiate(Map[id].gameObject).transform;
         }
 
         private Transform Load(int id)
