@@ -68,16 +68,16 @@ namespace Ralvirex.GoldAward
         Transform InstantiateEntity()
         {
             var id = GoldRobbersIDRange.start;
-            var wallObj = GoldRobbersPool.Instance.GetEntity(id);
-            if (wallObj == null)
+            var robber = GoldRobbersPool.Instance.GetEntity(id);
+            if (robber == null)
                 return null;
 
-            wallObj.SetParent(this.transform);
-            wallObj.name = id.ToString();
+            robber.SetParent(this.transform);
+            robber.name = id.ToString();
             // Parked far off-screen until the animation moves it.
-            wallObj.position = Vector3.one * 1000;
+            robber.position = Vector3.one * 1000;
 
-            return wallObj;
+            return robber;
         }
 
         /// <summary>
