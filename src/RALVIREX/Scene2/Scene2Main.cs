@@ -36,8 +36,8 @@ namespace Ralvirex.Scene2
             if (null == MapObj1)
             {
                 // The scene always starts on Scene2Map; MapObj stays null until the first switch.
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
-                MapObj1 = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
+                MapObj1 = (GameObject)GameObject.Instantiate(prefab);
             }
             //点击主界面开始按钮
             MessageCenter<object>.Instance.SubScription(MessageType.MainInterfaceAni.ToString(), new MessageHandle(PlayMainInterfaceAniMessageHandel));
@@ -86,8 +86,8 @@ namespace Ralvirex.Scene2
             if (((string)args) == "0" && MapObj1 != null)
             {
                 GameModel.Instance.MainScene = ScenesType.SceneMain;
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Map"));
-                MapObj = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Map"));
+                MapObj = (GameObject)GameObject.Instantiate(prefab);
 
                 //给npc各种动画
                 OnInitNpc();
@@ -97,8 +97,8 @@ namespace Ralvirex.Scene2
             else if (((string)args) == "1" && MapObj != null)
             {
                 GameModel.Instance.MainScene = ScenesType.Scenes_2;
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
-                MapObj1 = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
+                MapObj1 = (GameObject)GameObject.Instantiate(prefab);
 
                 //给npc各种动画
                 OnInitNpc();
