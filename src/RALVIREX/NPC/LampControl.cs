@@ -21,14 +21,14 @@ namespace Ralvirex.NPC
         }
 
         /// <summary>
-        /// The base handler plays the animation, then DoSomething starts the lamp effect.
+        /// The base handler plays the animation, then AfterAnimationPlay starts the lamp effect.
         /// </summary>
         protected override void MessageHandle(object sender, object args)
         {
             base.MessageHandle(sender, args);
         }
 
-        protected override void DoSomething()
+        protected override void AfterAnimationPlay()
         {
             if (effectBind == null)
             {

@@ -20,7 +20,7 @@ namespace Ralvirex.NPC
             NPCAnimationType type = (NPCAnimationType)args;
             if (ani != null)
             {
-                // stop freezes the Animator and returns early, so DoSomething is not run.
+                // stop freezes the Animator and returns early, so AfterAnimationPlay is not run.
                 if (type == NPCAnimationType.stop)
                 {
                     ani.enabled = false;
@@ -34,9 +34,9 @@ namespace Ralvirex.NPC
                 // the message restarts the clip.
                 ani.Play(type.ToString(), 0, 0);
             }
-            DoSomething();
+            AfterAnimationPlay();
         }
 
-        protected virtual void DoSomething() { }
+        protected virtual void AfterAnimationPlay() { }
     }
 }

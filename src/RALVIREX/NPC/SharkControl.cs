@@ -34,7 +34,7 @@ namespace Ralvirex.NPC
             base.MessageHandle(sender, args);
         }
 
-        protected override void DoSomething()
+        protected override void AfterAnimationPlay()
         {
         }
 
