@@ -104,7 +104,6 @@ namespace Ralvirex{
                 d_chapter dc = GameChapter.Instance.chapter[GameModel.Instance.GameChapter-1];
                 List<string> revivePoint=new List<string>(dc.revive_point.Split('|'));
                 float revive=0.0f;
-                 revivePoint = new List<string>(dc.revive_point.Split('|'));
                 // Uses the first field of RevivePointInfo as a one-based index into the chapter's
                 // '|' separated revive times.
                 revive = float.Parse(revivePoint [int.Parse(revivePointInfo.Split('|')[0])-1]);
@@ -121,9 +120,9 @@ namespace Ralvirex{
 
                 // Shifts the walls so the first remaining one has zero delay. This throws if every
                 // wall was removed.
-                float tt=walls[0].duration;
+                float firstDuration=walls[0].duration;
              foreach(WallModel item in walls){
-                 item.duration -= tt;
+                 item.duration -= firstDuration;
              }
             }
 
@@ -151,7 +150,7 @@ namespace Ralvirex{
                 value = 0;
             } else if (GameModel.Instance.RevivePointInfo != string.Empty) {
                 revivePointInfo = GameModel.Instance.RevivePointInfo.Split('|');
-                value = GameModel.Instance.Process + int.Parse(revivePointInfo[2].ToString());
+                value = GameModel.Instance.Process + int.Parse(revivePointInfo[2]);
                 GameModel.Instance.Process=int.Parse(revivePointInfo[2]);
             } else {
                 value = 0;
