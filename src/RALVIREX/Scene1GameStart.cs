@@ -43,24 +43,24 @@ namespace Ralvirex{
             if ((bool)args == false) {
 
                 // This id sits one below the action range, so it is never taken for a wall action.
-                CharacterAction cm = new CharacterAction() {
+                CharacterAction action = new CharacterAction() {
                     id = ActionsIDRange.start - 1,
                     type = CharacterActionType.appear
             };
 
-                MessageCenter<System.Object>.Instance.Publisher("PlayAction",null,cm);
+                MessageCenter<System.Object>.Instance.Publisher("PlayAction",null,action);
                 MessageCenter<System.Object>.Instance.Publisher("AnimatorSet",null,null);
 
                 MessageCenter<System.Object>.Instance.Publisher(MessageType.CountDownAni.ToString(),null,!(bool)args);
 
                 Singleton<LorveRo.Audio.AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2001,true);
             } else {
-                CharacterAction cm = new CharacterAction() {
+                CharacterAction action = new CharacterAction() {
                     id = ActionsIDRange.start - 1,
                     type = CharacterActionType.stand
                 };
 
-                MessageCenter<System.Object>.Instance.Publisher("PlayAction",null,cm);
+                MessageCenter<System.Object>.Instance.Publisher("PlayAction",null,action);
                 MessageCenter<System.Object>.Instance.Publisher(MessageType.CountDownAni.ToString(),null,!(bool)args);
 
                 Singleton<LorveRo.Audio.AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey2002,true);
@@ -154,8 +154,8 @@ namespace Ralvirex{
 
         }
         #endregion
-        public static void PlayAddScore(int num) {
-            if (num <= 0)
+        public static void PlayAddScore(int score) {
+            if (score <= 0)
                 return;
             // Hide and show again restarts the popup animation when gains come quickly.
             Singleton<UIManager>.Instance.HideUI(UIModule.UpScore);
@@ -165,12 +165,12 @@ namespace Ralvirex{
             if (cpav == null) {
                 return;
             }
-            cpav.Model.Init(string.Format("+ {0}",num));
+            cpav.Model.Init(string.Format("+ {0}",score));
 
         }
 
-        public static void PlayAddGold(int num) {
-            if (num <= 0)
+        public static void PlayAddGold(int gold) {
+            if (gold <= 0)
                 return;
             Singleton<UIManager>.Instance.HideUI(UIModule.UpGold);
             Singleton<UIManager>.Instance.ShowUI(UIModule.UpGold);
@@ -179,7 +179,7 @@ namespace Ralvirex{
             if (cpav == null) {
                 return;
             }
-            cpav.Model.Init(string.Format("+ {0}",num));
+            cpav.Model.Init(string.Format("+ {0}",gold));
         }
     }
 }
