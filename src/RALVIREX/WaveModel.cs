@@ -14,7 +14,7 @@ namespace Ralvirex
         /// <summary>
         /// Endless模式记录播放动作的ID
         /// </summary>
-        private int act;
+        private int lastActionId;
         
         /// <summary>
         /// 获取一波数据
@@ -41,12 +41,12 @@ namespace Ralvirex
             if(GameModel.Instance.GameType == 2)
             {
                 /// 本轮墙体数量
-                var num = Random.Range(int.Parse(numArray[0]), int.Parse(numArray[1]) + 1);
+                var wallCount = Random.Range(int.Parse(numArray[0]), int.Parse(numArray[1]) + 1);
 
                 /// 当前墙体速度
                 var speed = CalcSpeed(MaxDuration, gameTime);
 
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < wallCount; i++)
                 {
                     WallModel model = new WallModel();
                     model.id = RandomActionsID();
@@ -74,8 +74,8 @@ namespace Ralvirex
             else
             {
                 // GameChapter is 1-based while the sorted chapter list is 0-based.
-                d_chapter _Chapter = GameChapter.Instance.chapter[GameModel.Instance.GameChapter - 1];
-                List<string> revivePointArray = new List<string>(_Chapter.revive_point.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries));               
+                d_chapter chapter = GameChapter.Instance.chapter[GameModel.Instance.GameChapter - 1];
+                List<string> revivePointArray = new List<string>(chapter.revive_point.Split(new char[] { '|' }, System.StringSplitOptions.RemoveEmptyEntries));               
                 var speed = GameChapter.Instance.chapter[GameModel.Instance.GameChapter - 1].move_rate;
                 // Throws if the chapter has no rhythm rows.
                 var wallInfoArray = GameTime.Instance.rhythm[GameModel.Instance.GameChapter];
@@ -183,21 +183,21 @@ namespace Ralvirex
         /// <returns></returns>
         protected int RandomActionsID()
         {
-            int temp = 0;
+            int id = 0;
             while(true)
             {
-                // EndlessSkins must hold at least four entries. If all four equal act, the loop
+                // EndlessSkins must hold at least four entries. If all four equal lastActionId, the loop
                 // never ends.
-                temp = GameModel.Instance.EndlessSkins[Random.Range(0, 4)];
+                id = GameModel.Instance.EndlessSkins[Random.Range(0, 4)];
 
-                if (temp != act)
+                if (id != lastActionId)
                 {
-                    act = temp;
+                    lastActionId = id;
                     break;
                 }
             }
             
-            return temp;
+            return id;
         }
     }
 }
