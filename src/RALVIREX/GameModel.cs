@@ -182,21 +182,21 @@ namespace Ralvirex{
                 return;
             }
 
-            int  degree=-1;
+            int  remainder=-1;
 
             // Walks every value in the gained range so that a multiple is caught even when skipped
             // over; a decrease never enters the loop.
             for (int i = oldValue + 1; i <= newValue; i++) {
-                degree = i % awardPointScore;
+                remainder = i % awardPointScore;
 
-                if (degree == 0) {
+                if (remainder == 0) {
                     break;
                 }
             }
 
             ScenesType type=ScenesType.None;  //进入加分场景的类型
 
-            if (degree == 0) {
+            if (remainder == 0) {
                 type=ScenesType.Scene1Point;
             } 
 
