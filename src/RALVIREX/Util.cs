@@ -51,10 +51,8 @@ namespace Ralvirex
         /// </summary>
         public static double ConvertDateTimeInt(System.DateTime time)
         {
-           double intResult = 0;
            System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-           intResult = (time - startTime).TotalMilliseconds;
-           return intResult;
+           return (time - startTime).TotalMilliseconds;
         }
 
         /// <summary>
