@@ -189,9 +189,9 @@ namespace Ralvirex
         private void ChangeFlag(object sender, object args)
         {
             // Turning input off also releases any pressed button, so nothing stays lowered.
-            var temp = (bool)args;
-            ClickFlag = temp;
-            if (!temp)
+            var clickable = (bool)args;
+            ClickFlag = clickable;
+            if (!clickable)
             {
                 KeepActionStand();
             }
@@ -277,8 +277,8 @@ namespace Ralvirex
 
         private void PlayEffect(RaycastHit hit)
         {
-            var temp = EffectManager.Instance.Get(EffectType.se_scene_box_start);
-            SetEffect(temp, hit);
+            var effect = EffectManager.Instance.Get(EffectType.se_scene_box_start);
+            SetEffect(effect, hit);
         }
 
         void SetEffect(Transform trans, RaycastHit hit)
