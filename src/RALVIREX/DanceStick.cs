@@ -247,7 +247,7 @@ namespace Ralvirex
                     SetHightColor(_meshRenderer);
 
                     //play act and efficet             
-                    var actID = int.Parse((hit.collider.gameObject.GetComponentInChildren<MeshRenderer>().materials[1].mainTexture.name));
+                    var actID = int.Parse(hit.collider.gameObject.GetComponentInChildren<MeshRenderer>().materials[1].mainTexture.name);
                     // Staying on the same button repeats only the highlight, with no new action,
                     // sound or offset.
                     if (actID != oldActId)
@@ -350,8 +350,7 @@ namespace Ralvirex
 
             for (int i = 0; i < 4; i++)
             {
-                var id = 0;
-                id = Random.Range(ActionsIDRange.start, ActionsIDRange.end + 1);
+                var id = Random.Range(ActionsIDRange.start, ActionsIDRange.end + 1);
                
                 if(!tempList.Contains(id))
                 {
