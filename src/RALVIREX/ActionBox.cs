@@ -32,7 +32,7 @@ namespace Ralvirex {
                 return;
             }
 
-            (meshRenderer.materials[0]).SetColor("_Color", HightColor);
+            meshRenderer.materials[0].SetColor("_Color", HightColor);
 
             Transform effect = EffectManager.Instance.Get(EffectType.se_scene_actbtn_tap);
             effect.parent = transform;
@@ -48,7 +48,7 @@ namespace Ralvirex {
 			       return; 
 			}
 
-            (meshRenderer.materials[0]).SetColor("_Color", NomalColor);
+            meshRenderer.materials[0].SetColor("_Color", NomalColor);
         }
     }
 }

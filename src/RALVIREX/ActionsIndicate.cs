@@ -212,7 +212,7 @@ namespace Ralvirex
             actionMsg.type = CharacterActionType.free_pose;
             MessageCenter<System.Object>.Instance.Publisher("PlayAction", null, actionMsg);
 
-            Animator anim = (go).GetComponent<Animator>();
+            Animator anim = go.GetComponent<Animator>();
             if (anim != null)
             {
                 anim.Play("Click", 0, 0);
