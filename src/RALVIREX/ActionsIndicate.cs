@@ -152,10 +152,10 @@ namespace Ralvirex
                     }
                 }
             }
-            int m = UnityEngine.Random.Range(0, meshRenderers.Length);
+            int correctSlot = UnityEngine.Random.Range(0, meshRenderers.Length);
             // Puts the correct id at a random slot, so ActionIds lines up with meshRenderers and
             // actionGo.
-            ActionIds.Insert(m, CorrectId);
+            ActionIds.Insert(correctSlot, CorrectId);
 
 
             List<Texture> list = new List<Texture>();
