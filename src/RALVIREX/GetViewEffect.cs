@@ -48,17 +48,17 @@ namespace Ralvirex
             int count = EffectBind.Length > effectList.Count ? effectList.Count : EffectBind.Length;
             for (int j = 0; j < count; j++)
             {
-                Transform effects = EffectManager.Instance.Get(effectList[j]);
-                if (effects == null)
+                Transform effect = EffectManager.Instance.Get(effectList[j]);
+                if (effect == null)
                 {
                     // A missing effect leaves its anchor empty but does not shift the later
                     // effects to other anchors.
                     continue;
                 }
                 // Z is forced to 0 and only the anchor's x and y are kept.
-                effects.position = new Vector3(EffectBind[j].position.x, EffectBind[j].position.y, 0);
-                effects.gameObject.SetActive(true);
-                Effects.Add(effects);
+                effect.position = new Vector3(EffectBind[j].position.x, EffectBind[j].position.y, 0);
+                effect.gameObject.SetActive(true);
+                Effects.Add(effect);
             }
 
         }
