@@ -69,7 +69,7 @@ namespace Ralvirex
         {
             // Returns the sum of the best scores across all chapters after the update, not just
             // the gain from this run.
-            int gold = 0;
+            int totalScore = 0;
             string game = string.Empty;
             // The trailing '|' is removed before splitting, so an empty last element is not
             // parsed.
@@ -100,24 +100,24 @@ namespace Ralvirex
                     {
                         game += "-" + score + "|";
 
-                        gold += score;
+                        totalScore += score;
                     }
                     else
                     {
                         // A stored score is written back through float formatting, so it stays an
                         // integer string only while it is whole.
                         game += "-" + capterCscore + "|";
-                        gold += (int) capterCscore;
+                        totalScore += (int) capterCscore;
                     }
                 }
                 else
                 {
                     game += arr[i] + "|";
-                    gold += (int) capterCscore;
+                    totalScore += (int) capterCscore;
                 }
             }
             UnityEngine.PlayerPrefs.SetString(GameCapter, game);
-            return gold;
+            return totalScore;
         }
 
         public int SceneLoad
