@@ -26,7 +26,7 @@ namespace Ralvirex
 
         public static Vector3 Pos;
        
-        public System.Collections.Generic.List<Config.d_chapter> chapter;
+        public List<d_chapter> chapter;
 
         protected CharacterBaseController()
         {
