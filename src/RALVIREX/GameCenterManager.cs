@@ -121,11 +121,11 @@ namespace RALVIREX
         /// 解锁成就步骤，需要满足AchiveID才能解锁
         /// </summary>
         /// <param name="id"></param>
-        public void UnLockStepAchieve(string id, long _value)
+        public void UnLockStepAchieve(string id, long count)
         {
             // Only the skin achievement is handled here; it unlocks once the count reaches 7, and
             // any other id is ignored.
-            if (id == skinId && _value >= 7)
+            if (id == skinId && count >= 7)
             {
                 Social.ReportProgress(id, 100, ReportProgressListen);
             }
