@@ -220,7 +220,7 @@ namespace Ralvirex
             
         }
         /// <summary>
-        /// Likely called from an animation event once the choices are shown.
+        /// Called from an animation event once the choices are shown.
         /// </summary>
         private void AniPlayEnd() {
             ClickFlag = true;

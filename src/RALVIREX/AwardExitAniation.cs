@@ -18,7 +18,7 @@ namespace Ralvirex
 
         private void EndCallBack()
         {
-            // Likely called from an animation event at the end of the exit animation.
+            // Called from an animation event at the end of the exit animation.
             async.allowSceneActivation = true;
         }
 

@@ -6,8 +6,8 @@ using LorveRo.Audio;
 namespace Ralvirex.GoldAward
 {
     /// <summary>
-    /// A robber whose run is driven by its Animator; Check and Notifaction are private and are
-    /// presumably reached through animation events.
+    /// A robber whose run is driven by its Animator; Check, PlayStand, End and PlaySpiderBody are
+    /// private and are reached through animation events.
     /// </summary>
     public class GoldBlame : MonoBehaviour
     {
