@@ -93,9 +93,9 @@ namespace Ralvirex
                 Wall handle = trans.gameObject.AddComponent<Wall>();
 
                 //墙结束的回调
-                handle.EndCallBack = new UnityAction(WallEndCallBack);
+                handle.EndCallBack = WallEndCallBack;
                 //墙检测按钮是否正确的回调
-                handle.CheckResultCallBack = new UnityAction<bool, WallModel>(WallCheckCallBack);
+                handle.CheckResultCallBack = WallCheckCallBack;
 
                 handle.Init(list[i]);
             }
