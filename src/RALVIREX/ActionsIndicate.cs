@@ -152,10 +152,10 @@ namespace Ralvirex
                     }
                 }
             }
-            int m = UnityEngine.Random.Range(0, meshRenderers.Length);
+            int correctSlot = UnityEngine.Random.Range(0, meshRenderers.Length);
             // Puts the correct id at a random slot, so ActionIds lines up with meshRenderers and
             // actionGo.
-            ActionIds.Insert(m, CorrectId);
+            ActionIds.Insert(correctSlot, CorrectId);
 
 
             List<Texture> list = new List<Texture>();
@@ -197,7 +197,7 @@ namespace Ralvirex
 
         private void ExecuteAction(GameObject go)
         {
-            AudioManager.Instance.PlayNormalAudio(202005);
+            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.btn_battle_01);
 
             // The clicked object's index in actionGo selects the id at the same index in
             // ActionIds.
@@ -212,7 +212,7 @@ namespace Ralvirex
             actionMsg.type = CharacterActionType.free_pose;
             MessageCenter<System.Object>.Instance.Publisher("PlayAction", null, actionMsg);
 
-            Animator anim = (go).GetComponent<Animator>();
+            Animator anim = go.GetComponent<Animator>();
             if (anim != null)
             {
                 anim.Play("Click", 0, 0);
@@ -220,7 +220,7 @@ namespace Ralvirex
             
         }
         /// <summary>
-        /// Likely called from an animation event once the choices are shown.
+        /// Called from an animation event once the choices are shown.
         /// </summary>
         private void AniPlayEnd() {
             ClickFlag = true;

@@ -189,9 +189,9 @@ namespace Ralvirex
         private void ChangeFlag(object sender, object args)
         {
             // Turning input off also releases any pressed button, so nothing stays lowered.
-            var temp = (bool)args;
-            ClickFlag = temp;
-            if (!temp)
+            var clickable = (bool)args;
+            ClickFlag = clickable;
+            if (!clickable)
             {
                 KeepActionStand();
             }
@@ -247,13 +247,13 @@ namespace Ralvirex
                     SetHightColor(_meshRenderer);
 
                     //play act and efficet             
-                    var actID = int.Parse((hit.collider.gameObject.GetComponentInChildren<MeshRenderer>().materials[1].mainTexture.name));
+                    var actID = int.Parse(hit.collider.gameObject.GetComponentInChildren<MeshRenderer>().materials[1].mainTexture.name);
                     // Staying on the same button repeats only the highlight, with no new action,
                     // sound or offset.
                     if (actID != oldActId)
                     {
                         if(GameModel.Instance.GameType == 2)
-                            AudioManager.Instance.PlayNormalAudio(202005);
+                            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.btn_battle_01);
 
                         PlayEffect(hit);
                         CharacterAction action = new CharacterAction { id = actID, type = CharacterActionType.free_pose };
@@ -277,8 +277,8 @@ namespace Ralvirex
 
         private void PlayEffect(RaycastHit hit)
         {
-            var temp = EffectManager.Instance.Get(EffectType.se_scene_box_start);
-            SetEffect(temp, hit);
+            var effect = EffectManager.Instance.Get(EffectType.se_scene_box_start);
+            SetEffect(effect, hit);
         }
 
         void SetEffect(Transform trans, RaycastHit hit)
@@ -350,8 +350,7 @@ namespace Ralvirex
 
             for (int i = 0; i < 4; i++)
             {
-                var id = 0;
-                id = Random.Range(ActionsIDRange.start, ActionsIDRange.end + 1);
+                var id = Random.Range(ActionsIDRange.start, ActionsIDRange.end + 1);
                
                 if(!tempList.Contains(id))
                 {

@@ -31,7 +31,7 @@ namespace Ralvirex
             }
         }
 
-        bool flag = true;
+        bool animate = true;
 
         void Awake()
         {
@@ -49,7 +49,7 @@ namespace Ralvirex
         public virtual void Init(WallModel model)
         {
             this.model = model;
-            gameObject.transform.gameObject.SetActive(true);
+            gameObject.SetActive(true);
             // Started by name so it can also be stopped by name with StopCoroutine("StartMove").
             StartCoroutine("StartMove");
         }
@@ -57,16 +57,16 @@ namespace Ralvirex
         void StopAni(object sender,object args) {
             // args must be a bool or the cast throws. The flag is only read when StartMove begins,
             // so walls already moving keep their animation.
-            flag = (bool)args;
+            animate = (bool)args;
         }
 
         protected virtual IEnumerator StartMove()
         {
-            if (flag) {
+            if (animate) {
                 PlayAnimation();
             }
 
-            if (model.type == 201)
+            if (model.type == (int)WallType.Change)
             {
                 Transform action;
                 while (true)
@@ -91,17 +91,17 @@ namespace Ralvirex
                 {
                     GameObject.Destroy(action.gameObject);
                 }
-                Transform e1 = EffectManager.Instance.Get(EffectType.se_wall_change_02);
-                e1.parent = this.transform;
-                e1.localPosition = Vector3.zero;
-                e1.localEulerAngles = Vector3.zero;
-                e1.gameObject.SetActive(true);
+                Transform changeEffect = EffectManager.Instance.Get(EffectType.se_wall_change_02);
+                changeEffect.parent = this.transform;
+                changeEffect.localPosition = Vector3.zero;
+                changeEffect.localEulerAngles = Vector3.zero;
+                changeEffect.gameObject.SetActive(true);
             }
-            else if (model.type == 301)
+            else if (model.type == (int)WallType.Disturb)
             {
                 SetActionEntity(model.id);
             }
-            else if (model.type == 102)
+            else if (model.type == (int)WallType.GlodBlame)
             {
                 // A gold wall always uses the first id of GoldRobbersIDRange, then also places its
                 // pose.
@@ -143,7 +143,7 @@ namespace Ralvirex
             {
                 // Without a bind point the entity stays unparented, and its local zero position is
                 // the world origin.
-                action.transform.parent = wallEntity.ActBind;
+                action.parent = wallEntity.ActBind;
             }
             action.name = id.ToString();
             action.localPosition = Vector3.zero;
@@ -167,7 +167,7 @@ namespace Ralvirex
             }
             if (wallEntity.GoldBind != null)
             {
-                gold.transform.parent = wallEntity.GoldBind;
+                gold.parent = wallEntity.GoldBind;
             }
             gold.name = string.Format("gold_{0}", id);
             gold.localPosition = Vector3.zero;
@@ -183,26 +183,26 @@ namespace Ralvirex
             {
                 // The pose matches only when the character's current action id equals this wall's
                 // id.
-                bool checkFlag = (CharacterBaseController.currentId == model.id) ? true : false;
+                bool matched = CharacterBaseController.currentId == model.id;
                 if (CheckResultCallBack != null)
                 {
-                    CheckResultCallBack(checkFlag, model);
+                    CheckResultCallBack(matched, model);
                 }
-                if (checkFlag)
+                if (matched)
                 {
                     if (GameModel.Instance.GameType == 2)
                     {
-                        AudioManager.Instance.PlayNormalAudio(202006);
+                        AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.cross_wall_0);
                     }
-                    Transform e = EffectManager.Instance.Get(EffectType.se_role_hero_01_cross_wall);
-                    e.position = transform.position;
-                    e.eulerAngles = new Vector3(90, 0, 0);
-                    e.gameObject.SetActive(true);
+                    Transform effect = EffectManager.Instance.Get(EffectType.se_role_hero_01_cross_wall);
+                    effect.position = transform.position;
+                    effect.eulerAngles = new Vector3(90, 0, 0);
+                    effect.gameObject.SetActive(true);
                     PlatformInterface.PlayVibrate(100, 0.5f);
                 }
                 else
                 {
-                    AudioManager.Instance.PlayNormalAudio(202008);
+                    AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.die);
                     // A miss publishes false on DanceStickFlag. A hit publishes nothing there.
                     MessageCenter<object>.Instance.Publisher("DanceStickFlag", null, false);
                 }
@@ -238,16 +238,16 @@ namespace Ralvirex
             {
                 if (GameModel.Instance.GameType == 2)
                 {
-                    CharacterAction action2 = new CharacterAction();
-                    action2.id = ActionsIDRange.start - 1;
-                    action2.type = CharacterActionType.stand;
+                    CharacterAction action = new CharacterAction();
+                    action.id = ActionsIDRange.start - 1;
+                    action.type = CharacterActionType.stand;
                 }
             }
         }
 
         protected virtual void PlaySpiderBody()
         {
-            if (model.type == 301)
+            if (model.type == (int)WallType.Disturb)
             {
                 // This wall is itself subscribed, so the publish comes back to this wall's
                 // SpiderNetMessageHandle, which adds the net.
@@ -325,14 +325,14 @@ namespace Ralvirex
         {
             if (!Map.ContainsKey(id))
             {
-                Transform pos = Load(id);
+                Transform template = Load(id);
                 // A failed load is not cached, so a missing prefab is looked up again on every
                 // request.
-                if (pos == null)
+                if (template == null)
                 {
                     return null;
                 }
-                Map.Add(id, pos);
+                Map.Add(id, template);
             }
             // Map holds one inactive template per id under WallsRoot. Every call returns a new
             // clone, so callers own and must activate and destroy what they get.
@@ -362,14 +362,14 @@ namespace Ralvirex
                 {
                     // Rocket effects are attached to the template once, so every clone carries its
                     // own copies without a further EffectManager call.
-                    Transform e = EffectManager.Instance.Get(EffectType.se_wall_rocket);
-                    if (e != null)
+                    Transform effect = EffectManager.Instance.Get(EffectType.se_wall_rocket);
+                    if (effect != null)
                     {
-                        e.parent = wallEntity.EffectBinds[i];
-                        e.localPosition = Vector3.zero;
-                        e.localEulerAngles = Vector3.zero;
-                        e.localScale = Vector3.one;
-                        e.gameObject.SetActive(true);
+                        effect.parent = wallEntity.EffectBinds[i];
+                        effect.localPosition = Vector3.zero;
+                        effect.localEulerAngles = Vector3.zero;
+                        effect.localScale = Vector3.one;
+                        effect.gameObject.SetActive(true);
                     }
                 }
             }

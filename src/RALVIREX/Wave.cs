@@ -34,7 +34,7 @@ namespace Ralvirex
         /// <summary>
         /// 复活点
         /// </summary>
-        int rp;
+        int revivePointIndex;
         /// <summary>
         /// 墙数据
         /// </summary>
@@ -57,7 +57,7 @@ namespace Ralvirex
             this.ClearChild();
              // The coroutine is started by name, so only a name-based StopCoroutine can stop it;
              // old children are cleared and the cached chapter list reset first.
-             base.StartCoroutine("InstantateWall", offset);
+             StartCoroutine("InstantateWall", offset);
            // Announces the wall at the front of model before any wall has been spawned.
            this.SendMessage();
         }
@@ -93,9 +93,9 @@ namespace Ralvirex
                 Wall handle = trans.gameObject.AddComponent<Wall>();
 
                 //墙结束的回调
-                handle.EndCallBack = new UnityAction(WallEndCallBack);
+                handle.EndCallBack = WallEndCallBack;
                 //墙检测按钮是否正确的回调
-                handle.CheckResultCallBack = new UnityAction<bool, WallModel>(WallCheckCallBack);
+                handle.CheckResultCallBack = WallCheckCallBack;
 
                 handle.Init(list[i]);
             }
@@ -108,26 +108,26 @@ namespace Ralvirex
         /// <param name="offset">墙间隔偏移</param>
         private Transform RandomWallEntity(int i, int offset)
         {
-            int a = 0;
+            int wallId = 0;
             if (GameModel.Instance.GameType == 2)
             {
                 //如果是舞蹈模式，随机出墙
-                a = UnityEngine.Random.Range(WallsIDRange.start, WallsIDRange.end + 1);
+                wallId = UnityEngine.Random.Range(WallsIDRange.start, WallsIDRange.end + 1);
             }
             else
             {
                 //跑酷模式是谱面
-                a = ChapterModelWallsID(i + offset);
+                wallId = ChapterModelWallsID(i + offset);
             }
             //从对象池取
-            Transform trans = WallsPool.Instance.GetEntity(a);
+            Transform trans = WallsPool.Instance.GetEntity(wallId);
 
             if (trans == null)
             {
                 return null;
             }
             trans.SetParent(this.transform);
-            trans.name = a.ToString();
+            trans.name = wallId.ToString();
             trans.position = Vector3.one * 1000f;
             return trans;
 
@@ -140,8 +140,7 @@ namespace Ralvirex
             {
                 this.wallList = GameTime.Instance.rhythm[GameModel.Instance.GameChapter];
             }
-            int id = this.wallList[i].wall;
-            return id;
+            return this.wallList[i].wall;
         }
 
 
@@ -176,22 +175,18 @@ namespace Ralvirex
                     if (!GameModel.Instance.ReviveFlag)
                     {
                         //给第一个复活点赋值，每到一个复活点，就把已经走过的墙的得分和现在正确进度赋值好
-                        rp++;
-                        int tempScore = GameModel.Instance.Score;
-                        int tempProcess = process;
-                        GameModel.Instance.RevivePointInfo = rp + "|" + tempScore + "|" + tempProcess;
+                        revivePointIndex++;
+                        GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + GameModel.Instance.Score + "|" + process;
                     }
                     else
                     {
                         // With nothing stored yet, no revive point is written after a revive.
                         if (GameModel.Instance.RevivePointInfo != string.Empty)
                         {
-                            string[] g = GameModel.Instance.RevivePointInfo.Split('|');
+                            string[] savedInfo = GameModel.Instance.RevivePointInfo.Split('|');
                             //赋值复活点，准备下次跑的时候复活
-                            rp = int.Parse(g[0]) + 1;
-                            int tempScore = GameModel.Instance.Score;
-                            int tempProcess = process;
-                            GameModel.Instance.RevivePointInfo = rp + "|" + tempScore + "|" + tempProcess;
+                            revivePointIndex = int.Parse(savedInfo[0]) + 1;
+                            GameModel.Instance.RevivePointInfo = revivePointIndex + "|" + GameModel.Instance.Score + "|" + process;
                         }
                     }
                 }

@@ -6,8 +6,8 @@ using LorveRo.Audio;
 namespace Ralvirex.GoldAward
 {
     /// <summary>
-    /// A robber whose run is driven by its Animator; Check and Notifaction are private and are
-    /// presumably reached through animation events.
+    /// A robber whose run is driven by its Animator; Check, PlayStand, End and PlaySpiderBody are
+    /// private and are reached through animation events.
     /// </summary>
     public class GoldBlame : MonoBehaviour
     {
@@ -56,7 +56,7 @@ namespace Ralvirex.GoldAward
         private void Check()
         {
             MessageCenter<object>.Instance.Publisher("Addition", null, null);
-            AudioManager.Instance.PlayNormalAudio(202007);
+            AudioManager.Instance.PlayNormalAudio((int)MusicSoundID.coin);
             // Reporting here lets the wave destroy this object at once; the effects placed
             // afterwards use a position that is still readable this frame.
             Notifaction();

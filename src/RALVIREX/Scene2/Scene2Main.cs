@@ -3,6 +3,7 @@ using UnityEngine;
 using LorveRo.UI;
 using LorveRo.Message;
 using LorveRo.Audio;
+using LorveRo.Audio.Protocol;
 
 namespace Ralvirex.Scene2
 {
@@ -35,8 +36,8 @@ namespace Ralvirex.Scene2
             if (null == MapObj1)
             {
                 // The scene always starts on Scene2Map; MapObj stays null until the first switch.
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
-                MapObj1 = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
+                MapObj1 = (GameObject)GameObject.Instantiate(prefab);
             }
             //点击主界面开始按钮
             MessageCenter<object>.Instance.SubScription(MessageType.MainInterfaceAni.ToString(), new MessageHandle(PlayMainInterfaceAniMessageHandel));
@@ -85,8 +86,8 @@ namespace Ralvirex.Scene2
             if (((string)args) == "0" && MapObj1 != null)
             {
                 GameModel.Instance.MainScene = ScenesType.SceneMain;
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Map"));
-                MapObj = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Map"));
+                MapObj = (GameObject)GameObject.Instantiate(prefab);
 
                 //给npc各种动画
                 OnInitNpc();
@@ -96,8 +97,8 @@ namespace Ralvirex.Scene2
             else if (((string)args) == "1" && MapObj != null)
             {
                 GameModel.Instance.MainScene = ScenesType.Scenes_2;
-                var o = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
-                MapObj1 = (GameObject)GameObject.Instantiate(o) as GameObject;
+                var prefab = Resources.Load(string.Format("{0}{1}", PathConst.ScenePrefab, "Scene2Map"));
+                MapObj1 = (GameObject)GameObject.Instantiate(prefab);
 
                 //给npc各种动画
                 OnInitNpc();
@@ -133,7 +134,7 @@ namespace Ralvirex.Scene2
                 ani.Play("CameraEnter");
                 //开始舞蹈钢管
                 MessageCenter<object>.Instance.Publisher(MessageType.InitHero.ToString(), null, false);
-                Singleton<AudioManager>.Instance.PlayNormalAudio(202010);
+                Singleton<AudioManager>.Instance.PlayNormalAudio(NormalAudioKey.NormalAudioKey4010);
                 ShotFlag = false;
             }
             else//回主界面记录状态
@@ -154,7 +155,7 @@ namespace Ralvirex.Scene2
             if (ShotFlag)
             {
                 //播放背景音乐
-                Singleton<AudioManager>.Instance.PlayBGM(201001, true);
+                Singleton<AudioManager>.Instance.PlayBGM(BgdAudioKey.BgdAudioKey1001, true);
             }
         }
 
