@@ -25,9 +25,9 @@ namespace Ralvirex.UI
         List<int> soundList = new List<int>();
         private void Start()
         {
-            soundList.Add(202002);
-            soundList.Add(202003);
-            soundList.Add(202009);
+            soundList.Add((int)MusicSoundID.bgm_battle_01);
+            soundList.Add((int)MusicSoundID.bgm_battle_02);
+            soundList.Add((int)MusicSoundID.bgm_battle_03);
             StartCoroutine("Load");
 
             InitTD();
