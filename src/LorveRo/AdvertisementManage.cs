@@ -304,7 +304,7 @@ namespace LorveRo
             CurrentChannel = channel;
 
             NetworkClient client = NetworkManager.Instance.Client;
-            client.RegisterResponse("Advertisement", AdResponse);
+            client.RegisterResponse(NetworkConst.ADVERTISEMENT, AdResponse);
             client.RegisterException(AdNetworkException);
             ChannelUpdating = true;
             NetworkManager.Instance.ConnectServer();
