@@ -143,9 +143,9 @@ namespace Ralvirex.UI
 
             // Only the first '|'-separated field is used; it must parse as an int or int.Parse
             // throws.
-            var val = csv.get.Split('|');
+            var getIds = csv.get.Split('|');
 
-            view1ID.Value = int.Parse(val[0]);
+            view1ID.Value = int.Parse(getIds[0]);
         }
 
         /// <summary>
